@@ -14,6 +14,8 @@ public class AbsPrimeManager : MonoBehaviour {
 	public const int PURCHASE_CANCEL = 3;
 	public const int INVENTORY_FAILED = 4;
 	public const int CONSUME_FAILED = 5;
+	// ショップ画面での呼び名(キャンセルは PURCHASE_CANCEL と同じ値)
+	public enum PAYMENT_ERROR { PAYMENT_ERROR_NOT_FINISH = 1, PAYMENT_ERROR_API, PAYMENT_ERROR_CANCEL = PURCHASE_CANCEL, PAYMENT_ERROR_SHOP, PAYMENT_ERROR_TIMEOUT }
 	
 	public interface PurchaseCallback {
 		

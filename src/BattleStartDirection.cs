@@ -51,7 +51,7 @@ public class BattleStartDirection : NHGameObject
 	{
 		// A fixed character model is shown on the waiting layer, created once when this object
 		// wakes.
-		lily = CreateGameObject (charaSpineEntity, onlineLayer2);
+		lily = CreateGameObject (this.charaSpineEntity, onlineLayer2);
 		SetPosition (lily, -300, -80, 0, true);
 		CharaSpineEntity charaSpineEntity = lily.GetComponent<CharaSpineEntity> ();
 		string modelName = "chara_" + 19.ToString ("D4");

@@ -16,6 +16,10 @@ public class CommonPopupEntity : NHGameObject {
     /// <summary>次処理開始までの遅延</summary>
     public const float DELAY_ACTION = 0.18f;
 
+    /// <summary>RootAction.CreatePopUp の種類(1:ボタン1つ 2:はい・いいえ)</summary>
+    public static class ButtonType { public const int ONE = 1; public const int YES_NO = 2; }
+    public static class Mode { public const int YES = ButtonType.ONE; public const int YESNO = ButtonType.YES_NO; }
+
     /// <summary>ポップアップオブジェクト</summary>
     [NonSerialized]
     public GameObject current;

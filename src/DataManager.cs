@@ -770,7 +770,7 @@ public class DataManager : NHSingletonMonoBehaviour<DataManager>
 		return loginDto.tItemList.Find(x => x.m_item_id == mItemId);
 	}
 
-	public PItem GetPItem(int mItemId)
+	public PItem GetPItem(int mItemId = Define.ITEM_GACHA_TICKET_ID)
 	{
 		return new PItem(mItemId, 0);
 	}

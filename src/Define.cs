@@ -18,6 +18,7 @@ public static class Define
 	public const int ONLINE_BATTLE_RESULT_WIN = 1;
 	public const int ONLINE_BATTLE_RESULT_LOSE = 2;
 	public const int ONLINE_BATTLE_RESULT_DROW = 3;
+	public enum OnlineResult { WIN = ONLINE_BATTLE_RESULT_WIN, LOSE = ONLINE_BATTLE_RESULT_LOSE, DRAW = ONLINE_BATTLE_RESULT_DROW }
 
 	/// <summary>
 	/// Per match these give win = 30, draw = 20 and lose = 10. For example, two wins and a draw
@@ -52,9 +53,11 @@ public static class Define
 	public const int MAP_DIFFTYPE_EASY = 1;
 	public const int MAP_DIFFTYPE_NORMAL = 2;
 	public const int MAP_DIFFTYPE_HARD = 3;
+	public enum DIFF_TYPE { EASY = MAP_DIFFTYPE_EASY, NORMAL = MAP_DIFFTYPE_NORMAL, HARD = MAP_DIFFTYPE_HARD }
 	
 	// 公用レイヤー用定数
 	public const string LAYER_QUEST_MAP = "QUEST_MAP";
+	public enum Layer { Default = 0 }
 	
 	// 種別
 	public const int KIND_ATTACK = 1;
@@ -190,6 +193,15 @@ public static class Define
 	public const int RARECOINSHOP_KIND_CHARA = 1;
 	public const int RARECOINSHOP_KIND_PET = 2;
 	public const int RARECOINSHOP_KIND_ITEM = 4;
+	
+	// アイテムの種類(報酬の種類と同じ。ペットは enemy_ の絵で表示する)
+	public const int ITEM_KIND_CHARA = REWARD_KIND_CHARA;
+	public const int ITEM_KIND_ENEMY = REWARD_KIND_PET;
+	public const int ITEM_KIND_DIAMOND = REWARD_KIND_DIA;
+	public const int ITEM_KIND_ITEM = REWARD_KIND_ITEM;
+	public const int ITEM_KIND_ACCESSORY = REWARD_KIND_ACCESSORY;
+	public const int ITEM_KIND_MONEY = REWARD_KIND_MONEY;
+	public const int ITEM_KIND_RARE_COIN = REWARD_KIND_RARECOIN;
 	#endregion
 	
 	
@@ -205,7 +217,13 @@ public static class Define
 	public const int ONLINE_DIA_REWARD_STEP = 300;
 	public const int ONLINE_DIA_REWARD_MAX = 3000000;
 	
+	// 通信結果
+	public const string REQUEST_STATUS_OK = "OK";
+	public const string REQUEST_STATUS_FAILED = "FAILED";
+	public const string REQUEST_STATUS_TIMEOUT = "TIMEOUT";
+	
 	// エラーコード
+	public const int API_ERROR_CODE_NONE = 0;
 	public const int ERROR_CODE_NO_AP = 109001;	// 109001：APが足りないエラー
 	public const int ERROR_CODE_NO_BP = 109002;	// 109002：BPが足りないエラー
 	
@@ -275,14 +293,15 @@ public static class Define
 	public static Define.ProjectMode PROJECT_MODE = Define.ProjectMode.PRODUCTION;
 	
 	/// <summary>
-	/// This always returns the production address. PROJECT_MODE and the TEST/DEVEL addresses below
-	/// are not consulted here, so changing the mode does not change where requests go.
+	/// This returns the GAME_SERVER setting when set, else the production address. PROJECT_MODE
+	/// and the TEST/DEVEL addresses below are not consulted here, so changing the mode does not
+	/// change where requests go.
 	/// </summary>
 	public static string BASE_URL
 	{ 
 		get 
 		{ 
-			return BASE_URL_PRODUCTION;
+			return System.Environment.GetEnvironmentVariable ("GAME_SERVER") ?? BASE_URL_PRODUCTION;
 		} 
 	}	
 	public static readonly string BASE_URL_PRODUCTION = "https://api.game.example/";

@@ -306,13 +306,13 @@ public class FooterAction : NHGameObject {
 	private void OnClickOfficialSiteButton() {
 		SoundManager.Instance.PlaySE( SoundDefine.SE_ENTER_2 );
 		this.menuPanel.SetActive( false );
-		Application.OpenURL( Define.URL_SNKP_WEB );
+		Application.OpenURL( Define.URL_LANRITEC_WEB );
 	}
 
 	private void OnClickTwitterButton() {
 		SoundManager.Instance.PlaySE( SoundDefine.SE_ENTER_2 );
 		this.menuPanel.SetActive( false );
-		Application.OpenURL( Define.URL_SNKP_TWIITER );
+		Application.OpenURL( Define.URL_LANRITEC_TWIITER );
 	}
 
 	private void OnClickItemButton() {

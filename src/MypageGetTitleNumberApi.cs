@@ -2,8 +2,7 @@ using UnityEngine;
 using WWWKit;
 
 /// <summary>
-/// Fetches the title counts from a fixed URL that does not use Define.BASE_URL, so changing the
-/// base address leaves this call where it is.
+/// Fetches the title counts from a fixed news URL, or from the GAME_SERVER base when that is set.
 /// </summary>
 public class MypageGetTitleNumberApi : MonoBehaviour, WWWCallback {
     /// 通信リスナー
@@ -18,7 +17,7 @@ public class MypageGetTitleNumberApi : MonoBehaviour, WWWCallback {
     private string TAG = "MypageGetTitleNumberApi";
 
     /// URL
-    private string url = "http://news.example:20080/sq2/get_title_number.json";
+    private string url = Define.BASE_URL == Define.BASE_URL_PRODUCTION ? "http://news.example:20080/sq2/get_title_number.json" : Define.BASE_URL + "sq2/get_title_number.json";
 
     /// タイムアウト
     private int time_out = 10;

@@ -101,7 +101,7 @@ public class PetSpineEntity : AbsSpineEntity {
 		switch(state) {
 		case MOTION_STATE.RETREAT:
 			// A retreating pet resets to standby only once it has left the camera view.
-			if(UICamera.CheckOutOfCamera(this.gameObject)){
+			if(AutoFocusCamera.CheckOutOfCamera(this.gameObject)){
 				this.StandBy();
 			}
 			break;

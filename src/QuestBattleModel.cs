@@ -10,7 +10,7 @@ public class QuestBattleModel : NHGameObject {
 
 	public GameObject charaSpineEntity;
 	public GameObject enemySpineEntity;
-    private GameObject m_DirectionPanel;
+    protected GameObject m_DirectionPanel;
 
     public GameObject petSpineEntity;
     public GameObject effectSpineEntity;
@@ -74,7 +74,7 @@ public class QuestBattleModel : NHGameObject {
     public UIButton tapButton;
 	protected bool isLoading = false;
 
-	public BattleResultDto battleResultDto;
+	public BattleWinDto battleResultDto;
 	public bool isWin = false;
 
 	public int testType = 0;
@@ -1844,7 +1844,7 @@ public class QuestBattleModel : NHGameObject {
         }
 	}
 
-    protected void SetRushLabel(){
+    public void SetRushLabel(){
     	rushLabel.text = mPRush.GetNowRushMess ();
     }
 
@@ -1852,7 +1852,7 @@ public class QuestBattleModel : NHGameObject {
     	restEnemyLabel.text = mPRush.GetRestEnemyMess ();
     }
 
-    protected void SetRestEnemyLifeBar() {
+    public void SetRestEnemyLifeBar() {
         float rest = 0f;
         int restMax = 0;
         foreach (GameObject tmp in enemyEntityList) {

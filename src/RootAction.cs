@@ -205,7 +205,7 @@ public class RootAction : NHGameObject {
     /// Codes for missing AP, BP, gems or character room open their own purchase dialogs. Any other
     /// code shows the server message and takes the action named in error.method.
     /// </summary>
-    public void ShowErrorPopUp (GameObject target, int error_code) {
+    public void ShowErrorPopUp (GameObject target, int error_code, Action endListener = null) {
         switch (error_code) {
         case 109001:
             ShowNoAPPopUp (false);
@@ -256,6 +256,7 @@ public class RootAction : NHGameObject {
                     SceneManager.Instance.GoToScene (Define.SCENE_ONLINE, "edit");
                 }
                 EndPopup (true);
+                if (endListener != null) endListener ();
             };
             popupEntity.Show ();
             break;
@@ -352,7 +353,7 @@ public class RootAction : NHGameObject {
     /// <summary>
     /// AP不足ポップアップ
     /// </summary>
-    public void ShowNoAPPopUp (bool isButton) {
+    public void ShowNoAPPopUp (bool isButton = true) {
         // isButton picks the wording for a player who pressed the refill button rather than one
         // who ran out, and both show the current gem count.
         var popupEntity = CreatePopUp (2, gameObject);
@@ -387,7 +388,7 @@ public class RootAction : NHGameObject {
     /// <summary>
     /// BP不足ポップアップ
     /// </summary>
-    public void ShowNoBPPopUp (bool isButton) {
+    public void ShowNoBPPopUp (bool isButton = true) {
         var popupEntity = CreatePopUp (2, gameObject);
         popupEntity.SetTitleLabel (Define.POPUP_MES_QUEST_NO_BP_TITLE);
         string _detail = string.Empty;

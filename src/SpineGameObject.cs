@@ -26,6 +26,8 @@ public class SpineGameObject : NorveRio.NHGameObject {
 		KNOCKBACK_OUT,
 		// 死亡
 		DEATH,
+		// 勝利
+		WIN,
 	}
 	
 	/// <summary>

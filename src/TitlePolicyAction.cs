@@ -116,7 +116,7 @@ public class TitlePolicyAction : RootAction {
 
     private void OnClickPlayRuleButton(){
         SoundManager.Instance.PlaySE (SoundDefine.SE_ENTER);
-        Application.OpenURL (Define.URL_SNKP_POLICY);
+        Application.OpenURL (Define.URL_LANRITEC_POLICY);
     }
 
     private void ChangeButtonMode(int mode){

@@ -141,7 +141,7 @@ namespace NorveRio {
 		}
 		
 		//　GameObjetをAddMoveする
-		protected void AddMoveTo(GameObject obj, float x,float y, float time, iTween.EaseType type){
+		protected void AddMoveTo(GameObject obj, float x,float y, float time, iTween.EaseType type = iTween.EaseType.linear){
 			Hashtable ht = new Hashtable();
 			// The target is the local position at call time plus the offset. Example: at (100, 50)
 			// with x 20 and y -10, the object moves to (120, 40).
@@ -191,7 +191,7 @@ namespace NorveRio {
 		}
 
 		// アルファをいじる
-		protected void SetAlphaTween(UISprite ui, float from, float to, float time, UITweener.Style style){
+		protected void SetAlphaTween(UISprite ui, float from, float to, float time, UITweener.Style style = UITweener.Style.Once){
 			
 			// Removes any earlier TweenAlpha so only the new one drives alpha. Destroy takes
 			// effect at frame end, so both components exist for the rest of this frame.
@@ -206,7 +206,7 @@ namespace NorveRio {
 			tween.PlayForward();
 		}
 		
-		protected void SetAlphaTween(UILabel ui, float from, float to, float time, UITweener.Style style){
+		protected void SetAlphaTween(UILabel ui, float from, float to, float time, UITweener.Style style = UITweener.Style.Once){
 			
 			Component c = ui.GetComponent<TweenAlpha>();
 			UnityEngine.Object.Destroy (c);
@@ -218,7 +218,7 @@ namespace NorveRio {
 			tween.PlayForward();
 		}
 
-		protected void SetAlphaTween(UIWidget ui, float from, float to, float time, UITweener.Style style){
+		protected void SetAlphaTween(UIWidget ui, float from, float to, float time, UITweener.Style style = UITweener.Style.Once){
 			
 			Component c = ui.GetComponent<TweenAlpha>();
 			UnityEngine.Object.Destroy (c);
@@ -232,7 +232,7 @@ namespace NorveRio {
 		}
 
 		// スケールを変更する
-		protected void SetScaleTween(GameObject ui, Vector3 from, Vector3 to, float time, UITweener.Style style){
+		protected void SetScaleTween(GameObject ui, Vector3 from, Vector3 to, float time, UITweener.Style style = UITweener.Style.Once){
 			
 			// Same rule as the alpha tweens: only one TweenScale per object at a time.
 			Component c = ui.GetComponent<TweenScale>();
@@ -247,7 +247,7 @@ namespace NorveRio {
 		}
 
 		// スケールを変更する
-		protected void SetScaleTween(UISprite ui, Vector3 from, Vector3 to, float time, UITweener.Style style){
+		protected void SetScaleTween(UISprite ui, Vector3 from, Vector3 to, float time, UITweener.Style style = UITweener.Style.Once){
 			
 			Component c = ui.GetComponent<TweenScale>();
 			UnityEngine.Object.Destroy (c);
@@ -261,7 +261,7 @@ namespace NorveRio {
 		}
 		
 		// スケールを変更する
-		protected void SetScaleTween(UI2DSprite ui, Vector3 from, Vector3 to, float time, UITweener.Style style){
+		protected void SetScaleTween(UI2DSprite ui, Vector3 from, Vector3 to, float time, UITweener.Style style = UITweener.Style.Once){
 			
 			Component c = ui.GetComponent<TweenScale>();
 			UnityEngine.Object.Destroy (c);
@@ -275,7 +275,7 @@ namespace NorveRio {
 		}
 
 		// スケールを変更する
-		protected void SetScaleTween(UILabel ui, Vector3 from, Vector3 to, float time, UITweener.Style style){
+		protected void SetScaleTween(UILabel ui, Vector3 from, Vector3 to, float time, UITweener.Style style = UITweener.Style.Once){
 			
 			Component c = ui.GetComponent<TweenScale>();
 			UnityEngine.Object.Destroy (c);
@@ -287,7 +287,7 @@ namespace NorveRio {
 			tween.PlayForward();
 		}
 
-		protected void SetRotateTween(UISprite ui, Vector3 from, Vector3 to, float time, UITweener.Style style){
+		protected void SetRotateTween(UISprite ui, Vector3 from, Vector3 to, float time, UITweener.Style style = UITweener.Style.Once){
 			
 			// Only one TweenRotation per object. From and to are Euler angles in degrees.
 			Component c = ui.GetComponent<TweenRotation>();
@@ -301,7 +301,7 @@ namespace NorveRio {
 			tween.PlayForward();
 		}
 		
-		protected void SetRotateTween(GameObject ui, Vector3 from, Vector3 to, float time, UITweener.Style style){
+		protected void SetRotateTween(GameObject ui, Vector3 from, Vector3 to, float time, UITweener.Style style = UITweener.Style.Once){
 			
 			Component c = ui.GetComponent<TweenRotation>();
 			UnityEngine.Object.Destroy (c);

@@ -6,7 +6,7 @@ namespace NorveRio{
 		public NHTransform () {}
 
 		// 座標をセットする
-		public void AddPositionX(GameObject obj, float x, bool isLocal){
+		public void AddPositionX(GameObject obj, float x, bool isLocal = true){
 			// isLocal picks parent space or world space. Only X changes.
 			Vector3 v = new Vector3 ();
 			if (isLocal) {
@@ -19,7 +19,7 @@ namespace NorveRio{
 		}
 		
 		//　座標をセットする
-		public void AddPositionY(GameObject obj, float y, bool isLocal){
+		public void AddPositionY(GameObject obj, float y, bool isLocal = true){
 			Vector3 v = new Vector3 ();
 			if (isLocal) {
 				v = obj.transform.localPosition;
@@ -31,7 +31,7 @@ namespace NorveRio{
 		}
 		
 		//　座標をセットする
-		public void AddPositionZ(GameObject obj, float z, bool isLocal){
+		public void AddPositionZ(GameObject obj, float z, bool isLocal = true){
 			Vector3 v = new Vector3 ();
 			if (isLocal) {
 				v = obj.transform.localPosition;
@@ -44,7 +44,7 @@ namespace NorveRio{
 
 
 		//　座標をセットする
-		public void SetPosition(GameObject obj, float x, float y, float z, bool isLocal){
+		public void SetPosition(GameObject obj, float x, float y, float z, bool isLocal = true){
 			if (isLocal) {
 				obj.transform.localPosition = new Vector3(x, y, z);
 			} else {

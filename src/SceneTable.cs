@@ -1,0 +1,91 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// What each scene holds, which own components a prefab carries where no code asks for them, and
+/// how many entries an inspector list holds. Everything else is a blank placeholder.
+/// </summary>
+public static class SceneTable
+{
+	public static void Register ()
+	{
+		Player.RegisterScene (Define.SCENE_LOGO, () => Screen (typeof(LoadedAction)));
+		Player.RegisterScene (Define.SCENE_TITLE, () => Screen (typeof(LoadedAction)));
+		Player.RegisterScene (Define.SCENE_USER_REGIST, () => Screen (typeof(LoadedAction)));
+		Player.RegisterScene (Define.SCENE_TUTORIAL, () => Screen (typeof(LoadedAction)));
+		Player.RegisterScene (Define.SCENE_MYPAGE, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
+		Player.RegisterScene (Define.SCENE_QUEST, () => { Player.Blank ("BackgroundPanel").transform.Find ("Map"); Player.Blank ("QUESTCamera", typeof(Camera)); Screen (typeof(LoadedAction), typeof(FooterAction)); });
+		Player.RegisterScene (Define.SCENE_UNIT, () => { Player.Blank ("EvolDirection", typeof(EvolDirection)); Screen (typeof(UnitAction), typeof(FooterAction)); });
+		Player.RegisterScene (Define.SCENE_GACHA, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
+		Player.RegisterScene (Define.SCENE_SHOP, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
+		Player.RegisterScene (Define.SCENE_ONLINE, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
+		Player.RegisterScene (Define.SCENE_MENU, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
+		Player.RegisterScene (Define.SCENE_QUEST_BATTLE, () => { Player.Blank ("QuestBattlePanel"); Battle (typeof(QuestBattleAction), typeof(QuestBattleModel)); });
+		Player.RegisterScene (Define.SCENE_ONLINE_BATTLE, () => Battle (typeof(OnlineBattleAction), typeof(OnlineBattleModel)));
+		Player.RegisterScene (Define.SCENE_TUTORIAL_BATTLE, () => Battle (typeof(TutorialBattleAction), typeof(TutorialBattleModel)));
+
+		Panel (Define.SCENE_LOGO, "top", typeof(LogoTopAction), typeof(LogoTopModel));
+		Panel (Define.SCENE_TITLE, "top", typeof(TitleTopAction), typeof(TitleTopModel));
+		Panel (Define.SCENE_TITLE, "policy", typeof(TitlePolicyAction));
+		Panel (Define.SCENE_TITLE, "download", typeof(TitleDownloadAction));
+		Panel (Define.SCENE_TUTORIAL, "intro", typeof(TutorialIntroAction), typeof(TutorialIntroModel));
+		Panel (Define.SCENE_USER_REGIST, "top", typeof(RegistUserAction), typeof(RegistUserModel));
+		Panel (Define.SCENE_TUTORIAL, "charaadd", typeof(CharaAddAction));
+		Panel (Define.SCENE_TUTORIAL, "comic", typeof(TutorialComicAction), typeof(TutorialComicModel));
+		Panel (Define.SCENE_MYPAGE, "top", typeof(MypageTopAction), typeof(MypageTopModel));
+		Panel (Define.SCENE_QUEST, "area", typeof(QuestAreaAction), typeof(QuestAreaModel));
+		Panel (Define.SCENE_QUEST, "edit", typeof(QuestEditAction), typeof(QuestEditModel));
+		Panel (Define.SCENE_QUEST, "edit2", typeof(QuestEditAction2), typeof(QuestEditModel));
+		Panel (Define.SCENE_QUEST, "treasure", typeof(QuestTreasureAction), typeof(QuestTreasureModel));
+		Panel (Define.SCENE_UNIT, "list", typeof(UnitListAction), typeof(UnitModel));
+		Panel (Define.SCENE_UNIT, "detail1", typeof(UnitDetail1Action), typeof(UnitModel));
+		Panel (Define.SCENE_UNIT, "detail2", typeof(UnitDetail2Action), typeof(UnitModel));
+		Panel (Define.SCENE_UNIT, "equip", typeof(UnitEquipAction), typeof(UnitModel));
+		Panel (Define.SCENE_UNIT, "party", typeof(UnitPartyAction), typeof(UnitPartyModel));
+		Panel (Define.SCENE_UNIT, "sell", typeof(UnitSellAction));
+		Panel (Define.SCENE_UNIT, "pet", typeof(UnitPetAction), typeof(UnitModel));
+		Panel (Define.SCENE_GACHA, "top", typeof(GachaTopAction), typeof(GachaModel));
+		Panel (Define.SCENE_GACHA, "ticket", typeof(GachaTicketAction), typeof(GachaModel));
+		Panel (Define.SCENE_GACHA, "rarecoinchara", typeof(GachaRarecoincharaAction), typeof(GachaModel));
+		Panel (Define.SCENE_GACHA, "rarecoinitem", typeof(GachaRarecoinitemAction), typeof(GachaModel));
+		Panel (Define.SCENE_GACHA, "effect", typeof(GachaEffectAction), typeof(GachaModel));
+		Panel (Define.SCENE_SHOP, "top", typeof(ShopTopAction), typeof(ShopTopModel));
+		Panel (Define.SCENE_ONLINE, "top", typeof(OnlineTopAction), typeof(OnlineTopModel));
+		Panel (Define.SCENE_ONLINE, "edit", typeof(OnlineEditAction), typeof(OnlineEditModel));
+		Player.RegisterPrefab ("Prefabs/Manager/EffectPoolManager", typeof(EffectPoolManager));
+		Player.RegisterPrefab ("takeoverPrefab", typeof(TitleTakeoverAction));
+		Player.RegisterPrefab ("passwordPrefab", typeof(MenuPasswordAction));
+		Player.RegisterPrefab ("Prefabs/UI/ja/Panel/unit/StrongPanel", typeof(UnitStrongAction), typeof(UnitModel));
+		Player.RegisterPrefab ("Prefabs/UI/ja/Panel/unit/EvolPanel", typeof(UnitEvolAction), typeof(UnitModel));
+
+		Player.RegisterList (typeof(CharaAddAction), "addCharaButtons", 4);
+		Player.RegisterList (typeof(MypageBannerEntity), "bannerEntityList", 3);
+		Player.RegisterList (typeof(EquipEntity), "mEquipButtonList", 3);
+	}
+
+	// A screen scene: the UI root with the panel parent, the footer where it shows, and the action
+	// that builds the panel.
+	static void Screen (Type loaded, Type footer = null)
+	{
+		Player.Blank ("UI Root", typeof(UIRoot)).transform.Find ("MainPanel");
+		if (footer != null) Player.Blank ("Footer Root", footer);
+		Player.Blank (loaded.Name, loaded);
+	}
+
+	// A battle scene: its action and model sit in the scene itself, beside the direction panel and
+	// the effect pool.
+	static void Battle (params Type[] action)
+	{
+		Player.Blank ("UI Root", typeof(UIRoot));
+		Player.Blank ("DirectionPanel");
+		Player.Blank ("EffectPoolManager", typeof(EffectPoolManager));
+		Player.Blank (action[0].Name, action);
+	}
+
+	// The panel prefab that SceneManager loads for these parts.
+	static void Panel (string scene, string parts, params Type[] components)
+	{
+		Player.RegisterPrefab (Define.SCENE_PREFAB_PATH + scene + "/" + CultureInfo.CurrentCulture.TextInfo.ToTitleCase (parts) + "Panel", components);
+	}
+}

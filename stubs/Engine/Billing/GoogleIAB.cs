@@ -1,0 +1,64 @@
+// Stand-in for the Prime31 Google IAB plugin: no store here, every purchase answers unpaid unless a test sells.
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+
+public class GoogleIAB
+{
+	private static bool selling;
+	private static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
+
+	// Tests only: makes purchaseProduct sell instead of answering unpaid.
+	public static void SellForTest(bool sell)
+	{
+		selling = sell;
+	}
+
+	public static void init(string publicKey)
+	{
+		if (GoogleIABManager.supported != null) GoogleIABManager.supported();
+	}
+
+	public static void setAutoVerifySignatures(bool shouldVerify) { }
+
+	public static void unbindService() { }
+
+	public static void queryInventory(string[] skus)
+	{
+		List<GoogleSkuInfo> rows = new List<GoogleSkuInfo>();
+		foreach (string sku in skus ?? new string[0]) rows.Add(new GoogleSkuInfo { productId = sku });
+		if (GoogleIABManager.inventory != null) GoogleIABManager.inventory(new List<GooglePurchase>(owned), rows);
+	}
+
+	public static void purchaseProduct(string sku, string developerPayload)
+	{
+		if (!selling)
+		{
+			if (GoogleIABManager.failed != null) GoogleIABManager.failed("Purchase failed: not paid", 1);
+			return;
+		}
+		string order = Guid.NewGuid().ToString("N");
+		GooglePurchase purchase = new GooglePurchase { productId = sku, developerPayload = developerPayload };
+		purchase.originalJson = JsonSerializer.Serialize(new Dictionary<string, object> {
+			{ "orderId", order }, { "productId", sku }, { "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },
+			{ "purchaseState", 0 }, { "developerPayload", developerPayload }, { "purchaseToken", order } });
+		purchase.signature = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(purchase.originalJson)));
+		owned.Add(purchase);
+		if (GoogleIABManager.awaiting != null) GoogleIABManager.awaiting(purchase.originalJson, purchase.signature);
+		if (GoogleIABManager.succeeded != null) GoogleIABManager.succeeded(purchase);
+	}
+
+	public static void consumeProduct(string sku)
+	{
+		GooglePurchase purchase = owned.Find(p => p.productId == sku);
+		if (purchase == null)
+		{
+			if (GoogleIABManager.consumeFailed != null) GoogleIABManager.consumeFailed("Item not owned: " + sku);
+			return;
+		}
+		owned.Remove(purchase);
+		if (GoogleIABManager.consumed != null) GoogleIABManager.consumed(purchase);
+	}
+}
