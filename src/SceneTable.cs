@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -56,12 +57,32 @@ public static class SceneTable
 		Player.RegisterPrefab ("Prefabs/Manager/EffectPoolManager", typeof(EffectPoolManager));
 		Player.RegisterPrefab ("takeoverPrefab", typeof(TitleTakeoverAction));
 		Player.RegisterPrefab ("passwordPrefab", typeof(MenuPasswordAction));
+		Player.RegisterPrefab ("passwordPrefab", typeof(MenuPasswordAction));
 		Player.RegisterPrefab ("Prefabs/UI/ja/Panel/unit/StrongPanel", typeof(UnitStrongAction), typeof(UnitModel));
 		Player.RegisterPrefab ("Prefabs/UI/ja/Panel/unit/EvolPanel", typeof(UnitEvolAction), typeof(UnitModel));
 
 		Player.RegisterList (typeof(CharaAddAction), "addCharaButtons", 4);
+		Player.RegisterList (typeof(TutorialBattleModel), "battleIconButtonList", 6);
 		Player.RegisterList (typeof(MypageBannerEntity), "bannerEntityList", 3);
+		// The login bonus card's grid holds its seven stamp cells, each with its parts under one object that SetNoData hides.
+		Transform stamps = ((GameObject)Resources.Load ("Prefabs/Entity/Direction/LoginBonusDirection")).GetComponent<LoginBonusDirection> ().grid.transform;
+		for (int i = 0; i < 7; i++) {
+			Transform cell = stamps.Find ("LoginStampEntity" + i);
+			cell.GetComponent<LoginStampEntity> ();
+			List<Transform> parts = new List<Transform> ();
+			foreach (Transform part in cell) parts.Add (part);
+			Transform inner = cell.Find ("Cell");
+			foreach (Transform part in parts) part.parent = inner;
+		}
 		Player.RegisterList (typeof(EquipEntity), "mEquipButtonList", 3);
+		Player.RegisterList (typeof(ShopTopAction), "diaList", 3);
+		// The shop's row placeholders are named after the shop ids they show.
+		List<GameObject> dias = ((GameObject)Resources.Load (Define.SCENE_PREFAB_PATH + Define.SCENE_SHOP + "/TopPanel")).GetComponent<ShopTopAction> ().diaList;
+		for (int i = 0; i < dias.Count; i++) dias[i].name = (i + 1).ToString ();
+		Player.RegisterList (typeof(GachaDirection), "gacha_circles", 4);
+		Player.RegisterList (typeof(GachaDirection), "gacha_rares", 4);
+		Player.RegisterList (typeof(DeckEntity), "partyEntityList", 5);
+		Player.RegisterList (typeof(PartyEntity), "charaIconObjList", 5);
 	}
 
 	// A screen scene: the UI root with the panel parent, the footer where it shows, and the action

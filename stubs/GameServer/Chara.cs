@@ -88,7 +88,7 @@ namespace GameServer
 			return Data(r.User, "t_accessories");
 		}
 
-		// Each level costs its m_chara_status row's req_money, up to the unit's level cap.
+		// Each level costs the req_money of its m_chara_status row for the unit's rarity, up to the unit's level cap.
 		Dictionary<string, object> Strong(Req r, int add)
 		{
 			User u = r.User;
@@ -96,7 +96,8 @@ namespace GameServer
 			if (c == null) return Fail(110001);
 			if (add <= 0) return Fail(110006);
 			if (c.level + add > c.max_level) return Fail(110004);
-			ulong cost = (ulong)Rows("m_chara_status").Where(x => I(x, "level") > c.level && I(x, "level") <= c.level + add).Sum(x => I(x, "req_money"));
+			int rare = I(Row("m_chara", c.m_chara_id), "m_rare_id");
+			ulong cost = (ulong)Rows("m_chara_status").Where(x => I(x, "m_rare_id") == rare && I(x, "level") > c.level && I(x, "level") <= c.level + add).Sum(x => I(x, "req_money"));
 			if (u.t_user.money < cost) return Fail(110005);
 			u.t_user.money -= cost;
 			c.level += add;

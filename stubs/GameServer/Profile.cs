@@ -28,12 +28,14 @@ namespace GameServer
 
 		Dictionary<string, object> ChangeInfo(Req r)
 		{
-			string name = r.Str("name");
+			// The profile family of the name codes (107001 NG word, 107002 too long, 107003 empty), then the comment's (107007 NG word, 107008 too long).
+			string name = r.Str("name"), hitokoto = r.Str("hitokoto");
 			int code = CheckName(name);
-			if (code == 0 && r.Str("hitokoto").Length > HITOKOTO_MAX) code = 101005;
-			if (code != 0) return Fail(code);
+			if (code != 0) return Fail(code + 6000);
+			if (Rows("m_ng_word").Any(x => hitokoto.Contains(S(x, "value")))) return Fail(107007);
+			if (hitokoto.Length > HITOKOTO_MAX) return Fail(107008);
 			r.User.t_user.name = name;
-			r.User.t_user.hitokoto = r.Str("hitokoto");
+			r.User.t_user.hitokoto = hitokoto;
 			r.User.t_chara.ForEach(x => x.user_name = name);
 			return Data(r.User, "t_user");
 		}
@@ -42,7 +44,7 @@ namespace GameServer
 		Dictionary<string, object> MakePassword(Req r)
 		{
 			string pass = r.Str("pass");
-			if (pass.Length < 4 || pass.Length > 16 || !pass.All(char.IsAsciiLetterOrDigit)) return Fail(101005);
+			if (pass.Length < 4 || pass.Length > 16 || !pass.All(char.IsAsciiLetterOrDigit)) return Fail(107004);
 			r.User.pass = pass;
 			return Data(r.User, "t_user");
 		}

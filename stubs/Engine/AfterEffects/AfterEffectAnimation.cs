@@ -17,7 +17,8 @@ public class AESpriteFootage : AEFootage
 public class AfterEffectAnimation : EventDispatcher
 {
 	const float FrameTime = 1f / 30f;
-	const int Frames = 30;
+	// A second and a half: past the highest frame callers cue in a played timeline (the gacha circle's 40, looping from 41).
+	const int Frames = 45;
 	public Action OnAnimationComplete;
 	public Action<int> OnEnterFrame;
 	public bool Loop;

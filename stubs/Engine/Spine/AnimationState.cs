@@ -26,13 +26,14 @@ namespace Spine
 		public List<Animation> animations = new List<Animation>();
 		bool blank;
 
-		// Without skeleton data any name is an animation of one second.
+		// Without skeleton data any name is an animation of one second; an attack's sound and hit come at its middle.
 		public Animation FindAnimation(string animationName)
 		{
 			Animation a = animations.Find(x => x.name == animationName);
 			if (a == null && blank)
 			{
 				a = new Animation(animationName, 1f);
+				if (animationName.EndsWith("attack")) a.events.AddRange(new[] { (0.5f, new Event("se1")), (0.5f, new Event("hit")) });
 				animations.Add(a);
 			}
 			return a;

@@ -9,6 +9,9 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> comps = new List<Component>();
 		internal bool selfActive = true, blank, asset, keep;
+		// The component whose null field this blank child stands for; asked for that component, the child answers it
+		// (in an asset such a field mostly points at the component's own object, e.g. a button script's UIButton).
+		internal Component owner;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false, false) { }
@@ -48,6 +51,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = comps.FirstOrDefault(type.IsInstanceOfType);
+			if (c == null && blank && type.IsInstanceOfType(owner)) return owner;
 			return c == null && blank && !type.IsAbstract ? Player.Add(this, type) : c;
 		}
 		public T[] GetComponentsInChildren<T>() where T : Component { return Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().ToArray(); }
@@ -60,7 +64,7 @@ namespace UnityEngine
 		{
 			for (Transform t = transform; t != null; t = t.parent)
 				if (t.gameObject.activeInHierarchy && t.gameObject.comps.OfType<T>().FirstOrDefault() is T c) return c;
-			return null;
+			return blank ? GetComponent<T>() : null;
 		}
 
 		public void SendMessage(string methodName, object value = null)

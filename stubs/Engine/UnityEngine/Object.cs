@@ -26,12 +26,7 @@ namespace UnityEngine
 			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
 			if (g != null) g.transform.Root().gameObject.keep = true;
 		}
-		public static Object Instantiate(Object original)
-		{
-			if (original is GameObject g) return Player.Clone(g);
-			if (original is Component c) return Player.Clone(c.gameObject).comps[c.gameObject.comps.IndexOf(c)];
-			return (Object)original.MemberwiseClone();
-		}
+		public static Object Instantiate(Object original) { return Player.Clone((GameObject)original); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static Object[] FindObjectsOfType(Type type)
 		{

@@ -266,8 +266,9 @@ namespace UnityEngine
 		}
 
 		// A component added to a blank object is read as from an asset: strings and lists are never null,
-		// registered lists get their entries, and each null reference field gets a blank child (or the
-		// ancestor's component of that type, which ends a loop of types).
+		// registered lists get their entries, a field named as a registered prefab holds that prefab, and each
+		// other null reference field gets a blank child (or the ancestor's component of that type, which ends
+		// a loop of types).
 		static void Fill(Component c)
 		{
 			foreach (FieldInfo f in Fields(c.GetType()))
@@ -281,26 +282,27 @@ namespace UnityEngine
 					IList list = ft.IsArray ? Array.CreateInstance(et, n) : (IList)Activator.CreateInstance(ft);
 					for (int i = 0; i < n; i++)
 					{
-						object e = et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) ? Child(c.go, f.Name + i, et)
+						object e = et == typeof(GameObject) || typeof(Component).IsAssignableFrom(et) ? Child(c, f.Name + i, et)
 							: et == typeof(string) ? "" : et.IsValueType || et.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(et) : null;
 						if (ft.IsArray) list[i] = e; else list.Add(e);
 					}
 					f.SetValue(c, list);
 				}
 				else if (v == null && ft == typeof(string)) f.SetValue(c, "");
+				else if (v == null && ft == typeof(GameObject) && prefabs.ContainsKey(f.Name)) f.SetValue(c, Load(f.Name));
 				else if (v == null && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract))
 				{
 					Transform up = c.transform.parent;
 					while (up != null && !up.go.comps.Any(ft.IsInstanceOfType)) up = up.parent;
-					f.SetValue(c, up != null ? up.go.comps.First(ft.IsInstanceOfType) : Child(c.go, f.Name, ft));
+					f.SetValue(c, up != null ? up.go.comps.First(ft.IsInstanceOfType) : Child(c, f.Name, ft));
 				}
 			}
 		}
 
-		static object Child(GameObject g, string name, Type type)
+		static object Child(Component owner, string name, Type type)
 		{
-			var ch = new GameObject(name, true, g.asset);
-			ch.transform.parent = g.transform;
+			var ch = new GameObject(name, true, owner.go.asset) { owner = owner };
+			ch.transform.parent = owner.transform;
 			return type == typeof(GameObject) ? ch : (object)ch.GetComponent(type);
 		}
 
@@ -311,9 +313,12 @@ namespace UnityEngine
 			building++;
 			GameObject copy = Copy(src, null, map);
 			foreach (var kv in map)
+			{
 				if (kv.Key is Component from && !(from is Transform))
 					foreach (FieldInfo f in Fields(from.GetType()))
 						if (Kept(f.FieldType)) f.SetValue(kv.Value, Map(f.GetValue(from), map));
+				if (kv.Key is GameObject og && og.owner != null) ((GameObject)kv.Value).owner = (Component)Map(og.owner, map);
+			}
 			building--;
 			copy.name = src.name + "(Clone)";
 			Wake(copy);
