@@ -23,7 +23,7 @@ public static class SceneTable
 		Player.RegisterScene (Define.SCENE_ONLINE, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_MENU, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_QUEST_BATTLE, () => { Player.Blank ("QuestBattlePanel"); Battle (typeof(QuestBattleAction), typeof(QuestBattleModel)); });
-		Player.RegisterScene (Define.SCENE_ONLINE_BATTLE, () => Battle (typeof(OnlineBattleAction), typeof(OnlineBattleModel)));
+		Player.RegisterScene (Define.SCENE_ONLINE_BATTLE, () => { Player.Blank ("Footer Root", typeof(FooterAction)); Battle (typeof(OnlineBattleAction), typeof(OnlineBattleModel)); });
 		Player.RegisterScene (Define.SCENE_TUTORIAL_BATTLE, () => Battle (typeof(TutorialBattleAction), typeof(TutorialBattleModel)));
 
 		Panel (Define.SCENE_LOGO, "top", typeof(LogoTopAction), typeof(LogoTopModel));
@@ -54,15 +54,24 @@ public static class SceneTable
 		Panel (Define.SCENE_SHOP, "top", typeof(ShopTopAction), typeof(ShopTopModel));
 		Panel (Define.SCENE_ONLINE, "top", typeof(OnlineTopAction), typeof(OnlineTopModel));
 		Panel (Define.SCENE_ONLINE, "edit", typeof(OnlineEditAction), typeof(OnlineEditModel));
+		Panel (Define.SCENE_MENU, "item", typeof(MenuItemAction), typeof(MenuModel));
+		Panel (Define.SCENE_MENU, "comic", typeof(MenuComicAction));
 		Player.RegisterPrefab ("Prefabs/Manager/EffectPoolManager", typeof(EffectPoolManager));
 		Player.RegisterPrefab ("takeoverPrefab", typeof(TitleTakeoverAction));
-		Player.RegisterPrefab ("passwordPrefab", typeof(MenuPasswordAction));
 		Player.RegisterPrefab ("passwordPrefab", typeof(MenuPasswordAction));
 		Player.RegisterPrefab ("Prefabs/UI/ja/Panel/unit/StrongPanel", typeof(UnitStrongAction), typeof(UnitModel));
 		Player.RegisterPrefab ("Prefabs/UI/ja/Panel/unit/EvolPanel", typeof(UnitEvolAction), typeof(UnitModel));
 
+		Player.RegisterList (typeof(FadeOutDirection), "loadingSprites", 4);
 		Player.RegisterList (typeof(CharaAddAction), "addCharaButtons", 4);
-		Player.RegisterList (typeof(TutorialBattleModel), "battleIconButtonList", 6);
+		Player.RegisterList (typeof(QuestBattleModel), "battleIconButtonList", 6);
+		Player.RegisterList (typeof(BGEntity), "skyList", 3);
+		Player.RegisterList (typeof(BGEntity), "bgList", 3);
+		Player.RegisterList (typeof(TutorialLilyEntity), "maskSprites", 7);
+		// The battle result's chest and item places.
+		Player.RegisterPrefab ("battleResultEntity", typeof(BattleResultEntity));
+		BattleResultEntity result = ((GameObject)Resources.Load ("battleResultEntity")).GetComponent<BattleResultEntity> ();
+		for (int i = 0; i < 5; i++) { result.tresureGrid.transform.Find ("Tresure" + i); result.itemGrid.transform.Find ("Item" + i); }
 		Player.RegisterList (typeof(MypageBannerEntity), "bannerEntityList", 3);
 		// The login bonus card's grid holds its seven stamp cells, each with its parts under one object that SetNoData hides.
 		Transform stamps = ((GameObject)Resources.Load ("Prefabs/Entity/Direction/LoginBonusDirection")).GetComponent<LoginBonusDirection> ().grid.transform;
@@ -75,14 +84,27 @@ public static class SceneTable
 			foreach (Transform part in parts) part.parent = inner;
 		}
 		Player.RegisterList (typeof(EquipEntity), "mEquipButtonList", 3);
+		// The sell tray's grid holds its sixteen slots.
+		Transform tray = ((GameObject)Resources.Load (Define.SCENE_PREFAB_PATH + Define.SCENE_UNIT + "/SellPanel")).GetComponent<UnitSellAction> ().sellEntity.grid.transform;
+		for (int i = 0; i < 16; i++) tray.Find ("slot" + i);
 		Player.RegisterList (typeof(ShopTopAction), "diaList", 3);
 		// The shop's row placeholders are named after the shop ids they show.
 		List<GameObject> dias = ((GameObject)Resources.Load (Define.SCENE_PREFAB_PATH + Define.SCENE_SHOP + "/TopPanel")).GetComponent<ShopTopAction> ().diaList;
 		for (int i = 0; i < dias.Count; i++) dias[i].name = (i + 1).ToString ();
 		Player.RegisterList (typeof(GachaDirection), "gacha_circles", 4);
 		Player.RegisterList (typeof(GachaDirection), "gacha_rares", 4);
+		// The rare-coin screens' trade buttons and item places are named after the units and items they offer.
+		Player.RegisterList (typeof(GachaRarecoincharaAction), "tradeButtonList", 5);
+		Player.RegisterList (typeof(ItemTradeListEntity), "itemTradeObjList", 3);
+		string[] units = { "3", "7", "11", "15", "20" }, items = { "1", "3", "5" };
+		GameObject gacha = (GameObject)Resources.Load (Define.SCENE_PREFAB_PATH + Define.SCENE_GACHA + "/RarecoincharaPanel");
+		for (int i = 0; i < units.Length; i++) gacha.GetComponent<GachaRarecoincharaAction> ().tradeButtonList[i].name = units[i];
+		gacha = (GameObject)Resources.Load (Define.SCENE_PREFAB_PATH + Define.SCENE_GACHA + "/RarecoinitemPanel");
+		for (int i = 0; i < items.Length; i++) gacha.GetComponent<GachaRarecoinitemAction> ().itemTradeListEntity.itemTradeObjList[i].name = items[i];
 		Player.RegisterList (typeof(DeckEntity), "partyEntityList", 5);
 		Player.RegisterList (typeof(PartyEntity), "charaIconObjList", 5);
+		Player.RegisterList (typeof(ItemNumListEntity), "itemNumList", 19);
+		Player.RegisterList (typeof(MangaEntity), "comicList", 4);
 	}
 
 	// A screen scene: the UI root with the panel parent, the footer where it shows, and the action
@@ -100,6 +122,7 @@ public static class SceneTable
 	{
 		Player.Blank ("UI Root", typeof(UIRoot));
 		Player.Blank ("DirectionPanel");
+		Player.Blank ("BattleCamera", typeof(Camera), typeof(AutoFocusCamera));
 		Player.Blank ("EffectPoolManager", typeof(EffectPoolManager));
 		Player.Blank (action[0].Name, action);
 	}

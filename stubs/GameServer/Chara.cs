@@ -61,7 +61,7 @@ namespace GameServer
 		}
 
 		// The accessory goes into an empty slot (before 0, while the unit's level allows another) or
-		// takes the place of the one equipped before.
+		// takes the place of the one equipped before; one worn by another unit moves over.
 		Dictionary<string, object> Equip(Req r)
 		{
 			User u = r.User;
@@ -72,7 +72,7 @@ namespace GameServer
 			TAccessories before = u.t_accessories.FirstOrDefault(x => x.id == beforeId && x.equip_t_chara_id == c.id);
 			if (after == null || beforeId != 0 && before == null) return Fail(110002);
 			int max = I(Rows("m_chara_status").First(x => I(x, "level") == c.level), "max_accessories");
-			if (after.equip_t_chara_id != 0 || before == null && u.t_accessories.Count(x => x.equip_t_chara_id == c.id) >= max) return Fail(110003);
+			if (before == null && after.equip_t_chara_id != c.id && u.t_accessories.Count(x => x.equip_t_chara_id == c.id) >= max) return Fail(110003);
 			if (before != null) before.equip_t_chara_id = 0;
 			after.equip_t_chara_id = c.id;
 			return Data(u, "t_accessories");

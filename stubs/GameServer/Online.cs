@@ -31,7 +31,7 @@ namespace GameServer
 			ulong id = u.t_online != null && u.t_online.id == r.Id("t_online_id") ? u.t_online.id : NewId();
 			u.t_online = new TOnline { id = id, t_user_id_2p = u.t_user.id, owner_score = u.t_online_score_log.score, room_status = 1 };
 			Dictionary<string, object> d = Data(u, "t_online");
-			d["player_num"] = 1;
+			d["player_num"] = 2;
 			return d;
 		}
 

@@ -31,6 +31,16 @@ public sealed class GameSession : IDisposable
 		}
 	}
 
+	// The server stand-in (started on first use), to seed a user and read what it then holds.
+	public static GameServer.Server Server { get { return Port != 0 ? server : null; } }
+
+	// In-process tests' PlayerPrefs go to a temporary data folder, not into the server stand-in's data folder beside the tests.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void InProcessData()
+	{
+		if (Environment.GetEnvironmentVariable("GAME_DATA") == null) Environment.SetEnvironmentVariable("GAME_DATA", Directory.CreateTempSubdirectory("game").FullName);
+	}
+
 	public GameSession(string dataDir = null)
 	{
 		DataDir = dataDir ?? Directory.CreateTempSubdirectory("game").FullName;

@@ -1,7 +1,7 @@
-// Stand-in for the Tapjoy SDK wrapper on the ZENNEMEXMgr object: accepts the call, shows no offer wall.
+// Stand-in for the Tapjoy SDK wrapper on the ZENNEMEXMgr object: logs the offer wall call, shows no wall.
 using UnityEngine;
 
 public class TapjoyApp : MonoBehaviour
 {
-	public void OnShowOffers() { }
+	public void OnShowOffers() { Debug.Log("Tapjoy offer wall"); }
 }

@@ -1,8 +1,6 @@
 // Stand-in for the Prime31 Google IAB plugin: no store here, every purchase answers unpaid unless a test sells.
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
-using System.Text;
 using System.Text.Json;
 
 public class GoogleIAB
@@ -44,7 +42,7 @@ public class GoogleIAB
 		purchase.originalJson = JsonSerializer.Serialize(new Dictionary<string, object> {
 			{ "orderId", order }, { "productId", sku }, { "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() },
 			{ "purchaseState", 0 }, { "developerPayload", developerPayload }, { "purchaseToken", order } });
-		purchase.signature = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes(purchase.originalJson)));
+		purchase.signature = "billing-stand-in-test-sale";
 		owned.Add(purchase);
 		if (GoogleIABManager.awaiting != null) GoogleIABManager.awaiting(purchase.originalJson, purchase.signature);
 		if (GoogleIABManager.succeeded != null) GoogleIABManager.succeeded(purchase);

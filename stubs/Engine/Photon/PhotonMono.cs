@@ -1,4 +1,4 @@
-// Stand-in for Photon PUN's update loop (PhotonMono): delivers queued answers on a later frame to the scripts' methods of that name.
+// Stand-in for Photon PUN's update loop (PhotonMono): delivers queued answers on a later frame (or after a network delay) to the scripts' methods of that name.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,9 +7,9 @@ internal class PhotonMono : UnityEngine.MonoBehaviour
 {
 	private static PhotonMono runner;
 	private static int frame;
-	private static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
+	private static readonly List<(int frame, float due, Action answer)> pending = new List<(int, float, Action)>();
 
-	internal static void Later(Action answer)
+	internal static void Later(Action answer, float seconds = 0f)
 	{
 		if (runner == null)
 		{
@@ -17,7 +17,7 @@ internal class PhotonMono : UnityEngine.MonoBehaviour
 			DontDestroyOnLoad(go);
 			runner = go.AddComponent<PhotonMono>();
 		}
-		pending.Add(new KeyValuePair<int, Action>(frame, answer));
+		pending.Add((frame, Time.realtimeSinceStartup + seconds, answer));
 	}
 
 	internal static void Clear()
@@ -27,9 +27,9 @@ internal class PhotonMono : UnityEngine.MonoBehaviour
 
 	void Update()
 	{
-		while (pending.Count > 0 && pending[0].Key < frame)
+		while (pending.Count > 0 && pending[0].frame < frame && pending[0].due <= Time.realtimeSinceStartup)
 		{
-			Action answer = pending[0].Value;
+			Action answer = pending[0].answer;
 			pending.RemoveAt(0);
 			answer();
 		}

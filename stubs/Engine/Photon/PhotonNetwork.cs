@@ -25,7 +25,8 @@ public static class PhotonNetwork
 	{
 		if (state != PeerState.PeerCreated && state != PeerState.Disconnected) return false;
 		state = PeerState.ConnectingToMasterserver;
-		PhotonMono.Later(() => { state = PeerState.JoinedLobby; PhotonMono.Send("OnJoinedLobby"); });
+		// Reaching the master server and its lobby takes a network round or two.
+		PhotonMono.Later(() => { state = PeerState.JoinedLobby; PhotonMono.Send("OnJoinedLobby"); }, 2f);
 		return true;
 	}
 

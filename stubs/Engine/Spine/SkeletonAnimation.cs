@@ -38,6 +38,9 @@ public class SkeletonRenderer : MonoBehaviour
 	public SkeletonDataAsset skeletonDataAsset;
 	public string initialSkinName;
 
+	// A copy (Instantiate) builds its state from the data again.
+	void Awake() { Reset(); }
+
 	public virtual void Reset()
 	{
 		if (skeletonDataAsset != null) skeletonDataAsset.GetSkeletonData(false);

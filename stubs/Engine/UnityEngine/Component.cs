@@ -5,7 +5,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject go;
-		internal bool awoken, started;
+		internal bool awoken, started, placeholder;
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }

@@ -50,6 +50,8 @@ namespace UnityEngine
 						if (g != null) Send(g, "OnPress", false);
 					});
 					break;
+				// The app leaves the screen and comes back: every active script hears OnApplicationPause(true), then (false).
+				case "resume": foreach (bool p in new[] { true, false }) foreach (GameObject g in Player.Roots()) Pause(g, p); break;
 				case "quit": Player.Stop(); break;
 				default: Console.Out.WriteLine("unknown command: " + cmd); break;
 			}
@@ -57,10 +59,13 @@ namespace UnityEngine
 
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-		// The first active object with that name or path end; a disabled collider lets the touch through to nothing.
+		// The first active object with that name or path end (NAME#N: the Nth, among a list's entries made from
+		// one prefab); a disabled collider lets the touch through to nothing.
 		static void Touch(string name, Action<GameObject> touch)
 		{
-			GameObject g = GameObject.Find(name);
+			int k = name.LastIndexOf('#'), n;
+			if (k < 1 || !int.TryParse(name.Substring(k + 1), out n)) n = 1; else name = name.Substring(0, k);
+			GameObject g = GameObject.FindAll(name).Skip(n - 1).FirstOrDefault();
 			if (g == null) Console.Out.WriteLine("no such object: " + name);
 			else if (!g.comps.OfType<Collider2D>().Any(c => !c.enabled)) touch(g);
 		}
@@ -69,6 +74,13 @@ namespace UnityEngine
 		static void Send(GameObject g, string message, object arg)
 		{
 			foreach (Component c in g.comps.ToArray()) if (c is MonoBehaviour && !c.dead) Player.Send(c, message, arg);
+		}
+
+		static void Pause(GameObject g, bool paused)
+		{
+			if (!g.activeInHierarchy) return;
+			Send(g, "OnApplicationPause", paused);
+			foreach (Transform t in g.transform) Pause(t.gameObject, paused);
 		}
 
 		static void Print(GameObject g, int depth)

@@ -38,7 +38,14 @@ namespace UnityEngine
 		public int layer { get; set; }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
-		public T AddComponent<T>() where T : Component { return (T)Player.Add(this, typeof(T)); }
+		// A placeholder that code asked a blank object for before adding that component is the one it adds.
+		public T AddComponent<T>() where T : Component
+		{
+			Component c = comps.FirstOrDefault(x => x.placeholder && x.GetType() == typeof(T));
+			if (c == null) return (T)Player.Add(this, typeof(T));
+			c.placeholder = false;
+			return (T)c;
+		}
 		public Component AddComponent(string className)
 		{
 			Type t = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(x => x != null);
@@ -52,7 +59,8 @@ namespace UnityEngine
 		{
 			Component c = comps.FirstOrDefault(type.IsInstanceOfType);
 			if (c == null && blank && type.IsInstanceOfType(owner)) return owner;
-			return c == null && blank && !type.IsAbstract ? Player.Add(this, type) : c;
+			if (c == null && blank && !type.IsAbstract) (c = Player.Add(this, type)).placeholder = true;
+			return c;
 		}
 		public T[] GetComponentsInChildren<T>() where T : Component { return Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() where T : Component
@@ -76,7 +84,10 @@ namespace UnityEngine
 			if (!any) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public static GameObject Find(string name)
+		public static GameObject Find(string name) { return FindAll(name).FirstOrDefault(); }
+
+		// Every active object with that name or path end, in tree order (the console's NAME#N picks one).
+		internal static IEnumerable<GameObject> FindAll(string name)
 		{
 			string[] path = name.TrimStart('/').Split('/');
 			foreach (GameObject g in Player.Roots().SelectMany(r => r.Tree()))
@@ -85,9 +96,8 @@ namespace UnityEngine
 				Transform t = g.transform;
 				int i = path.Length - 1;
 				while (i >= 0 && t != null && t.name == path[i]) { t = t.parent; i--; }
-				if (i < 0 && (!name.StartsWith("/") || t == null)) return g;
+				if (i < 0 && (!name.StartsWith("/") || t == null)) yield return g;
 			}
-			return null;
 		}
 
 		internal IEnumerable<GameObject> Tree()

@@ -1,0 +1,206 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using Xunit;
+
+// The ranked online battle from the start, as a returning user (the title/tutorial path is its own area's
+// test): registered on the server stand-in and logged in today, its terminal id and tutorial flag in the
+// data folder's PlayerPrefs; then the rules the battle's result rests on, against the server stand-in.
+public class OnlineJobsTests
+{
+	static readonly HttpClient http = new HttpClient();
+
+	static string Post(string path, string terminal, string form)
+	{
+		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
+			{ Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded") };
+		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
+		return http.Send(request).Content.ReadAsStringAsync().Result;
+	}
+
+	static string Register(Action<GameServer.User> change = null)
+	{
+		string terminal = (string)JsonNode.Parse(Post("title/regist_user", null, "name=Rival"))["data_list"]["t_terminal_id"];
+		Post("tutorial/chara_add", terminal, "m_chara_id=1");
+		Post("title/login", terminal, "");
+		Held(terminal, change);
+		return terminal;
+	}
+
+	static GameServer.User Held(string terminal, Action<GameServer.User> change = null)
+	{
+		lock (GameSession.Server.users)
+		{
+			GameServer.User u = GameSession.Server.users[terminal];
+			if (change != null) change(u);
+			return u;
+		}
+	}
+
+	// The program started for that user, from my page's battle button to the online top (its comic shown once).
+	static GameSession OnlineTop(string terminal)
+	{
+		string dir = Directory.CreateTempSubdirectory("game").FullName;
+		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
+		GameSession g = new GameSession(dir);
+		g.WaitFor("gameStartButton");
+		g.Send("wait 2");
+		g.Send("tap gameStartButton");
+		g.WaitFor("POPUP_MES_DL_END", 90);
+		g.Send("tap yesButton");
+		g.WaitFor("onlineButton");
+		g.Send("wait 1");
+		g.Send("tap onlineButton");
+		g.WaitFor("battleEditButton");
+		return g;
+	}
+
+	static GameSession OnlineEdit(string terminal)
+	{
+		GameSession g = OnlineTop(terminal);
+		g.Send("tap GetRewardPopup/okButton");
+		g.Send("tap battleEditButton");
+		g.WaitFor("MatchStartButton");
+		g.Send("wait 1");
+		return g;
+	}
+
+	[Fact]
+	public void OnlineTopShowsScoreAndNextRewardAndWithoutBpRefillsIt()
+	{
+		string t = Register(u => { u.t_user.bp = 0; u.t_online_score_log.score = 10; });
+		using (GameSession g = OnlineTop(t))
+		{
+			string s = g.Send("screen");
+			Assert.Contains("scoreVLabel label=\"10\"", s);
+			Assert.Contains("CharNameLabel label=\"Monk\"", s);
+			Assert.Contains("vLabel label=\"0 / 3\"", s);
+			Assert.Contains("COMIC_POPUPLIST_11", s);
+			g.Send("tap GetRewardPopup/okButton");
+			g.Send("tap bpEntity/addButton");
+			Assert.Contains("POPUP_MES_QUEST_BP_BUTTON_DETAIL", g.Send("screen"));
+			g.Send("tap yesButton");
+			Assert.Contains("vLabel label=\"3 / 3\"", g.WaitFor("vLabel label=\"3 / 3\""));
+			GameServer.TUser held = Held(t).t_user;
+			Assert.Equal(3, held.bp);
+			Assert.Equal(45, held.free_dia_num + held.dia_num);
+		}
+	}
+
+	[Fact]
+	public void OnlineEditSavesThePartyAndThePet()
+	{
+		string t = Register(u => u.t_pet.Add(new GameServer.TPet { id = 777, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
+		using (GameSession g = OnlineEdit(t))
+		{
+			g.Send("tap partyEntityList1/button");
+			g.Send("tap grid/charaIconPrefab/button");
+			g.Send("tap changeCharaPrefab/okButton");
+			g.Send("wait 2");
+			g.Send("tap petIconEntity/button");
+			g.Send("tap grid/charaIconPrefab/button");
+			g.Send("tap changeCharaPrefab/okButton");
+			g.Send("wait 2");
+			Assert.DoesNotContain("backButton button(disabled)", g.Send("screen"));
+			GameServer.User held = Held(t);
+			Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 2).t_chara_id_1);
+			Assert.Equal(1, held.t_pet[0].deck);
+		}
+	}
+
+	[Fact]
+	public void MatchingMakesTheRoomAndTheBattleRunsToItsResultThenRematches()
+	{
+		string t = Register();
+		using (GameSession g = OnlineEdit(t))
+		{
+			g.Send("tap MatchStartButton");
+			string s = g.WaitFor("timeLabel label=\"01:5");
+			Assert.Contains("otherNameLabel label=\"CPU\"", s);
+			Assert.Equal(2, Held(t).t_user.bp);
+			s = g.WaitFor("myResultSprite", 150);
+			Assert.Contains("myResultSprite sprite=DRAW", s);
+			Assert.Contains("totalScoreVLabel label=\"20([ffff00]+20[-])\"", s);
+			Assert.Equal(20UL, Held(t).t_online_score_log.score);
+			Assert.Null(Held(t).t_online);
+			g.Send("wait 1");
+			g.Send("tap matchStartButton");
+			g.WaitFor("cancelButton button");
+			Assert.NotNull(Held(t).t_online);
+		}
+	}
+
+	[Fact]
+	public void CancelDuringMatchingReturnsToTheEdit()
+	{
+		string t = Register();
+		using (GameSession g = OnlineEdit(t))
+		{
+			g.Send("tap MatchStartButton");
+			g.WaitFor("cancelButton button");
+			g.Send("tap cancelButton");
+			string s = g.WaitFor("EditPanel");
+			Assert.Contains("MatchStartButton button", s);
+			Assert.Null(Held(t).t_online);
+			Assert.Equal(3, Held(t).t_user.bp);
+		}
+	}
+
+	[Fact]
+	public void ResultPassingAScoreGoalShowsItsRewardAndLeadsToTheEdit()
+	{
+		string t = Register(u => u.t_online_score_log.score = 10);
+		using (GameSession g = OnlineEdit(t))
+		{
+			g.Send("tap MatchStartButton");
+			string s = g.WaitFor("myResultSprite", 180);
+			Assert.Contains("totalScoreVLabel label=\"30([ffff00]+20[-])\"", s);
+			Assert.Contains("underLabel label=\"Monk\\nREWARD_POPUP_PRESENT_GET\"", g.WaitFor("REWARD_POPUP_PRESENT_GET"));
+			Assert.Contains(Held(t).t_present, p => p.kind == 1 && p.item_id == 20);
+			g.Send("tap GetRewardPopup/okButton");
+			g.Send("tap battleEditButton");
+			Assert.Contains("MatchStartButton button", g.WaitFor("EditPanel"));
+		}
+	}
+
+	// The result the client sends (Define's 1 win, 2 lose, 3 draw) scores Define's points, read through OnlineEndDto;
+	// the goal of 30 is reached once, its reward read as the Dto's onlineReward.
+	[Fact]
+	public void OnlineEndScoresDefinesPointsPerResultAndRewardsAGoalOnce()
+	{
+		string t = Register();
+		int[] results = { Define.ONLINE_BATTLE_RESULT_LOSE, Define.ONLINE_BATTLE_RESULT_DROW, Define.ONLINE_BATTLE_RESULT_WIN };
+		int[] points = { Define.ONLINE_BATTLE_SOCORE_LOSE, Define.ONLINE_BATTLE_SOCORE_DRAW, Define.ONLINE_BATTLE_SOCORE_WIN };
+		ulong score = 0;
+		for (int i = 0; i < results.Length; i++)
+		{
+			string online = (string)JsonNode.Parse(Post("online/rank_matching_start", t, "deck_no=1&t_online_id=0"))["data_list"]["t_online"]["id"].ToString();
+			string json = Post("battle/online_end", t, "t_online_id=" + online + "&result=" + results[i] + "&is_player1=2");
+			TimeUtil.UpdateNowDate((string)JsonNode.Parse(json)["data_list"]["now_time"]);
+			OnlineEndDto dto = new OnlineEndDto(json);
+			score += (ulong)points[i];
+			Assert.Equal(0, dto.errorCode);
+			Assert.Equal(score, dto.tOnlineScoreLog.score);
+			Assert.Equal(i == 1, dto.onlineReward != null);
+		}
+		Assert.Equal(60UL, score);
+	}
+
+	// Out of BP, matching answers 114007 (RankMatchingStartDto), the code the client turns into the BP refill;
+	// with BP, the room is this user's alone (no 1p) and battle/online_start spends one BP (OnlineStartDto).
+	[Fact]
+	public void MatchingNeedsBpAndTheStartSpendsOne()
+	{
+		string t = Register(u => u.t_user.bp = 0);
+		string json = Post("online/rank_matching_start", t, "deck_no=1&t_online_id=0");
+		TimeUtil.UpdateNowDate((string)JsonNode.Parse(json)["data_list"]["now_time"]);
+		Assert.Equal(114007, new RankMatchingStartDto(json).errorCode);
+		Held(t, u => u.t_user.bp = 3);
+		RankMatchingStartDto start = new RankMatchingStartDto(Post("online/rank_matching_start", t, "deck_no=1&t_online_id=0"));
+		Assert.Equal(0UL, start.tOnline.t_user_id_1p);
+		OnlineStartDto dto = new OnlineStartDto(Post("battle/online_start", t, "t_online_id=" + start.tOnline.id + "&is_player1=" + start.player_num));
+		Assert.Equal(3 - Define.ONLINE_BATTLE_USE_BP, dto.tUser.bp);
+	}
+}

@@ -1,0 +1,305 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// The quest jobs from the start, as a returning user (the title/tutorial path is the title tests' job):
+// registered on the server stand-in with a starter and logged in today, its terminal id and tutorial flag
+// in the data folder's PlayerPrefs; through the title and the download to my page and the footer's quest
+// button. Then the battle rules the jobs rest on, in-process.
+public class QuestJobsTests
+{
+	static readonly HttpClient http = new HttpClient();
+
+	static void Post(string path, string terminal, string form)
+	{
+		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
+			{ Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded") };
+		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
+		http.Send(request).Content.ReadAsStringAsync().Wait();
+	}
+
+	static string Register(Action<GameServer.User> change = null)
+	{
+		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/title/regist_user")
+			{ Content = new StringContent("name=Quester", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded") };
+		string terminal = (string)JsonNode.Parse(http.Send(request).Content.ReadAsStringAsync().Result)["data_list"]["t_terminal_id"];
+		Post("tutorial/chara_add", terminal, "m_chara_id=1");
+		Post("title/login", terminal, "");
+		Held(terminal, change);
+		return terminal;
+	}
+
+	static GameServer.User Held(string terminal, Action<GameServer.User> change = null)
+	{
+		lock (GameSession.Server.users)
+		{
+			GameServer.User u = GameSession.Server.users[terminal];
+			if (change != null) change(u);
+			return u;
+		}
+	}
+
+	// The program started for that user, from my page's footer to the area map.
+	static GameSession Area(string terminal)
+	{
+		string dir = Directory.CreateTempSubdirectory("game").FullName;
+		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
+		GameSession g = new GameSession(dir);
+		g.WaitFor("gameStartButton");
+		g.Send("wait 2");
+		g.Send("tap gameStartButton");
+		g.WaitFor("POPUP_MES_DL_END", 90);
+		g.Send("tap yesButton");
+		g.WaitFor("footerQuestButton");
+		g.Send("wait 1");
+		g.Send("tap footerQuestButton");
+		g.WaitFor("quest_001");
+		g.Send("wait 1");
+		return g;
+	}
+
+	// The first stage's party edit.
+	static GameSession Edit(string terminal)
+	{
+		GameSession g = Area(terminal);
+		g.Send("tap quest_001/uiButton");
+		g.WaitFor("battleStartButton");
+		g.Send("wait 1");
+		return g;
+	}
+
+	// Today's easy treasure quest, whose dragon beats a new party, until the defeat panel shows.
+	static GameSession Defeat(string terminal)
+	{
+		GameSession g = Area(terminal);
+		g.Send("tap tresureButton");
+		g.WaitFor("STR_TREASURE_USE_AP5");
+		g.Send("tap easyButton");
+		g.WaitFor("battleStartButton");
+		g.Send("wait 1");
+		g.Send("tap battleStartButton");
+		g.WaitFor("continueButton", 120);
+		g.Send("wait 1");
+		return g;
+	}
+
+	[Fact]
+	public void AreaMapShowsTheStagesAndAStageOpensItsPartyEdit()
+	{
+		using (GameSession g = Area(Register()))
+		{
+			string s = g.Send("screen");
+			Assert.Contains("quest_005", s);
+			Assert.Contains("easyButton button(disabled)", s);
+			Assert.Contains("vLabel label=\"21 / 21\"", s);
+			g.Send("tap quest_001/uiButton");
+			s = g.WaitFor("diffTypeLabel label=\"Easy\"");
+			Assert.Contains("diffTypeLabel label=\"Easy\"", s);
+			Assert.Contains("apVLabel label=\"3\"", s);
+		}
+	}
+
+	[Fact]
+	public void PartyEditSavesThePartyAndThePet()
+	{
+		string t = Register(u => u.t_pet.Add(new GameServer.TPet { id = 778, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
+		using (GameSession g = Edit(t))
+		{
+			g.Send("tap partyEntityList1/button");
+			g.Send("tap grid/charaIconPrefab/button");
+			g.Send("tap changeCharaPrefab/okButton");
+			g.Send("wait 2");
+			g.Send("tap petIconEntity/button");
+			g.Send("tap grid/charaIconPrefab/button");
+			g.Send("tap changeCharaPrefab/okButton");
+			g.Send("wait 2");
+			GameServer.User held = Held(t);
+			Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 2).t_chara_id_1);
+			Assert.Equal(1, held.t_pet[0].deck);
+		}
+	}
+
+	[Fact]
+	public void PartyEditRefusesAnEmptyFirstSlot()
+	{
+		string t = Register();
+		using (GameSession g = Edit(t))
+		{
+			g.Send("tap partyEntityList0/button");
+			g.Send("tap grid/charaIconPrefab/button");
+			g.Send("tap changeCharaPrefab/okButton");
+			Assert.Contains("POPUP_MES_CHARA_PARTY_ERROR", g.WaitFor("POPUP_MES_CHARA_PARTY_ERROR"));
+			Assert.Equal(Held(t).t_chara[0].id, Held(t).t_deck.First(x => x.deck_no == 1).t_chara_id_1);
+		}
+	}
+
+	[Fact]
+	public void PartyEditWithoutApOffersTheRefill()
+	{
+		string t = Register(u => u.t_user.ap = 1);
+		using (GameSession g = Edit(t))
+		{
+			g.Send("tap battleStartButton");
+			Assert.Contains("POPUP_MES_QUEST_NO_AP_TITLE", g.WaitFor("POPUP_MES_QUEST_NO_AP_TITLE"));
+			g.Send("tap yesButton");
+			Assert.Contains("vLabel label=\"21 / 21\"", g.WaitFor("vLabel label=\"21 / 21\""));
+			Assert.Equal(21, Held(t).t_user.ap);
+		}
+	}
+
+	[Fact]
+	public void PartyEditWithAFullBoxOpensTheBoxFullPopup()
+	{
+		using (GameSession g = Edit(Register(u => u.t_user.max_chara = 1)))
+		{
+			g.Send("tap battleStartButton");
+			Assert.Contains("POPUP_MES_PURCHASE_ERROR_CHARA_MAX_TITLE", g.WaitFor("POPUP_MES_PURCHASE_ERROR_CHARA_MAX_TITLE"));
+		}
+	}
+
+	[Fact]
+	public void BattleIsWonAndTheResultIsAdded()
+	{
+		string t = Register();
+		using (GameSession g = Edit(t))
+		{
+			g.Send("tap battleStartButton");
+			string s = g.WaitFor("nextButton button", 150);
+			Assert.Contains("rankSprite sprite=RANK S", s);
+			Assert.Contains("moneyBonusVLabel label=\"300\"", s);
+			g.Send("tap nextButton");
+			Assert.Contains("underLabel label=\"Fairy\"", g.WaitFor("underLabel label=\"Fairy\""));
+		}
+		GameServer.User held = Held(t);
+		Assert.Equal(10200UL, held.t_user.money);
+		Assert.Equal(50UL, held.t_user.exp);
+		Assert.Equal(1, held.t_quest.First(x => x.m_quest_id == 1).clear_count);
+		Assert.Contains(held.t_quest, x => x.m_quest_id == 2);
+		Assert.Single(held.t_pet);
+	}
+
+	[Fact]
+	public void PauseRetireLosesTheBattle()
+	{
+		string t = Register();
+		using (GameSession g = Edit(t))
+		{
+			g.Send("tap battleStartButton");
+			g.WaitFor("rushLabel label=\"1/2\"");
+			g.Send("wait 5");
+			g.Send("tap pauseButton");
+			g.Send("tap pausePopupEntity/retireButton");
+			Assert.Contains("POPUP_MESS_RETIRE_CHECK_TITLE", g.WaitFor("POPUP_MESS_RETIRE_CHECK_TITLE"));
+			g.Send("tap yesButton");
+			Assert.Contains("retireSprite", g.WaitFor("retireSprite"));
+		}
+		Assert.Equal(3, Held(t).t_quest_drop.battle_status);
+	}
+
+	[Fact]
+	public void ContinueAfterDefeatSpendsTenDiaAndTheBattleResumes()
+	{
+		string t = Register();
+		using (GameSession g = Defeat(t))
+		{
+			Assert.Contains("haveDiaVLabel label=\"50\"", g.Send("screen"));
+			g.Send("tap continueButton");
+			Assert.Contains("POPUP_MESS_CONTINUE_CHECK_TITLE", g.WaitFor("POPUP_MESS_CONTINUE_CHECK_TITLE"));
+			g.Send("tap yesButton");
+			g.Send("wait 5");
+			string s = g.Send("screen");
+			Assert.DoesNotContain("continueButton", s);
+			Assert.Contains("lifebar_green", s);
+		}
+		Assert.Equal(40, Held(t).t_user.free_dia_num + Held(t).t_user.dia_num);
+	}
+
+	[Fact]
+	public void ShopOpensInsideTheLostBattleAndClosesBackToIt()
+	{
+		using (GameSession g = Defeat(Register(u => u.t_user.free_dia_num = 0)))
+		{
+			g.Send("tap continueButton");
+			g.Send("tap yesButton");
+			Assert.Contains("109009", g.WaitFor("109009"));
+			g.Send("tap yesButton");
+			g.Send("tap shopButton");
+			string s = g.WaitFor("QuestBattlePanel\n  TopPanel".Replace("\n", Environment.NewLine));
+			Assert.Contains("diaList0", s);
+			g.Send("tap TopPanel/backButton");
+			s = g.Send("screen");
+			Assert.DoesNotContain("  TopPanel", s);
+			Assert.Contains("haveDiaVLabel label=\"0\"", s);
+		}
+	}
+
+	[Fact]
+	public void TreasureQuestListsTodaysStagesAndLeadsIntoBattle()
+	{
+		string t = Register();
+		using (GameSession g = Area(t))
+		{
+			g.Send("tap tresureButton");
+			string s = g.WaitFor("STR_TREASURE_USE_AP5");
+			Assert.Contains("apEasyLabel label=\"STR_TREASURE_USE_AP5\"", s);
+			Assert.Contains("normalButton button(disabled)", s);
+			g.Send("tap easyButton");
+			g.WaitFor("battleStartButton");
+			g.Send("wait 1");
+			g.Send("tap battleStartButton");
+			Assert.Contains("rushLabel label=\"1/2\"", g.WaitFor("rushLabel"));
+		}
+		Assert.Equal(16, Held(t).t_user.ap);
+	}
+
+	static PEnemy Enemy(int life, int def, int kb)
+	{
+		return new PEnemy { life = life, maxLife = life, def = def, attr = 2, kb = kb };
+	}
+
+	[Fact]
+	public void DamageGainsTheTypeRateLosesTheDefenceAndIsAtLeastOne()
+	{
+		PChara swordsman = new PChara { atk = 100, atk_attr2 = 50, stan = 10, kb_interval = 60, pSkill = new PSkill { atk = 300, stan = 40, kb_interval = 90 } };
+		Assert.Equal(140, new DamageData(swordsman, Enemy(500, 10, 10), false).damage);
+		DamageData skill = new DamageData(swordsman, Enemy(500, 10, 10), true);
+		Assert.Equal(290, skill.damage);
+		Assert.Equal(40, skill.stan);
+		Assert.Equal(1, new DamageData(swordsman, Enemy(500, 1000, 10), false).damage);
+	}
+
+	[Fact]
+	public void StunOverTheEnemysLimitKnocksItBackByTheOverflowMore()
+	{
+		Player.Blank("Camera", typeof(AutoFocusCamera));
+		GameObject field = Player.Blank("battleField");
+		EnemySpineEntity enemy = Player.Blank("Enemy", typeof(EnemySpineEntity)).GetComponent<EnemySpineEntity>();
+		enemy.transform.parent = field.transform;
+		enemy.pData = enemy.pEnemy = Enemy(500, 10, 10);
+		enemy.entity_type = AbsSpineEntity.EntityType.ENEMY;
+		int pushed = 0;
+		enemy.kbListener += (obj, interval) => pushed = interval;
+		enemy.SetDamage(new DamageData { damage = 50, stan = 8, kb_interval = 60 });
+		Assert.Equal(0, pushed);
+		enemy.SetDamage(new DamageData { damage = 50, stan = 6, kb_interval = 60 });
+		Assert.Equal(64, pushed);
+		Assert.Equal(400, enemy.pEnemy.life);
+	}
+
+	// The result's money bonus by clear time: half the money again up to 120 s, 30 % up to 180 s, 10 % up to 240 s.
+	[Theory]
+	[InlineData(120, "RANK S", 100)]
+	[InlineData(121, "RANK A", 60)]
+	[InlineData(240, "RANK B", 20)]
+	[InlineData(241, "RANK C", 0)]
+	public void ResultBonusFollowsTheClearTime(int seconds, string rank, int bonus)
+	{
+		object r = Activator.CreateInstance(typeof(BattleResultEntity).GetNestedType("Rank", System.Reflection.BindingFlags.NonPublic), new Result { clearTime = seconds, money = 200 });
+		Assert.Equal(rank, r.GetType().GetField("spriteName").GetValue(r));
+		Assert.Equal(bonus, r.GetType().GetField("add_money").GetValue(r));
+	}
+}

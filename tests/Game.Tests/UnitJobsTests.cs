@@ -1,0 +1,258 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json;
+using UnityEngine;
+using Xunit;
+
+// The unit screens: each job from the start, as a returning user who has finished the tutorial (that
+// path is the title tests' job), registered on the server stand-in with a starter, given what the job
+// needs through the server's own endpoints (gacha, quests, rare-coin trades), then through the title
+// and the download to my page and the footer's unit button.
+public class UnitJobsTests
+{
+	static readonly HttpClient http = new HttpClient();
+
+	static JsonElement Post(string path, string terminal, string form)
+	{
+		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
+		{
+			Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"),
+		};
+		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
+		return JsonDocument.Parse(http.Send(request).Content.ReadAsStringAsync().Result).RootElement.GetProperty("data_list");
+	}
+
+	// A new user with the starter; "{new}" in a call stands for the newest unit's id.
+	static string NewUser(int starter, params string[] calls)
+	{
+		string terminal = Post("title/regist_user", null, "name=Unit").GetProperty("t_terminal_id").GetString();
+		Post("tutorial/chara_add", terminal, "m_chara_id=" + starter);
+		foreach (string call in calls)
+		{
+			string[] c = call.Split('?');
+			Assert.Equal(0, Post(c[0], terminal, c[1].Replace("{new}", Units(terminal).Max(x => x.GetProperty("id").GetUInt64()).ToString())).GetProperty("error_code").GetInt32());
+		}
+		return terminal;
+	}
+
+	static JsonElement Login(string terminal)
+	{
+		return Post("title/login", terminal, "");
+	}
+
+	static List<JsonElement> Units(string terminal)
+	{
+		return Login(terminal).GetProperty("t_chara").EnumerateArray().ToList();
+	}
+
+	// Through the title to my page, then the footer's unit button to the list, past its first-visit comic.
+	static GameSession UnitList(string terminal)
+	{
+		string dir = Directory.CreateTempSubdirectory("game").FullName;
+		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
+		GameSession game = new GameSession(dir);
+		game.WaitFor("gameStartButton");
+		game.Send("wait 2");
+		game.Send("tap gameStartButton");
+		game.WaitFor("POPUP_MES_DL_END", 90);
+		game.Send("tap yesButton");
+		game.WaitFor("LoginBonusDirection");
+		game.Send("tap LoginBonusDirection/backButton");
+		game.Send("wait 2");
+		game.Send("tap footerUnitButton");
+		game.WaitFor("GetRewardPopup");
+		game.Send("tap GetRewardPopup/okButton");
+		return game;
+	}
+
+	[Fact]
+	public void ListShowsUnitsAndTheLeaderSetShowsOnMypage()
+	{
+		// The ticket from the tutorial draws a second unit; one level up puts it first in the list.
+		string terminal = NewUser(5, "gacha/play?m_gacha_id=3", "chara/strong?t_chara_id={new}&level=1");
+		using (GameSession game = UnitList(terminal))
+		{
+			string s = game.Send("screen");
+			Assert.Contains("lvLabel label=\":2/", s);
+			Assert.Contains("UnitCnt label=\"2/30\"", s);
+			game.Send("tap grid/charaIconPrefab/button");
+			game.Send("tap mLeaderButton");
+			Assert.Contains("POPUP_MES_CHARA_LEADER_DETAIL", game.WaitFor("POPUP_MES_CHARA_LEADER_DETAIL"));
+			game.Send("tap yesButton");
+			game.Send("tap footerMypageButton");
+			game.WaitFor("diaLabel label=\"50\"");
+			game.Send("tap leaderButton");
+			Assert.Contains("lvLabel label=\":2/", game.WaitFor("kindLabel label=\":"));
+		}
+		Assert.Equal(2, Units(terminal).Single(x => x.GetProperty("leader").GetInt32() == 1).GetProperty("level").GetInt32());
+	}
+
+	[Fact]
+	public void DetailsShowTheUnitAndLeadToStrengthen()
+	{
+		using (GameSession game = UnitList(NewUser(5)))
+		{
+			game.Send("tap mDetailButton");
+			string s = game.WaitFor("kindLabel label=\":");
+			Assert.Contains("charaNameLabel label=\"Archer\"", s);
+			Assert.Contains("mEvolButton button\n", s.Replace("\r", ""));
+			game.Send("tap mDetail2Button");
+			s = game.WaitFor("skillNameLabel label=\"STR");
+			Assert.Contains("skillNameLabel label=\"STR_STATUS_SKILL:Arrow Rain\"", s);
+			game.Send("tap mStrongButton");
+			Assert.Contains("reqJennyLabel label=\"8\"", game.WaitFor("reqJennyLabel label=\"8\""));
+		}
+	}
+
+	[Fact]
+	public void StrengthenSpendsTheMoneyOfItsLevels()
+	{
+		string terminal = NewUser(5);
+		using (GameSession game = UnitList(terminal))
+		{
+			game.Send("tap mPowerUpButton");
+			Assert.Contains("reqJennyLabel label=\"8\"", game.WaitFor("reqJennyLabel label=\"8\""));
+			game.Send("tap mLevelPlusButton");
+			game.Send("tap mLevelPlusButton");
+			string s = game.Send("screen");
+			Assert.Contains("reqJennyLabel label=\"36\"", s);
+			Assert.Contains("haveJennyLabel label=\"10000\"", s);
+			game.Send("tap StrongPanel/mPowerUpButton");
+			s = game.WaitFor("LvUpDirection");
+			Assert.Contains("lvLabel label=\":4/60\"", s);
+		}
+		Assert.Equal(9964UL, Login(terminal).GetProperty("t_user").GetProperty("money").GetUInt64());
+	}
+
+	[Fact]
+	public void EvolveTurnsTheUnitIntoItsEvolution()
+	{
+		// Level 50 for money; the shards from rare coins of a ten-draw.
+		string terminal = NewUser(1, "chara/strong?t_chara_id={new}&level=49", "gacha/play?m_gacha_id=2",
+			"gacha/rarecoin_trade?m_rare_coin_shop_id=7", "gacha/rarecoin_trade?m_rare_coin_shop_id=7", "gacha/rarecoin_trade?m_rare_coin_shop_id=8");
+		using (GameSession game = UnitList(terminal))
+		{
+			game.Send("tap mEvolutionButton");
+			string s = game.WaitFor("itemNameLabel label=\"Shard 1\"").Replace("\r", "");
+			Assert.Contains("itemNameLabel label=\"Shard 1\"", s);
+			Assert.Contains("mEvolButton button\n", s);
+			game.Send("tap EvolPanel/mEvolButton");
+			Assert.Contains("Sword Master", game.WaitFor("Sword Master"));
+		}
+		Assert.Contains(Units(terminal), x => x.GetProperty("m_chara_id").GetInt32() == 2 && x.GetProperty("level").GetInt32() == 1);
+	}
+
+	[Fact]
+	public void SellRemovesTheUnitForMoney()
+	{
+		string terminal = NewUser(5, "gacha/play?m_gacha_id=3", "chara/strong?t_chara_id={new}&level=1");
+		ulong money = Login(terminal).GetProperty("t_user").GetProperty("money").GetUInt64();
+		using (GameSession game = UnitList(terminal))
+		{
+			game.Send("tap mSaleButton");
+			game.WaitFor("haveMoneyVLabel label=\"" + money.ToString("#,0"));
+			game.Send("tap changeCharaEntity/grid/charaIconPrefab/button");
+			string s = game.Send("screen");
+			Assert.Contains("slot0\n            icon", s.Replace("\r", ""));
+			Assert.DoesNotContain("getMoneyVLabel label=\"0\"", s);
+			game.Send("tap mDoSellButton");
+			game.WaitFor("POPUP_MES_CHARA_SELL_DETAIL");
+			game.Send("tap yesButton");
+			s = game.WaitFor("UnitCnt label=\"1/30\"");
+			Assert.Contains("UnitCnt label=\"1/30\"", s);
+			ulong after = Login(terminal).GetProperty("t_user").GetProperty("money").GetUInt64();
+			Assert.True(after > money);
+			Assert.Contains("haveMoneyVLabel label=\"" + after.ToString("#,0") + "\"", s);
+		}
+		Assert.Single(Units(terminal));
+	}
+
+	[Fact]
+	public void PartyTakesTheChosenUnit()
+	{
+		string terminal = NewUser(5, "gacha/play?m_gacha_id=3", "chara/strong?t_chara_id={new}&level=1");
+		using (GameSession game = UnitList(terminal))
+		{
+			game.Send("tap mPartyEditButton");
+			game.WaitFor("partyNumSprite sprite=str_party1");
+			game.Send("tap partyEntityList0/button");
+			game.Send("tap changeCharaEntity/grid/charaIconPrefab/button");
+			game.Send("tap changeCharaEntity/okButton");
+			game.Send("wait 2");
+			Assert.Contains("charaIconObjList1\n            charaIconPrefab\n              onObj", game.Send("screen").Replace("\r", ""));
+			// On to the pets: this user has none yet.
+			game.Send("tap PartyPanel/petButton");
+			Assert.Contains("POPUP_MES_CHARA_PET_NONE", game.WaitFor("POPUP_MES_CHARA_PET_NONE"));
+		}
+		JsonElement deck = Login(terminal).GetProperty("t_deck")[0];
+		Assert.NotEqual(0UL, deck.GetProperty("t_chara_id_2").GetUInt64());
+	}
+
+	[Fact]
+	public void PetIsSet()
+	{
+		// The first clear of the first quest gives a pet.
+		using (GameSession game = UnitList(NewUser(5, "battle/start?m_quest_id=1", "battle/win?m_quest_id=1")))
+		{
+			game.Send("tap mPetButton");
+			Assert.Contains("petNameLabel label=\"Fairy\"", game.WaitFor("petNameLabel label=\"Fairy\""));
+			game.Send("tap mDoLeaderButton");
+			Assert.Contains("POPUP_MES_CHARA_PET_DETAIL_SET", game.WaitFor("POPUP_MES_CHARA_PET_DETAIL_SET"));
+		}
+	}
+
+	[Fact]
+	public void EquipAttachesTheAccessory()
+	{
+		// The second quest's first clear gives a Power Ring, for units of attribute 1.
+		string terminal = NewUser(1, "battle/start?m_quest_id=1", "battle/win?m_quest_id=1", "battle/start?m_quest_id=2", "battle/win?m_quest_id=2");
+		using (GameSession game = UnitList(terminal))
+		{
+			game.Send("tap mEquip1Button");
+			Assert.Contains("mNameLabel label=\"Power Ring\"", game.WaitFor("mNameLabel label=\"Power Ring\""));
+			game.Send("tap grid/accessoriesIconPrefab/button");
+			game.Send("tap mOkButton");
+			Assert.Contains("detailLabel label=\"ACCESSORIES_KIND_STR_1\\n", game.WaitFor("detailLabel label=\"ACCESSORIES_KIND_STR_1\\n"));
+		}
+		JsonElement login = Login(terminal);
+		Assert.Equal(login.GetProperty("t_chara")[0].GetProperty("id").GetUInt64(), login.GetProperty("t_accessories")[0].GetProperty("equip_t_chara_id").GetUInt64());
+	}
+
+	static int Code(string path, string terminal, string form)
+	{
+		return Post(path, terminal, form).GetProperty("error_code").GetInt32();
+	}
+
+	[Fact]
+	public void StrengthenCostsItsRarityRowsWithinTheCapAndTheMoney()
+	{
+		string terminal = NewUser(1, "gacha/play?m_gacha_id=2");
+		List<JsonElement> units = Units(terminal);
+		string starter = "t_chara_id=" + units.Single(x => x.GetProperty("m_chara_id").GetInt32() == 1).GetProperty("id").GetUInt64();
+		string other = "t_chara_id=" + units.First(x => x.GetProperty("m_chara_id").GetInt32() != 1 && x.GetProperty("m_chara_id").GetInt32() != 15).GetProperty("id").GetUInt64();
+		Assert.Equal(110026, Code("chara/evol", terminal, starter));
+		Assert.Equal(110004, Code("chara/strong", terminal, starter + "&level=60"));
+		ulong cost = (ulong)JsonDocument.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data", "m_chara_status.json"))).RootElement.EnumerateArray()
+			.Where(x => x.GetProperty("m_rare_id").GetInt32() == 2 && x.GetProperty("level").GetInt32() > 1).Take(59).Sum(x => x.GetProperty("req_money").GetInt32());
+		Assert.Equal(10000UL - cost, Post("chara/strong", terminal, starter + "&level=59").GetProperty("t_user").GetProperty("money").GetUInt64());
+		Assert.Equal(110009, Code("chara/evol", terminal, starter));
+		// What is left pays for no other unit of rarity R or above to level 50.
+		Assert.Equal(110005, Code("chara/strong", terminal, other + "&level=49"));
+	}
+
+	[Fact]
+	public void EvolutionNeedsLevelFiftyAndEveryMaterial()
+	{
+		EvolDetailEntity detail = Player.Blank("EvolDetail", typeof(EvolDetailEntity)).GetComponent<EvolDetailEntity>();
+		PItem shard = new PItem { name = "Shard 1", num = 2, recipient_num = 2 };
+		PItem lacking = new PItem { name = "Shard 3", num = 0, recipient_num = 1 };
+		detail.SetData(new PChara { level = 50 }, new MChara(), new MCharaAwake(), new MRare(), new List<PItem> { shard });
+		Assert.True(detail.CheckEvol());
+		detail.SetData(new PChara { level = 49 }, new MChara(), new MCharaAwake(), new MRare(), new List<PItem> { shard });
+		Assert.False(detail.CheckEvol());
+		detail.SetData(new PChara { level = 50 }, new MChara(), new MCharaAwake(), new MRare(), new List<PItem> { shard, lacking });
+		Assert.False(detail.CheckEvol());
+	}
+}
