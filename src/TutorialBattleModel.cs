@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// QuestBattleModel for the tutorial: a fixed quest and party (there is no user yet), and the
@@ -15,8 +14,9 @@ public class TutorialBattleModel : QuestBattleModel {
     public int now_tutorial_no = 0;
     public TutorialLilyEntity tutorialLilyEntity;
     /// <summary>
-    /// The first rush's enemies hold out until isWeakEnemy; a weak enemy falls at the next hit.
-    /// isStrongEnemy stays set until the HP bar message (9) has been shown.
+    /// The first rush's enemies hold out until isWeakEnemy (message 12); a weak enemy falls at the
+    /// next hit, the boss only after the skill of message 14. isStrongEnemy stays set until the HP
+    /// bar message (9) has been shown.
     /// </summary>
     public bool isWeakEnemy = false;
     public bool isStrongEnemy = true;
@@ -78,7 +78,7 @@ public class TutorialBattleModel : QuestBattleModel {
         }
         foreach (GameObject tmp in enemyEntityList) {
             PBaseChara pEnemy = tmp.GetComponent<AbsSpineEntity>().pData;
-            if (isWeakEnemy) {
+            if (isWeakEnemy && (mPRush.IsFiestRush() || now_tutorial_no > 14)) {
                 pEnemy.life = Math.Min(pEnemy.life, 1);
             } else if (mPRush.IsFiestRush()) {
                 pEnemy.HealAll();

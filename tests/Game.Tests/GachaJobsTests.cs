@@ -90,7 +90,7 @@ public class GachaJobsTests
 			game.Send("tap gameStartButton");
 			game.WaitFor("footerGachaButton");
 			game.Send("tap footerGachaButton");
-			game.WaitFor("diaLabel label=\"5\"");
+			game.WaitFor("ticketLabel label=\"1\"");
 			game.Send("tap oneButton");
 			string s = game.Send("screen");
 			Assert.Contains("titleLabel label=\"POPUP_MES_PURCHASE_ERROR_CHARA_MAX_TITLE\"", s);

@@ -87,6 +87,12 @@ public sealed class GameSession : IDisposable
 		return screen;
 	}
 
+	// Whether the program has ended (Application.Quit) within the given time.
+	public bool Exited(int milliseconds)
+	{
+		return process.WaitForExit(milliseconds);
+	}
+
 	public void Dispose()
 	{
 		try

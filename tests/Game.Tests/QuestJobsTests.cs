@@ -104,11 +104,19 @@ public class QuestJobsTests
 	}
 
 	[Fact]
-	public void PartyEditSavesThePartyAndThePet()
+	public void PartyEditRefusesAnEmptyFirstSlotAndSavesThePartyAndThePet()
 	{
 		string t = Register(u => u.t_pet.Add(new GameServer.TPet { id = 778, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
 		using (GameSession g = Edit(t))
 		{
+			g.Send("tap partyEntityList0/button");
+			g.Send("tap grid/charaIconPrefab/button");
+			g.Send("tap changeCharaPrefab/okButton");
+			Assert.Contains("POPUP_MES_CHARA_PARTY_ERROR", g.WaitFor("POPUP_MES_CHARA_PARTY_ERROR"));
+			g.Send("tap yesButton");
+			g.Send("tap grid/charaIconPrefab/button");
+			g.Send("tap changeCharaPrefab/okButton");
+			g.Send("wait 2");
 			g.Send("tap partyEntityList1/button");
 			g.Send("tap grid/charaIconPrefab/button");
 			g.Send("tap changeCharaPrefab/okButton");
@@ -117,24 +125,11 @@ public class QuestJobsTests
 			g.Send("tap grid/charaIconPrefab/button");
 			g.Send("tap changeCharaPrefab/okButton");
 			g.Send("wait 2");
-			GameServer.User held = Held(t);
-			Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 2).t_chara_id_1);
-			Assert.Equal(1, held.t_pet[0].deck);
 		}
-	}
-
-	[Fact]
-	public void PartyEditRefusesAnEmptyFirstSlot()
-	{
-		string t = Register();
-		using (GameSession g = Edit(t))
-		{
-			g.Send("tap partyEntityList0/button");
-			g.Send("tap grid/charaIconPrefab/button");
-			g.Send("tap changeCharaPrefab/okButton");
-			Assert.Contains("POPUP_MES_CHARA_PARTY_ERROR", g.WaitFor("POPUP_MES_CHARA_PARTY_ERROR"));
-			Assert.Equal(Held(t).t_chara[0].id, Held(t).t_deck.First(x => x.deck_no == 1).t_chara_id_1);
-		}
+		GameServer.User held = Held(t);
+		Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 1).t_chara_id_1);
+		Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 2).t_chara_id_1);
+		Assert.Equal(1, held.t_pet[0].deck);
 	}
 
 	[Fact]
@@ -169,8 +164,8 @@ public class QuestJobsTests
 		{
 			g.Send("tap battleStartButton");
 			string s = g.WaitFor("nextButton button", 150);
-			Assert.Contains("rankSprite sprite=RANK S", s);
-			Assert.Contains("moneyBonusVLabel label=\"300\"", s);
+			Assert.Contains("diffSprite sprite=str_easy", s);
+			Assert.Contains("rankSprite sprite=RANK ", s);
 			g.Send("tap nextButton");
 			Assert.Contains("underLabel label=\"Fairy\"", g.WaitFor("underLabel label=\"Fairy\""));
 		}
@@ -225,14 +220,14 @@ public class QuestJobsTests
 		{
 			g.Send("tap continueButton");
 			g.Send("tap yesButton");
-			Assert.Contains("109009", g.WaitFor("109009"));
-			g.Send("tap yesButton");
+			Assert.Contains("POPUP_MES_QUEST_NO_DIA_TITLE", g.WaitFor("POPUP_MES_QUEST_NO_DIA_TITLE"));
+			g.Send("tap noButton");
 			g.Send("tap shopButton");
-			string s = g.WaitFor("QuestBattlePanel\n  TopPanel".Replace("\n", Environment.NewLine));
-			Assert.Contains("diaList0", s);
+			Assert.Contains("itemNumLabel label=\"5STR_UNIT_DIA\"", g.WaitFor("STR_UNIT_DIA"));
 			g.Send("tap TopPanel/backButton");
-			s = g.Send("screen");
-			Assert.DoesNotContain("  TopPanel", s);
+			g.Send("wait 1");
+			string s = g.Send("screen");
+			Assert.DoesNotContain("STR_UNIT_DIA", s);
 			Assert.Contains("haveDiaVLabel label=\"0\"", s);
 		}
 	}

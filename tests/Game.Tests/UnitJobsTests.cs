@@ -24,7 +24,7 @@ public class UnitJobsTests
 		return JsonDocument.Parse(http.Send(request).Content.ReadAsStringAsync().Result).RootElement.GetProperty("data_list");
 	}
 
-	// A new user with the starter; "{new}" in a call stands for the newest unit's id.
+	// A user with the starter who has already logged in today; "{new}" in a call stands for the newest unit's id.
 	static string NewUser(int starter, params string[] calls)
 	{
 		string terminal = Post("title/regist_user", null, "name=Unit").GetProperty("t_terminal_id").GetString();
@@ -34,7 +34,13 @@ public class UnitJobsTests
 			string[] c = call.Split('?');
 			Assert.Equal(0, Post(c[0], terminal, c[1].Replace("{new}", Units(terminal).Max(x => x.GetProperty("id").GetUInt64()).ToString())).GetProperty("error_code").GetInt32());
 		}
+		Login(terminal);
 		return terminal;
+	}
+
+	static int Code(string path, string terminal, string form)
+	{
+		return Post(path, terminal, form).GetProperty("error_code").GetInt32();
 	}
 
 	static JsonElement Login(string terminal)
@@ -58,8 +64,7 @@ public class UnitJobsTests
 		game.Send("tap gameStartButton");
 		game.WaitFor("POPUP_MES_DL_END", 90);
 		game.Send("tap yesButton");
-		game.WaitFor("LoginBonusDirection");
-		game.Send("tap LoginBonusDirection/backButton");
+		game.WaitFor("footerUnitButton");
 		game.Send("wait 2");
 		game.Send("tap footerUnitButton");
 		game.WaitFor("GetRewardPopup");
@@ -184,7 +189,7 @@ public class UnitJobsTests
 			Assert.Contains("charaIconObjList1\n            charaIconPrefab\n              onObj", game.Send("screen").Replace("\r", ""));
 			// On to the pets: this user has none yet.
 			game.Send("tap PartyPanel/petButton");
-			Assert.Contains("POPUP_MES_CHARA_PET_NONE", game.WaitFor("POPUP_MES_CHARA_PET_NONE"));
+			Assert.Contains("PET_LIST_NONE", game.WaitFor("PET_LIST_NONE"));
 		}
 		JsonElement deck = Login(terminal).GetProperty("t_deck")[0];
 		Assert.NotEqual(0UL, deck.GetProperty("t_chara_id_2").GetUInt64());
@@ -218,11 +223,6 @@ public class UnitJobsTests
 		}
 		JsonElement login = Login(terminal);
 		Assert.Equal(login.GetProperty("t_chara")[0].GetProperty("id").GetUInt64(), login.GetProperty("t_accessories")[0].GetProperty("equip_t_chara_id").GetUInt64());
-	}
-
-	static int Code(string path, string terminal, string form)
-	{
-		return Post(path, terminal, form).GetProperty("error_code").GetInt32();
 	}
 
 	[Fact]

@@ -27,7 +27,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		static readonly Stopwatch watch = Stopwatch.StartNew();
 		static readonly double speed = double.TryParse(Environment.GetEnvironmentVariable("GAME_SPEED"), NumberStyles.Float, CultureInfo.InvariantCulture, out double s) && s > 0 ? s : 1;
-		static double last, next;
+		static double last, next, clock;
 		static int frame, building;
 		static volatile bool stopped;
 
@@ -65,13 +65,16 @@ namespace UnityEngine
 			while (!stopped && Clock() < end) Tick();
 		}
 
-		internal static double Clock() { return watch.Elapsed.TotalSeconds * speed; }
+		// The clock moves a fixed step a frame, so a slow frame slows the game down rather than skipping it.
+		internal static double Clock() { return clock; }
 
 		static void Tick()
 		{
+			double rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
+			clock += speed / rate;
 			Frame();
 			double now = watch.Elapsed.TotalSeconds;
-			next = Math.Max(next + 1.0 / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60), now);
+			next = Math.Max(next + 1.0 / rate, now);
 			Thread.Sleep(TimeSpan.FromSeconds(next - now));
 		}
 
@@ -79,7 +82,6 @@ namespace UnityEngine
 		{
 			frame++;
 			double now = Clock();
-			if (frame == 1) last = now - speed / 60;
 			Time.deltaTime = (float)(now - last) * Time.timeScale;
 			Time.time += Time.deltaTime;
 			last = now;
