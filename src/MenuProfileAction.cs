@@ -51,6 +51,28 @@ public class MenuProfileAction : RootAction
 	}
 
 	/// <summary>
+	/// 通信失敗: タイムアウトと失敗はリトライ、それ以外はエラーコード 900001
+	/// </summary>
+	void ShowRequestError(string status, System.Action retry)
+	{
+		if(status == "TIMEOUT" || status == "FAILED")
+		{
+			CommonPopupEntity entity = CreatePopUp(1,gameObject,Define.POPUP_MESS_REQUEST_TIME_OUT_TITLE,Define.POPUP_MESS_REQUEST_TIME_OUT_RETRY,"str_retry",string.Empty);
+			entity.yesButton.onClickListener += delegate(GameObject obj)
+			{
+				SoundManager.Instance.PlaySE(SoundDefine.SE_ENTER);
+				entity.Hide();
+				retry();
+			};
+			entity.Show();
+		}
+		else
+		{
+			ShowErrorPopUp(gameObject,900001);
+		}
+	}
+
+	/// <summary>
 	/// 他ユーザー情報取得
 	/// </summary>
 	void RequestOtherUserApi()
@@ -70,20 +92,9 @@ public class MenuProfileAction : RootAction
 					ShowErrorPopUp(gameObject,apiObj.dto.errorCode);
 				}
 			}
-			else if(status == "TIMEOUT" || status == "FAILED")
-			{
-				CommonPopupEntity entity = CreatePopUp(1,gameObject,Define.POPUP_MESS_REQUEST_TIME_OUT_TITLE,Define.POPUP_MESS_REQUEST_TIME_OUT_RETRY,"str_retry",string.Empty);
-				entity.yesButton.onClickListener += delegate(GameObject obj)
-				{
-					SoundManager.Instance.PlaySE(SoundDefine.SE_ENTER);
-					entity.Hide();
-					RequestOtherUserApi();
-				};
-				entity.Show();
-			}
 			else
 			{
-				ShowErrorPopUp(gameObject,900001);
+				ShowRequestError(status, RequestOtherUserApi);
 			}
 
 			Destroy(apiObj.gameObject);
@@ -117,20 +128,9 @@ public class MenuProfileAction : RootAction
 					ShowErrorPopUp(gameObject,apiObj.dto.errorCode);
 				}
 			}
-			else if(status == "TIMEOUT" || status == "FAILED")
-			{
-				CommonPopupEntity entity = CreatePopUp(1,gameObject,Define.POPUP_MESS_REQUEST_TIME_OUT_TITLE,Define.POPUP_MESS_REQUEST_TIME_OUT_RETRY,"str_retry",string.Empty);
-				entity.yesButton.onClickListener += delegate(GameObject obj)
-				{
-					SoundManager.Instance.PlaySE(SoundDefine.SE_ENTER);
-					entity.Hide();
-					RequestChangeInfoApi();
-				};
-				entity.Show();
-			}
 			else
 			{
-				ShowErrorPopUp(gameObject,900001);
+				ShowRequestError(status, RequestChangeInfoApi);
 			}
 
 			Destroy(apiObj.gameObject);

@@ -16,7 +16,7 @@ public static class SceneTable
 		Player.RegisterScene (Define.SCENE_USER_REGIST, () => Screen (typeof(LoadedAction)));
 		Player.RegisterScene (Define.SCENE_TUTORIAL, () => Screen (typeof(LoadedAction)));
 		Player.RegisterScene (Define.SCENE_MYPAGE, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
-		Player.RegisterScene (Define.SCENE_QUEST, () => { Player.Blank ("BackgroundPanel").transform.Find ("Map"); Player.Blank ("QUESTCamera", typeof(Camera)); Screen (typeof(LoadedAction), typeof(FooterAction)); });
+		Player.RegisterScene (Define.SCENE_QUEST, () => { Player.Blank ("BackgroundPanel").transform.Find ("Map"); Player.Blank ("QUESTCamera"); Screen (typeof(LoadedAction), typeof(FooterAction)); });
 		Player.RegisterScene (Define.SCENE_UNIT, () => { Player.Blank ("EvolDirection", typeof(EvolDirection)); Screen (typeof(UnitAction), typeof(FooterAction)); });
 		Player.RegisterScene (Define.SCENE_GACHA, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_SHOP, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
@@ -122,7 +122,7 @@ public static class SceneTable
 	{
 		Player.Blank ("UI Root", typeof(UIRoot));
 		Player.Blank ("DirectionPanel");
-		Player.Blank ("BattleCamera", typeof(Camera), typeof(AutoFocusCamera));
+		Player.Blank ("BattleCamera", typeof(AutoFocusCamera));
 		Player.Blank ("EffectPoolManager", typeof(EffectPoolManager));
 		Player.Blank (action[0].Name, action);
 	}

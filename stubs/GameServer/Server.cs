@@ -96,7 +96,7 @@ namespace GameServer
 				catch (Exception e)
 				{
 					Console.Error.WriteLine(e);
-					context.Response.StatusCode = 500;
+					if (!(e is ObjectDisposedException)) context.Response.StatusCode = 500;
 				}
 				context.Response.Close();
 			}

@@ -1,51 +1,19 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json;
 using GameServer;
 using Xunit;
+using static GameSession;
 
-// The gacha: each job from the start as a returning user who has finished the tutorial (that path is the
-// title tests' job): registered on the server stand-in with the state the job needs, its terminal id and
-// tutorial flag in the data folder's PlayerPrefs, then through the title, the download and my page.
+// The gacha: each job from the start as a returning user (GameSession.Returning) with the starter unit
+// (Swordsman, outside every line-up), one gacha ticket and the state the job needs.
 // Then the rules the jobs rest on: the draw's answer as GachaPlayDto reads it, the server's draw and costs.
 public class GachaJobsTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static JsonElement Post(string path, string terminal, string form)
-	{
-		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
-		{
-			Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"),
-		};
-		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
-		return JsonDocument.Parse(http.Send(request).Content.ReadAsStringAsync().Result).RootElement.GetProperty("data_list");
-	}
-
-	// A new user with the starter unit (Swordsman, outside every line-up) and one gacha ticket.
-	static User Register(out string terminal)
-	{
-		terminal = Post("title/regist_user", null, "name=Gina").GetProperty("t_terminal_id").GetString();
-		Post("tutorial/chara_add", terminal, "m_chara_id=1");
-		return GameSession.Server.users[terminal];
-	}
-
 	// The program from its start to the gacha's dia screen (its intro comic closed).
 	static GameSession Gacha(string terminal)
 	{
-		string dir = Directory.CreateTempSubdirectory("game").FullName;
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
-		GameSession game = new GameSession(dir);
-		game.WaitFor("gameStartButton");
-		game.Send("wait 2");
-		game.Send("tap gameStartButton");
-		game.WaitFor("POPUP_MES_DL_END", 90);
-		game.Send("tap yesButton");
-		game.WaitFor("login_bonus_text3");
-		game.Send("tap LoginBonusDirection/backButton");
-		game.Send("wait 1");
+		GameSession game = Returning(terminal);
 		game.Send("tap footerGachaButton");
 		game.WaitFor("COMIC_POPUPLIST_7");
 		game.Send("tap GetRewardPopup/okButton");
@@ -61,8 +29,8 @@ public class GachaJobsTests
 	[Fact]
 	public void DiaGachaShowsTheLineupDrawsTenForFiftyDiaAndAFullBoxStopsADraw()
 	{
-		string terminal;
-		User u = Register(out terminal);
+		string terminal = Register();
+		User u = Held(terminal);
 		string dir;
 		using (GameSession game = Gacha(terminal))
 		{
@@ -85,10 +53,9 @@ public class GachaJobsTests
 		u.t_user.free_dia_num = 5;
 		using (GameSession game = new GameSession(dir))
 		{
-			game.WaitFor("gameStartButton");
-			game.Send("wait 2");
+			game.Title();
 			game.Send("tap gameStartButton");
-			game.WaitFor("footerGachaButton");
+			game.WaitFor("Welcome to the server stand-in");
 			game.Send("tap footerGachaButton");
 			game.WaitFor("ticketLabel label=\"1\"");
 			game.Send("tap oneButton");
@@ -102,8 +69,8 @@ public class GachaJobsTests
 	[Fact]
 	public void RevealShowsTheDrawnUnitReturnsAndNoDiaLeftOffersTheShop()
 	{
-		string terminal;
-		User u = Register(out terminal);
+		string terminal = Register();
+		User u = Held(terminal);
 		u.t_user.free_dia_num = 5;
 		using (GameSession game = Gacha(terminal))
 		{
@@ -132,8 +99,8 @@ public class GachaJobsTests
 	[Fact]
 	public void TicketGachaSpendsTheTicketAndTooFewOffersTheQuests()
 	{
-		string terminal;
-		User u = Register(out terminal);
+		string terminal = Register();
+		User u = Held(terminal);
 		using (GameSession game = Gacha(terminal))
 		{
 			game.Send("tap ticketGachaButton");
@@ -157,8 +124,8 @@ public class GachaJobsTests
 	[Fact]
 	public void RareCoinsTradeForAUnitAndAnItemUntilTooFew()
 	{
-		string terminal;
-		User u = Register(out terminal);
+		string terminal = Register();
+		User u = Held(terminal);
 		u.t_user.rare_coin = 8;
 		using (GameSession game = Gacha(terminal))
 		{
@@ -175,7 +142,7 @@ public class GachaJobsTests
 			game.WaitFor("itemNumLabel");
 			game.Send("tap 1/ItemTradePrefab/button");
 			game.Send("tap yesButton");
-			s = game.WaitFor("GetRewardPopup");
+			s = game.WaitFor("rareCoinLabel label=\"0\"");
 			Assert.Contains("rareCoinLabel label=\"0\"", s);
 			game.Send("tap GetRewardPopup/okButton");
 			game.Send("tap 3/ItemTradePrefab/button");
@@ -206,13 +173,13 @@ public class GachaJobsTests
 	[Fact]
 	public void ServerDrawsByWeightTakesItsCostAndGrowsOwnedUnits()
 	{
-		string terminal;
-		User u = Register(out terminal);
+		string terminal = Register();
+		User u = Held(terminal);
 		u.t_user.free_dia_num = 49;
-		Assert.Equal(113005, Post("gacha/play", terminal, "m_gacha_id=2").GetProperty("error_code").GetInt32());
+		Assert.Equal(113005, Code("gacha/play", terminal, "m_gacha_id=2"));
 		Assert.Equal(49, u.t_user.free_dia_num);
 		u.t_item.First(x => x.m_item_id == 19).num = 0;
-		Assert.Equal(116001, Post("gacha/play", terminal, "m_gacha_id=3").GetProperty("error_code").GetInt32());
+		Assert.Equal(116001, Code("gacha/play", terminal, "m_gacha_id=3"));
 		u.t_user.dia_num = 5000;
 		List<JsonElement> rewards = new List<JsonElement>();
 		for (int i = 0; i < 100; i++) rewards.AddRange(Post("gacha/play", terminal, "m_gacha_id=2").GetProperty("reward_gacha").EnumerateArray());

@@ -1,33 +1,15 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net.Http;
-using System.Text.Json;
 using Xunit;
+using static GameSession;
 
 // The footer menu's item and comic screens, then the comic status rules they rest on.
 public class MenuJobsTests
 {
-	// A returning user (the title/tutorial path is the title jobs' test): registered with a starter on the server
-	// stand-in, its terminal id, finished tutorial and unread first comic in PlayerPrefs as that path leaves them;
-	// the program logs in, downloads the contents and opens the footer menu on my page.
+	// A returning user (GameSession.Returning) whose first comic is unread, as the tutorial leaves it, on my
+	// page with the footer menu open.
 	static GameSession ReturningUserMenu()
 	{
-		HttpClient http = new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + GameSession.Port + "/") };
-		string regist = http.PostAsync("title/regist_user", new FormUrlEncodedContent(new Dictionary<string, string> { ["name"] = "Reader" })).Result.Content.ReadAsStringAsync().Result;
-		string terminal = JsonDocument.Parse(regist).RootElement.GetProperty("data_list").GetProperty("t_terminal_id").GetString();
-		HttpRequestMessage add = new HttpRequestMessage(HttpMethod.Post, "tutorial/chara_add") { Content = new FormUrlEncodedContent(new Dictionary<string, string> { ["m_chara_id"] = "1" }) };
-		add.Headers.Add("t_terminal_id", terminal);
-		http.Send(add);
-		string dir = Directory.CreateTempSubdirectory("game").FullName;
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1,\"comic_1\":1},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
-		GameSession game = new GameSession(dir);
-		game.WaitFor("gameStartButton");
-		game.Send("wait 2");
-		game.Send("tap gameStartButton");
-		game.WaitFor("POPUP_MES_DL_END", 60);
-		game.Send("tap yesButton");
-		game.WaitFor("charaNameLabel label=\"Reader\"");
+		GameSession game = Returning(Register(), "\"tutorial_finish\":1,\"comic_1\":1");
 		game.Send("tap footerMenuButton");
 		return game;
 	}

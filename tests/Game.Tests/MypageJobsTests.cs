@@ -1,41 +1,18 @@
 using System.IO;
-using System.Net.Http;
-using System.Text.Json;
 using Xunit;
+using static GameSession;
 
-// My page and the footer: each job from the start, as a returning user who has finished the tutorial
-// (that path is the title tests' job): registered on the server stand-in, its terminal id and tutorial
-// flag in the data folder's PlayerPrefs, then through the title and the download to my page.
+// My page and the footer: each job from the start, as a returning user (GameSession.Returning) on the
+// day's first login, past the login bonus card.
 public class MypageJobsTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static JsonElement Post(string path, string terminal, string form)
-	{
-		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
-		{
-			Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"),
-		};
-		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
-		return JsonDocument.Parse(http.Send(request).Content.ReadAsStringAsync().Result).RootElement.GetProperty("data_list");
-	}
-
 	// Up to the login bonus card (the day's first login), or past it to my page with its info loaded.
 	static GameSession Mypage(out string terminal, bool closeBonus = true)
 	{
-		terminal = Post("title/regist_user", null, "name=Alice").GetProperty("t_terminal_id").GetString();
-		Post("tutorial/chara_add", terminal, "m_chara_id=1");
-		string dir = Directory.CreateTempSubdirectory("game").FullName;
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
-		GameSession game = new GameSession(dir);
-		game.WaitFor("gameStartButton");
-		game.Send("wait 2");
-		game.Send("tap gameStartButton");
-		game.WaitFor("POPUP_MES_DL_END", 90);
-		game.Send("tap yesButton");
+		terminal = Register("Alice", login: false);
+		GameSession game = Returning(terminal, until: "login_bonus_text3");
 		if (closeBonus)
 		{
-			game.WaitFor("login_bonus_text3");
 			game.Send("tap LoginBonusDirection/backButton");
 			game.WaitFor("Welcome to the server stand-in");
 		}
@@ -44,14 +21,13 @@ public class MypageJobsTests
 
 	static int Presents(string terminal)
 	{
-		return Post("mypage/get_mypage_info", terminal, "").GetProperty("t_present").GetArrayLength();
+		return Post("mypage/get_mypage_info", terminal).GetProperty("t_present").GetArrayLength();
 	}
 
 	[Fact]
 	public void MypageShowsStatusLogNewsAndFooter()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out _))
 		{
 			string s = game.Send("screen");
 			Assert.Contains("charaNameLabel label=\"Alice\"", s);
@@ -70,8 +46,7 @@ public class MypageJobsTests
 	[Fact]
 	public void LoginBonusShowsTheStampWindowAndClosingLoadsTheInfo()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal, false))
+		using (GameSession game = Mypage(out _, false))
 		{
 			string s = game.WaitFor("login_bonus_text3");
 			Assert.Contains("noLabel label=\"001\"", s);
@@ -87,8 +62,7 @@ public class MypageJobsTests
 	[Fact]
 	public void PresentIsReceivedThenAnEmptyBoxIsRefused()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out string terminal))
 		{
 			game.Send("tap presentButton");
 			Assert.Contains("titleLabel label=\"Login bonus\"", game.WaitFor("getButton"));
@@ -108,8 +82,7 @@ public class MypageJobsTests
 	[Fact]
 	public void ActionLogListsTheUsersLog()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out _))
 		{
 			game.Send("tap messageLogButton");
 			string s = game.WaitFor("logIconPrefab");
@@ -123,12 +96,11 @@ public class MypageJobsTests
 	[Fact]
 	public void InfoOpensTheNewsPageOfTheLanguage()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out _))
 		{
 			game.Send("tap infoButton");
 			Assert.Contains("closeButton button", game.WaitFor("closeButton"));
-			Assert.Contains("OpenURL: " + Define.URL_INFO_JP, game.Log.ToString());
+			Assert.Contains("OpenURL: " + Define.URL_INFO_JP, game.LogFor("OpenURL: " + Define.URL_INFO_JP));
 			game.Send("tap infoPopup/closeButton");
 			Assert.DoesNotContain("closeButton", game.Send("screen"));
 		}
@@ -137,12 +109,11 @@ public class MypageJobsTests
 	[Fact]
 	public void BannerTurnsAndGoesToItsScene()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out _))
 		{
 			game.Send("tap rightButton");
 			game.Send("wait 1");
-			Assert.Contains("bannerEntityList1\n          button button\n", game.Send("screen").Replace("\r", ""));
+			Assert.Contains("bannerEntityList1\n          button button\n", game.Send("screen"));
 			game.Send("tap bannerEntityList1/button");
 			Assert.Contains("AreaPanel", game.WaitFor("AreaPanel"));
 		}
@@ -151,11 +122,10 @@ public class MypageJobsTests
 	[Fact]
 	public void ProfileRefusesAnNgNameThenSavesNameAndComment()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out string terminal))
 		{
 			game.Send("tap profileButton");
-			Assert.Contains("userLvLabel label=\"Lv1\"", game.WaitFor("userProfileEntity"));
+			Assert.Contains("userLvLabel label=\"Lv1\"", game.WaitFor("userLvLabel label=\"Lv1\""));
 			game.Send("tap editButton");
 			game.Send("type userNameInput ngword1");
 			game.Send("tap sendButton");
@@ -166,20 +136,19 @@ public class MypageJobsTests
 			game.Send("tap sendButton");
 			string s = game.WaitFor("userCommentLabel label=\"Hello\"");
 			Assert.Contains("charaNameLabel label=\"Bob\"", s);
-			Assert.Equal("Bob", Post("profile/my_user", terminal, "").GetProperty("t_user").GetProperty("name").GetString());
+			Assert.Equal("Bob", Post("profile/my_user", terminal).GetProperty("t_user").GetProperty("name").GetString());
 		}
 	}
 
 	[Fact]
 	public void PasswordIsSetAndTheTakeoverCodeShown()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out string terminal))
 		{
-			string code = Post("profile/my_user", terminal, "").GetProperty("t_user").GetProperty("unique_id").GetString();
+			string code = Post("profile/my_user", terminal).GetProperty("t_user").GetProperty("unique_id").GetString();
 			game.Send("tap footerMenuButton");
 			game.Send("tap passwordButton");
-			Assert.Contains("codeLabel label=\"" + code + "\"", game.WaitFor("passwordInput"));
+			Assert.Contains("codeLabel label=\"" + code + "\"", game.WaitFor("codeLabel label=\"" + code + "\""));
 			game.Send("type passwordInput ab");
 			game.Send("tap okButton");
 			Assert.Contains("API_ERROR_DETAIL_107004", game.WaitFor("API_ERROR_DETAIL_107004"));
@@ -187,15 +156,14 @@ public class MypageJobsTests
 			game.Send("type passwordInput secret12");
 			game.Send("tap okButton");
 			Assert.Contains("POPUP_MES_MAKE_PASS_FINISH", game.WaitFor("POPUP_MES_MAKE_PASS_FINISH"));
-			Assert.Equal(0, Post("title/check_takeover", null, "t_user_unique_id=" + code + "&pass=secret12").GetProperty("error_code").GetInt32());
+			Assert.Equal(0, Code("title/check_takeover", null, "t_user_unique_id=" + code + "&pass=secret12"));
 		}
 	}
 
 	[Fact]
 	public void OptionsSaveDamageLanguageAndVolume()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out _))
 		{
 			game.Send("tap footerMenuButton");
 			game.Send("tap optionButton");
@@ -203,7 +171,7 @@ public class MypageJobsTests
 			game.Send("tap uiButton");
 			game.Send("tap usaButton");
 			game.Send("drag BGMSlider -50 0");
-			Assert.Contains("usaButton button\n        CheckSprite", game.Send("screen").Replace("\r", ""));
+			Assert.Contains("usaButton button\n        CheckSprite", game.Send("screen"));
 			game.Send("tap okButton");
 			string prefs = File.ReadAllText(Path.Combine(game.DataDir, "PlayerPrefs.json"));
 			Assert.Contains("\"on_damage\":0", prefs);
@@ -215,19 +183,18 @@ public class MypageJobsTests
 	[Fact]
 	public void FooterReachesAnAreaAndTheBackKeyReturnsToTheTitle()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out _))
 		{
 			game.Send("tap footerMenuButton");
 			game.Send("tap twitterButton");
 			game.Send("tap helpButton");
-			Assert.Contains("OpenURL: " + Define.URL_LANRITEC_TWIITER, game.Log.ToString());
-			Assert.Contains("OpenURL: " + Define.URL_HELP, game.Log.ToString());
+			Assert.Contains("OpenURL: " + Define.URL_LANRITEC_TWIITER, game.LogFor("OpenURL: " + Define.URL_HELP));
+			Assert.Contains("OpenURL: " + Define.URL_HELP, game.Log);
 			game.Send("tap footerGachaButton");
 			Assert.Contains("footerMypageButton button sprite=mypage", game.WaitFor("diaGachaButton"));
 			game.Send("tap footerMypageButton");
 			game.WaitFor("presentButton");
-			game.Send("wait 2");
+			game.Settle(2);
 			game.Send("back");
 			Assert.Contains("gameStartButton", game.WaitFor("gameStartButton"));
 		}
@@ -236,14 +203,13 @@ public class MypageJobsTests
 	[Fact]
 	public void ResumingRefreshesTheUserFromTheServer()
 	{
-		string terminal;
-		using (GameSession game = Mypage(out terminal))
+		using (GameSession game = Mypage(out string terminal))
 		{
 			Post("profile/change_info", terminal, "name=Carol&hitokoto=");
 			game.Send("resume");
-			game.Send("wait 1");
+			game.Settle();
 			game.Send("tap profileButton");
-			Assert.Contains("userNameLabel label=\"Carol\"", game.WaitFor("userProfileEntity"));
+			Assert.Contains("userNameLabel label=\"Carol\"", game.WaitFor("userNameLabel label=\"Carol\""));
 		}
 	}
 

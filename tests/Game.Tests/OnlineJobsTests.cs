@@ -1,57 +1,16 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json.Nodes;
 using Xunit;
+using static GameSession;
 
-// The ranked online battle from the start, as a returning user (the title/tutorial path is its own area's
-// test): registered on the server stand-in and logged in today, its terminal id and tutorial flag in the
-// data folder's PlayerPrefs; then the rules the battle's result rests on, against the server stand-in.
+// The ranked online battle from the start, as a returning user (GameSession.Returning); then the rules the
+// battle's result rests on, against the server stand-in.
 public class OnlineJobsTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static string Post(string path, string terminal, string form)
-	{
-		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
-			{ Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded") };
-		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
-		return http.Send(request).Content.ReadAsStringAsync().Result;
-	}
-
-	static string Register(Action<GameServer.User> change = null)
-	{
-		string terminal = (string)JsonNode.Parse(Post("title/regist_user", null, "name=Rival"))["data_list"]["t_terminal_id"];
-		Post("tutorial/chara_add", terminal, "m_chara_id=1");
-		Post("title/login", terminal, "");
-		Held(terminal, change);
-		return terminal;
-	}
-
-	static GameServer.User Held(string terminal, Action<GameServer.User> change = null)
-	{
-		lock (GameSession.Server.users)
-		{
-			GameServer.User u = GameSession.Server.users[terminal];
-			if (change != null) change(u);
-			return u;
-		}
-	}
-
 	// The program started for that user, from my page's battle button to the online top (its comic shown once).
 	static GameSession OnlineTop(string terminal)
 	{
-		string dir = Directory.CreateTempSubdirectory("game").FullName;
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
-		GameSession g = new GameSession(dir);
-		g.WaitFor("gameStartButton");
-		g.Send("wait 2");
-		g.Send("tap gameStartButton");
-		g.WaitFor("POPUP_MES_DL_END", 90);
-		g.Send("tap yesButton");
-		g.WaitFor("onlineButton");
-		g.Send("wait 1");
+		GameSession g = Returning(terminal);
 		g.Send("tap onlineButton");
 		g.WaitFor("battleEditButton");
 		return g;
@@ -63,17 +22,17 @@ public class OnlineJobsTests
 		g.Send("tap GetRewardPopup/okButton");
 		g.Send("tap battleEditButton");
 		g.WaitFor("MatchStartButton");
-		g.Send("wait 1");
+		g.Settle();
 		return g;
 	}
 
 	[Fact]
 	public void OnlineTopShowsScoreAndNextRewardAndWithoutBpRefillsIt()
 	{
-		string t = Register(u => { u.t_user.bp = 0; u.t_online_score_log.score = 10; });
+		string t = Register(change: u => { u.t_user.bp = 0; u.t_online_score_log.score = 10; });
 		using (GameSession g = OnlineTop(t))
 		{
-			string s = g.Send("screen");
+			string s = g.Settle();
 			Assert.Contains("scoreVLabel label=\"10\"", s);
 			Assert.Contains("CharNameLabel label=\"Monk\"", s);
 			Assert.Contains("vLabel label=\"0 / 3\"", s);
@@ -92,17 +51,13 @@ public class OnlineJobsTests
 	[Fact]
 	public void OnlineEditSavesThePartyAndThePet()
 	{
-		string t = Register(u => u.t_pet.Add(new GameServer.TPet { id = 777, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
+		string t = Register(change: u => u.t_pet.Add(new GameServer.TPet { id = 777, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
 		using (GameSession g = OnlineEdit(t))
 		{
 			g.Send("tap partyEntityList1/button");
-			g.Send("tap grid/charaIconPrefab/button");
-			g.Send("tap changeCharaPrefab/okButton");
-			g.Send("wait 2");
+			g.PickFirst();
 			g.Send("tap petIconEntity/button");
-			g.Send("tap grid/charaIconPrefab/button");
-			g.Send("tap changeCharaPrefab/okButton");
-			g.Send("wait 2");
+			g.PickFirst();
 			Assert.DoesNotContain("backButton button(disabled)", g.Send("screen"));
 			GameServer.User held = Held(t);
 			Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 2).t_chara_id_1);
@@ -125,7 +80,7 @@ public class OnlineJobsTests
 			Assert.Contains("totalScoreVLabel label=\"20([ffff00]+20[-])\"", s);
 			Assert.Equal(20UL, Held(t).t_online_score_log.score);
 			Assert.Null(Held(t).t_online);
-			g.Send("wait 1");
+			g.Settle();
 			g.Send("tap matchStartButton");
 			g.WaitFor("cancelButton button");
 			Assert.NotNull(Held(t).t_online);
@@ -151,7 +106,7 @@ public class OnlineJobsTests
 	[Fact]
 	public void ResultPassingAScoreGoalShowsItsRewardAndLeadsToTheEdit()
 	{
-		string t = Register(u => u.t_online_score_log.score = 10);
+		string t = Register(change: u => u.t_online_score_log.score = 10);
 		using (GameSession g = OnlineEdit(t))
 		{
 			g.Send("tap MatchStartButton");
@@ -176,8 +131,8 @@ public class OnlineJobsTests
 		ulong score = 0;
 		for (int i = 0; i < results.Length; i++)
 		{
-			string online = (string)JsonNode.Parse(Post("online/rank_matching_start", t, "deck_no=1&t_online_id=0"))["data_list"]["t_online"]["id"].ToString();
-			string json = Post("battle/online_end", t, "t_online_id=" + online + "&result=" + results[i] + "&is_player1=2");
+			string online = Post("online/rank_matching_start", t, "deck_no=1&t_online_id=0").GetProperty("t_online").GetProperty("id").ToString();
+			string json = Answer("battle/online_end", t, "t_online_id=" + online + "&result=" + results[i] + "&is_player1=2");
 			TimeUtil.UpdateNowDate((string)JsonNode.Parse(json)["data_list"]["now_time"]);
 			OnlineEndDto dto = new OnlineEndDto(json);
 			score += (ulong)points[i];
@@ -193,14 +148,14 @@ public class OnlineJobsTests
 	[Fact]
 	public void MatchingNeedsBpAndTheStartSpendsOne()
 	{
-		string t = Register(u => u.t_user.bp = 0);
-		string json = Post("online/rank_matching_start", t, "deck_no=1&t_online_id=0");
+		string t = Register(change: u => u.t_user.bp = 0);
+		string json = Answer("online/rank_matching_start", t, "deck_no=1&t_online_id=0");
 		TimeUtil.UpdateNowDate((string)JsonNode.Parse(json)["data_list"]["now_time"]);
 		Assert.Equal(114007, new RankMatchingStartDto(json).errorCode);
 		Held(t, u => u.t_user.bp = 3);
-		RankMatchingStartDto start = new RankMatchingStartDto(Post("online/rank_matching_start", t, "deck_no=1&t_online_id=0"));
+		RankMatchingStartDto start = new RankMatchingStartDto(Answer("online/rank_matching_start", t, "deck_no=1&t_online_id=0"));
 		Assert.Equal(0UL, start.tOnline.t_user_id_1p);
-		OnlineStartDto dto = new OnlineStartDto(Post("battle/online_start", t, "t_online_id=" + start.tOnline.id + "&is_player1=" + start.player_num));
+		OnlineStartDto dto = new OnlineStartDto(Answer("battle/online_start", t, "t_online_id=" + start.tOnline.id + "&is_player1=" + start.player_num));
 		Assert.Equal(3 - Define.ONLINE_BATTLE_USE_BP, dto.tUser.bp);
 	}
 }

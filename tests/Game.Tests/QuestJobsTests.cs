@@ -1,64 +1,20 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net.Http;
-using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
-// The quest jobs from the start, as a returning user (the title/tutorial path is the title tests' job):
-// registered on the server stand-in with a starter and logged in today, its terminal id and tutorial flag
-// in the data folder's PlayerPrefs; through the title and the download to my page and the footer's quest
-// button. Then the battle rules the jobs rest on, in-process.
+// The quest jobs from the start, as a returning user (GameSession.Returning), through my page's footer
+// quest button. Then the battle rules the jobs rest on, in-process.
 public class QuestJobsTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static void Post(string path, string terminal, string form)
-	{
-		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
-			{ Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded") };
-		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
-		http.Send(request).Content.ReadAsStringAsync().Wait();
-	}
-
-	static string Register(Action<GameServer.User> change = null)
-	{
-		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/title/regist_user")
-			{ Content = new StringContent("name=Quester", System.Text.Encoding.UTF8, "application/x-www-form-urlencoded") };
-		string terminal = (string)JsonNode.Parse(http.Send(request).Content.ReadAsStringAsync().Result)["data_list"]["t_terminal_id"];
-		Post("tutorial/chara_add", terminal, "m_chara_id=1");
-		Post("title/login", terminal, "");
-		Held(terminal, change);
-		return terminal;
-	}
-
-	static GameServer.User Held(string terminal, Action<GameServer.User> change = null)
-	{
-		lock (GameSession.Server.users)
-		{
-			GameServer.User u = GameSession.Server.users[terminal];
-			if (change != null) change(u);
-			return u;
-		}
-	}
-
 	// The program started for that user, from my page's footer to the area map.
 	static GameSession Area(string terminal)
 	{
-		string dir = Directory.CreateTempSubdirectory("game").FullName;
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
-		GameSession g = new GameSession(dir);
-		g.WaitFor("gameStartButton");
-		g.Send("wait 2");
-		g.Send("tap gameStartButton");
-		g.WaitFor("POPUP_MES_DL_END", 90);
-		g.Send("tap yesButton");
-		g.WaitFor("footerQuestButton");
-		g.Send("wait 1");
+		GameSession g = Returning(terminal);
 		g.Send("tap footerQuestButton");
 		g.WaitFor("quest_001");
-		g.Send("wait 1");
+		g.Settle();
 		return g;
 	}
 
@@ -68,22 +24,35 @@ public class QuestJobsTests
 		GameSession g = Area(terminal);
 		g.Send("tap quest_001/uiButton");
 		g.WaitFor("battleStartButton");
-		g.Send("wait 1");
+		g.Settle();
 		return g;
 	}
 
-	// Today's easy treasure quest, whose dragon beats a new party, until the defeat panel shows.
-	static GameSession Defeat(string terminal)
+	// Today's treasure quests, from the area map.
+	static GameSession Treasure(string terminal)
 	{
 		GameSession g = Area(terminal);
 		g.Send("tap tresureButton");
 		g.WaitFor("STR_TREASURE_USE_AP5");
+		return g;
+	}
+
+	// The easy one's battle started.
+	static void StartEasy(GameSession g)
+	{
 		g.Send("tap easyButton");
 		g.WaitFor("battleStartButton");
-		g.Send("wait 1");
+		g.Settle();
 		g.Send("tap battleStartButton");
+	}
+
+	// The easy treasure quest, whose dragon beats a new party, until the defeat panel shows.
+	static GameSession Defeat(string terminal)
+	{
+		GameSession g = Treasure(terminal);
+		StartEasy(g);
 		g.WaitFor("continueButton", 120);
-		g.Send("wait 1");
+		g.Settle();
 		return g;
 	}
 
@@ -106,7 +75,7 @@ public class QuestJobsTests
 	[Fact]
 	public void PartyEditRefusesAnEmptyFirstSlotAndSavesThePartyAndThePet()
 	{
-		string t = Register(u => u.t_pet.Add(new GameServer.TPet { id = 778, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
+		string t = Register(change: u => u.t_pet.Add(new GameServer.TPet { id = 778, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
 		using (GameSession g = Edit(t))
 		{
 			g.Send("tap partyEntityList0/button");
@@ -114,17 +83,11 @@ public class QuestJobsTests
 			g.Send("tap changeCharaPrefab/okButton");
 			Assert.Contains("POPUP_MES_CHARA_PARTY_ERROR", g.WaitFor("POPUP_MES_CHARA_PARTY_ERROR"));
 			g.Send("tap yesButton");
-			g.Send("tap grid/charaIconPrefab/button");
-			g.Send("tap changeCharaPrefab/okButton");
-			g.Send("wait 2");
+			g.PickFirst();
 			g.Send("tap partyEntityList1/button");
-			g.Send("tap grid/charaIconPrefab/button");
-			g.Send("tap changeCharaPrefab/okButton");
-			g.Send("wait 2");
+			g.PickFirst();
 			g.Send("tap petIconEntity/button");
-			g.Send("tap grid/charaIconPrefab/button");
-			g.Send("tap changeCharaPrefab/okButton");
-			g.Send("wait 2");
+			g.PickFirst();
 		}
 		GameServer.User held = Held(t);
 		Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 1).t_chara_id_1);
@@ -135,7 +98,7 @@ public class QuestJobsTests
 	[Fact]
 	public void PartyEditWithoutApOffersTheRefill()
 	{
-		string t = Register(u => u.t_user.ap = 1);
+		string t = Register(change: u => u.t_user.ap = 1);
 		using (GameSession g = Edit(t))
 		{
 			g.Send("tap battleStartButton");
@@ -149,7 +112,7 @@ public class QuestJobsTests
 	[Fact]
 	public void PartyEditWithAFullBoxOpensTheBoxFullPopup()
 	{
-		using (GameSession g = Edit(Register(u => u.t_user.max_chara = 1)))
+		using (GameSession g = Edit(Register(change: u => u.t_user.max_chara = 1)))
 		{
 			g.Send("tap battleStartButton");
 			Assert.Contains("POPUP_MES_PURCHASE_ERROR_CHARA_MAX_TITLE", g.WaitFor("POPUP_MES_PURCHASE_ERROR_CHARA_MAX_TITLE"));
@@ -205,8 +168,7 @@ public class QuestJobsTests
 			g.Send("tap continueButton");
 			Assert.Contains("POPUP_MESS_CONTINUE_CHECK_TITLE", g.WaitFor("POPUP_MESS_CONTINUE_CHECK_TITLE"));
 			g.Send("tap yesButton");
-			g.Send("wait 5");
-			string s = g.Send("screen");
+			string s = g.Settle(5);
 			Assert.DoesNotContain("continueButton", s);
 			Assert.Contains("lifebar_green", s);
 		}
@@ -216,7 +178,7 @@ public class QuestJobsTests
 	[Fact]
 	public void ShopOpensInsideTheLostBattleAndClosesBackToIt()
 	{
-		using (GameSession g = Defeat(Register(u => u.t_user.free_dia_num = 0)))
+		using (GameSession g = Defeat(Register(change: u => u.t_user.free_dia_num = 0)))
 		{
 			g.Send("tap continueButton");
 			g.Send("tap yesButton");
@@ -225,8 +187,7 @@ public class QuestJobsTests
 			g.Send("tap shopButton");
 			Assert.Contains("itemNumLabel label=\"5STR_UNIT_DIA\"", g.WaitFor("STR_UNIT_DIA"));
 			g.Send("tap TopPanel/backButton");
-			g.Send("wait 1");
-			string s = g.Send("screen");
+			string s = g.Settle();
 			Assert.DoesNotContain("STR_UNIT_DIA", s);
 			Assert.Contains("haveDiaVLabel label=\"0\"", s);
 		}
@@ -236,16 +197,12 @@ public class QuestJobsTests
 	public void TreasureQuestListsTodaysStagesAndLeadsIntoBattle()
 	{
 		string t = Register();
-		using (GameSession g = Area(t))
+		using (GameSession g = Treasure(t))
 		{
-			g.Send("tap tresureButton");
-			string s = g.WaitFor("STR_TREASURE_USE_AP5");
+			string s = g.Send("screen");
 			Assert.Contains("apEasyLabel label=\"STR_TREASURE_USE_AP5\"", s);
 			Assert.Contains("normalButton button(disabled)", s);
-			g.Send("tap easyButton");
-			g.WaitFor("battleStartButton");
-			g.Send("wait 1");
-			g.Send("tap battleStartButton");
+			StartEasy(g);
 			Assert.Contains("rushLabel label=\"1/2\"", g.WaitFor("rushLabel"));
 		}
 		Assert.Equal(16, Held(t).t_user.ap);

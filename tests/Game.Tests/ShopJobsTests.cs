@@ -1,8 +1,6 @@
 using System;
-using System.IO;
-using System.Net.Http;
-using System.Text.Json.Nodes;
 using Xunit;
+using static GameSession;
 
 // The test's own call that makes the billing stand-in sell: the one test that buys dia loads this
 // assembly into the game's process as a startup hook (DOTNET_STARTUP_HOOKS); the program has no switch.
@@ -14,59 +12,13 @@ public static class StartupHook
 	}
 }
 
-// The shop's jobs from the start (a returning user: the title/tutorial path is its own area's test), then
-// the rules they rest on, against the server stand-in.
+// The shop's jobs from the start, as a returning user (GameSession.Returning) on my page, then the rules
+// they rest on, against the server stand-in.
 public class ShopJobsTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static string Post(string path, string form, string terminal = null)
-	{
-		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
-			{ Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded") };
-		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
-		return http.Send(request).Content.ReadAsStringAsync().Result;
-	}
-
-	// A user who has chosen a starter and logged in today, as the title and tutorial leave one.
-	static string Register()
-	{
-		string terminal = (string)JsonNode.Parse(Post("title/regist_user", "name=shopper"))["data_list"]["t_terminal_id"];
-		Post("tutorial/chara_add", "m_chara_id=1", terminal);
-		Post("title/login", "", terminal);
-		return terminal;
-	}
-
-	static GameServer.User Held(string terminal, Action<GameServer.User> change = null)
-	{
-		lock (GameSession.Server.users)
-		{
-			GameServer.User u = GameSession.Server.users[terminal];
-			if (change != null) change(u);
-			return u;
-		}
-	}
-
-	// The program started for that user, on my page.
-	static GameSession AtMypage(string terminal)
-	{
-		string dir = Directory.CreateTempSubdirectory("game").FullName;
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
-		GameSession g = new GameSession(dir);
-		g.WaitFor("logoButton");
-		g.Send("tap logoButton");
-		g.WaitFor("gameStartButton");
-		g.Send("tap gameStartButton");
-		g.WaitFor("POPUP_MES_DL_END");
-		g.Send("tap yesButton");
-		g.WaitFor("mypageStatusEntity");
-		g.Send("wait 2");
-		return g;
-	}
-
 	static GameSession AtShop(string terminal)
 	{
-		GameSession g = AtMypage(terminal);
+		GameSession g = Returning(terminal);
 		g.Send("tap shopButton");
 		g.WaitFor("itemNumLabel label=\"65");
 		return g;
@@ -75,9 +27,8 @@ public class ShopJobsTests
 	[Fact]
 	public void ApPlusOnMypageRefillsApForDia()
 	{
-		string t = Register();
-		Held(t, u => u.t_user.ap = 1);
-		using (GameSession g = AtMypage(t))
+		string t = Register(change: u => u.t_user.ap = 1);
+		using (GameSession g = Returning(t))
 		{
 			g.Send("tap apEntity/addButton");
 			Assert.Contains("POPUP_MES_QUEST_AP_BUTTON_DETAIL", g.Send("screen"));
@@ -94,9 +45,8 @@ public class ShopJobsTests
 	[Fact]
 	public void BpRefillWithoutDiaOffersTheShop()
 	{
-		string t = Register();
-		Held(t, u => { u.t_user.bp = 0; u.t_user.free_dia_num = 0; });
-		using (GameSession g = AtMypage(t))
+		string t = Register(change: u => { u.t_user.bp = 0; u.t_user.free_dia_num = 0; });
+		using (GameSession g = Returning(t))
 		{
 			g.Send("tap bpEntity/addButton");
 			g.Send("tap yesButton");
@@ -110,9 +60,8 @@ public class ShopJobsTests
 	[Fact]
 	public void FullBoxAtGachaLeadsToShopWhichAddsTwoSlots()
 	{
-		string t = Register();
-		Held(t, u => u.t_user.max_chara = 1);
-		using (GameSession g = AtMypage(t))
+		string t = Register(change: u => u.t_user.max_chara = 1);
+		using (GameSession g = Returning(t))
 		{
 			g.Send("tap footerGachaButton");
 			g.WaitFor("oneButton");
@@ -158,7 +107,7 @@ public class ShopJobsTests
 			g.Send("tap banner1Button");
 			g.Send("tap banner2Button");
 			Assert.Contains("oneButton", g.WaitFor("oneButton"));
-			Assert.Contains("Tapjoy offer wall", g.Log.ToString());
+			Assert.Contains("Tapjoy offer wall", g.LogFor("Tapjoy offer wall"));
 		}
 	}
 
@@ -174,7 +123,7 @@ public class ShopJobsTests
 			string s = g.WaitFor("POPUP_MES_SHOP_CANCEL");
 			Assert.Contains("POPUP_MES_SHOP_CANCEL", s);
 			Assert.Contains("diaLabel label=\"50\"", s);
-			Assert.DoesNotContain("Prefabs/Api/ShopBuyApi", g.Log.ToString());
+			Assert.DoesNotContain("Prefabs/Api/ShopBuyApi", g.Log);
 			GameServer.User u = Held(t);
 			Assert.Equal(0, u.t_user.dia_num);
 			Assert.Equal(0, Assert.Single(u.t_receipt).pay_status);
@@ -186,15 +135,15 @@ public class ShopJobsTests
 	{
 		TimeUtil.UpdateNowDate(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 		string t = Register();
-		Assert.Equal(113006, new ShopRecoveryAPDto(Post("shop/recovery_ap/", "", t)).errorCode);
-		Assert.Equal(113008, new ShopRecoveryBPDto(Post("shop/recovery_bp/", "", t)).errorCode);
+		Assert.Equal(113006, new ShopRecoveryAPDto(Answer("shop/recovery_ap/", t)).errorCode);
+		Assert.Equal(113008, new ShopRecoveryBPDto(Answer("shop/recovery_bp/", t)).errorCode);
 		Held(t, u => { u.t_user.ap = 0; u.t_user.bp = 0; u.t_user.free_dia_num = 4; });
-		Assert.Equal(113005, new ShopRecoveryAPDto(Post("shop/recovery_ap/", "", t)).errorCode);
-		Assert.Equal(113007, new ShopRecoveryBPDto(Post("shop/recovery_bp/", "", t)).errorCode);
-		Assert.Equal(113009, new ShopAddCharaNumDto(Post("shop/add_chara_num", "", t)).errorCode);
+		Assert.Equal(113005, new ShopRecoveryAPDto(Answer("shop/recovery_ap/", t)).errorCode);
+		Assert.Equal(113007, new ShopRecoveryBPDto(Answer("shop/recovery_bp/", t)).errorCode);
+		Assert.Equal(113009, new ShopAddCharaNumDto(Answer("shop/add_chara_num", t)).errorCode);
 		Held(t, u => { u.t_user.free_dia_num = 5; u.t_user.max_chara = 9998; });
-		Assert.Equal(113010, new ShopAddCharaNumDto(Post("shop/add_chara_num", "", t)).errorCode);
-		ShopRecoveryAPDto healed = new ShopRecoveryAPDto(Post("shop/recovery_ap/", "", t));
+		Assert.Equal(113010, new ShopAddCharaNumDto(Answer("shop/add_chara_num", t)).errorCode);
+		ShopRecoveryAPDto healed = new ShopRecoveryAPDto(Answer("shop/recovery_ap/", t));
 		Assert.Equal(healed.tUser.max_ap, healed.tUser.ap);
 		Assert.Equal(0, healed.tUser.GetHaveDiaNum());
 	}
@@ -204,11 +153,11 @@ public class ShopJobsTests
 	{
 		TimeUtil.UpdateNowDate(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 		string t = Register();
-		TRecipt receipt = new ShopCheckBuyDto(Post("shop/check_buy_dia", "m_shop_id=3", t)).tRecipt;
+		TRecipt receipt = new ShopCheckBuyDto(Answer("shop/check_buy_dia", t, "m_shop_id=3")).tRecipt;
 		string sale = "&signed_data={}&receipt=&signature=billing-stand-in-test-sale&product_id=" + receipt.product_id;
-		Assert.Equal(113003, new ShopBuyDto(Post("shop/buy_dia", "payload=not-issued" + sale, t)).errorCode);
-		Assert.Equal(113003, new ShopBuyDto(Post("shop/buy_dia", "payload=" + receipt.payload + sale.Replace("billing-stand-in-test-sale", "forged"), t)).errorCode);
-		Assert.Equal(115, new ShopBuyDto(Post("shop/buy_dia", "payload=" + receipt.payload + sale, t)).tUser.GetHaveDiaNum());
-		Assert.Equal(113004, new ShopBuyDto(Post("shop/buy_dia", "payload=" + receipt.payload + sale, t)).errorCode);
+		Assert.Equal(113003, new ShopBuyDto(Answer("shop/buy_dia", t, "payload=not-issued" + sale)).errorCode);
+		Assert.Equal(113003, new ShopBuyDto(Answer("shop/buy_dia", t, "payload=" + receipt.payload + sale.Replace("billing-stand-in-test-sale", "forged"))).errorCode);
+		Assert.Equal(115, new ShopBuyDto(Answer("shop/buy_dia", t, "payload=" + receipt.payload + sale)).tUser.GetHaveDiaNum());
+		Assert.Equal(113004, new ShopBuyDto(Answer("shop/buy_dia", t, "payload=" + receipt.payload + sale)).errorCode);
 	}
 }

@@ -1,46 +1,23 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
+using static GameSession;
 
 // The title, sign-up and tutorial: each job from the start. The starter pick, the comic and the normal
 // start begin as a user the server already holds (registered through the server stand-in, its terminal
 // id in the data folder's PlayerPrefs), since the tutorial path to there is its own test's job.
 public class TitleJobsTests
 {
-	static readonly HttpClient http = new HttpClient();
 	static readonly Regex LilyButton = new Regex(@"tutorialLilyEntity\n(?: +.*\n)*? +(tapButton|spButton|charaButton) button\n");
-
-	static JsonElement Post(string path, string terminal, string form)
-	{
-		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
-		{
-			Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"),
-		};
-		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
-		return JsonDocument.Parse(http.Send(request).Content.ReadAsStringAsync().Result).RootElement.GetProperty("data_list");
-	}
-
-	// A device that holds this terminal id (and the tutorial flag when finished), at the title.
-	static GameSession Device(string terminal, bool finished)
-	{
-		string dir = Directory.CreateTempSubdirectory("game").FullName;
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{" + (finished ? "\"tutorial_finish\":1" : "") + "},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
-		GameSession game = new GameSession(dir);
-		game.WaitFor("gameStartButton");
-		game.Send("wait 2");
-		return game;
-	}
 
 	// A fresh device at the title, Start pressed.
 	static GameSession Started(string dir = null)
 	{
 		GameSession game = new GameSession(dir);
-		game.WaitFor("gameStartButton");
-		game.Send("wait 2");
+		game.Title();
 		game.Send("tap gameStartButton");
 		return game;
 	}
@@ -62,10 +39,8 @@ public class TitleJobsTests
 	static GameSession StarterPick(string name, out string terminal)
 	{
 		terminal = Post("title/regist_user", null, "name=" + name).GetProperty("t_terminal_id").GetString();
-		GameSession game = Device(terminal, false);
-		game.Send("tap gameStartButton");
-		game.WaitFor("POPUP_MES_DL_END", 90);
-		game.Send("tap yesButton");
+		GameSession game = Device(terminal, "");
+		game.Start();
 		game.WaitFor("addCharaButtons3 button");
 		game.Send("wait 2");
 		return game;
@@ -76,9 +51,7 @@ public class TitleJobsTests
 	{
 		using (GameSession game = new GameSession())
 		{
-			string s = game.WaitFor("gameStartButton");
-			Assert.Contains("appVersionLabel label=\"Ver." + Define.VIEW_APP_VER + "\"", s);
-			game.Send("wait 2");
+			Assert.Contains("appVersionLabel label=\"Ver." + Define.VIEW_APP_VER + "\"", game.Title());
 			game.Send("tap achievementButton");
 			game.Send("tap rankingButton");
 			game.Send("tap MoreAppsButton");
@@ -199,15 +172,14 @@ public class TitleJobsTests
 			Assert.Contains("TUTORIAL_LILY_MESS_16", game.WaitFor("TUTORIAL_LILY_MESS_16"));
 			Assert.Contains("CharaaddPanel", Lily(game, "CharaaddPanel"));
 			string terminal = Regex.Match(File.ReadAllText(Path.Combine(game.DataDir, "PlayerPrefs.json")), "\"t_terminal_id\":\"(\\w+)\"").Groups[1].Value;
-			Assert.Equal("Hero", Post("title/login", terminal, "").GetProperty("t_user").GetProperty("name").GetString());
+			Assert.Equal("Hero", Post("title/login", terminal).GetProperty("t_user").GetProperty("name").GetString());
 		}
 	}
 
 	[Fact]
 	public void StarterPickFinishesTheTutorialAndLogsIn()
 	{
-		string terminal;
-		using (GameSession game = StarterPick("Bob", out terminal))
+		using (GameSession game = StarterPick("Bob", out string terminal))
 		{
 			game.Send("tap addCharaButtons1");
 			game.WaitFor("POPUP_MES_INIT_CHARA_CONFIRM");
@@ -217,7 +189,7 @@ public class TitleJobsTests
 			game.Send("tap okButton");
 			Assert.Contains("TUTORIAL_LILY_MESS_18", game.WaitFor("TUTORIAL_LILY_MESS_18"));
 			Assert.Contains("charaNameLabel label=\"Bob\"", Lily(game, "charaNameLabel"));
-			JsonElement user = Post("title/login", terminal, "");
+			JsonElement user = Post("title/login", terminal);
 			Assert.Equal(5, user.GetProperty("t_chara")[0].GetProperty("m_chara_id").GetInt32());
 		}
 	}
@@ -225,8 +197,7 @@ public class TitleJobsTests
 	[Fact]
 	public void TutorialComicTurnsPagesAndGoesBack()
 	{
-		string terminal;
-		using (GameSession game = StarterPick("Dora", out terminal))
+		using (GameSession game = StarterPick("Dora", out _))
 		{
 			game.Send("tap commicButton");
 			game.WaitFor("ComicPanel");
@@ -249,18 +220,14 @@ public class TitleJobsTests
 	[Fact]
 	public void NormalStartLogsInAndUnknownUserOffersAFreshStart()
 	{
-		string terminal = Post("title/regist_user", null, "name=Carol").GetProperty("t_terminal_id").GetString();
-		Post("tutorial/chara_add", terminal, "m_chara_id=13");
-		using (GameSession game = Device(terminal, true))
+		using (GameSession game = Device(Register("Carol", 13, false)))
 		{
-			game.Send("tap gameStartButton");
-			game.WaitFor("POPUP_MES_DL_END", 90);
-			game.Send("tap yesButton");
+			game.Start();
 			string s = game.WaitFor("charaNameLabel");
 			Assert.Contains("charaNameLabel label=\"Carol\"", s);
 			Assert.Contains("lvLabel label=\"1\"", s);
 		}
-		using (GameSession game = Device("no-such-terminal", true))
+		using (GameSession game = Device("no-such-terminal"))
 		{
 			game.Send("tap gameStartButton");
 			Assert.Contains("POPUP_MESS_NO_USER_DATA", game.WaitFor("POPUP_MESS_NO_USER_DATA"));
@@ -272,14 +239,12 @@ public class TitleJobsTests
 	[Fact]
 	public void TakeoverMovesTheAccountToThisDevice()
 	{
-		string old = Post("title/regist_user", null, "name=Eve").GetProperty("t_terminal_id").GetString();
-		Post("tutorial/chara_add", old, "m_chara_id=9");
+		string old = Register("Eve", 9);
 		Post("profile/make_password", old, "pass=secret1");
-		string code = Post("title/login", old, "").GetProperty("t_user").GetProperty("unique_id").GetString();
+		string code = Held(old).t_user.unique_id;
 		using (GameSession game = new GameSession())
 		{
-			game.WaitFor("gameStartButton");
-			game.Send("wait 2");
+			game.Title();
 			game.Send("tap changeMachineButton");
 			game.WaitFor("codeInput");
 			game.Send("type codeInput " + code);
@@ -294,12 +259,10 @@ public class TitleJobsTests
 			game.WaitFor("POPUP_MES_TAKEOVER_FINISH");
 			game.Send("tap yesButton");
 			game.Send("wait 2");
-			game.Send("tap gameStartButton");
-			game.WaitFor("POPUP_MES_DL_END", 90);
-			game.Send("tap yesButton");
+			game.Start();
 			Assert.Contains("charaNameLabel label=\"Eve\"", game.WaitFor("charaNameLabel"));
 		}
-		Assert.Equal(900004, Post("title/login", old, "").GetProperty("error_code").GetInt32());
+		Assert.Equal(900004, Code("title/login", old));
 	}
 
 	static string Reply(int error, string keys)

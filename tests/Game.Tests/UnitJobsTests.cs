@@ -1,71 +1,36 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Text.Json;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
-// The unit screens: each job from the start, as a returning user who has finished the tutorial (that
-// path is the title tests' job), registered on the server stand-in with a starter, given what the job
-// needs through the server's own endpoints (gacha, quests, rare-coin trades), then through the title
-// and the download to my page and the footer's unit button.
+// The unit screens: each job from the start, as a returning user (GameSession.Returning) given what the
+// job needs through the server's own endpoints (gacha, quests, rare-coin trades), then the footer's unit button.
 public class UnitJobsTests
 {
-	static readonly HttpClient http = new HttpClient();
-
-	static JsonElement Post(string path, string terminal, string form)
-	{
-		HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + GameSession.Port + "/" + path)
-		{
-			Content = new StringContent(form, System.Text.Encoding.UTF8, "application/x-www-form-urlencoded"),
-		};
-		if (terminal != null) request.Headers.Add("t_terminal_id", terminal);
-		return JsonDocument.Parse(http.Send(request).Content.ReadAsStringAsync().Result).RootElement.GetProperty("data_list");
-	}
-
 	// A user with the starter who has already logged in today; "{new}" in a call stands for the newest unit's id.
 	static string NewUser(int starter, params string[] calls)
 	{
-		string terminal = Post("title/regist_user", null, "name=Unit").GetProperty("t_terminal_id").GetString();
-		Post("tutorial/chara_add", terminal, "m_chara_id=" + starter);
+		string terminal = Register(starter: starter);
 		foreach (string call in calls)
 		{
 			string[] c = call.Split('?');
-			Assert.Equal(0, Post(c[0], terminal, c[1].Replace("{new}", Units(terminal).Max(x => x.GetProperty("id").GetUInt64()).ToString())).GetProperty("error_code").GetInt32());
+			Assert.Equal(0, Code(c[0], terminal, c[1].Replace("{new}", Units(terminal).Max(x => x.GetProperty("id").GetUInt64()).ToString())));
 		}
-		Login(terminal);
 		return terminal;
-	}
-
-	static int Code(string path, string terminal, string form)
-	{
-		return Post(path, terminal, form).GetProperty("error_code").GetInt32();
-	}
-
-	static JsonElement Login(string terminal)
-	{
-		return Post("title/login", terminal, "");
 	}
 
 	static List<JsonElement> Units(string terminal)
 	{
-		return Login(terminal).GetProperty("t_chara").EnumerateArray().ToList();
+		return Post("title/login", terminal).GetProperty("t_chara").EnumerateArray().ToList();
 	}
 
 	// Through the title to my page, then the footer's unit button to the list, past its first-visit comic.
 	static GameSession UnitList(string terminal)
 	{
-		string dir = Directory.CreateTempSubdirectory("game").FullName;
-		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"ints\":{\"tutorial_finish\":1},\"floats\":{},\"strings\":{\"t_terminal_id\":\"" + terminal + "\"}}");
-		GameSession game = new GameSession(dir);
-		game.WaitFor("gameStartButton");
-		game.Send("wait 2");
-		game.Send("tap gameStartButton");
-		game.WaitFor("POPUP_MES_DL_END", 90);
-		game.Send("tap yesButton");
-		game.WaitFor("footerUnitButton");
-		game.Send("wait 2");
+		GameSession game = Returning(terminal);
 		game.Send("tap footerUnitButton");
 		game.WaitFor("GetRewardPopup");
 		game.Send("tap GetRewardPopup/okButton");
@@ -79,7 +44,7 @@ public class UnitJobsTests
 		string terminal = NewUser(5, "gacha/play?m_gacha_id=3", "chara/strong?t_chara_id={new}&level=1");
 		using (GameSession game = UnitList(terminal))
 		{
-			string s = game.Send("screen");
+			string s = game.WaitFor("UnitCnt label=\"2/30\"");
 			Assert.Contains("lvLabel label=\":2/", s);
 			Assert.Contains("UnitCnt label=\"2/30\"", s);
 			game.Send("tap grid/charaIconPrefab/button");
@@ -102,7 +67,7 @@ public class UnitJobsTests
 			game.Send("tap mDetailButton");
 			string s = game.WaitFor("kindLabel label=\":");
 			Assert.Contains("charaNameLabel label=\"Archer\"", s);
-			Assert.Contains("mEvolButton button\n", s.Replace("\r", ""));
+			Assert.Contains("mEvolButton button\n", s);
 			game.Send("tap mDetail2Button");
 			s = game.WaitFor("skillNameLabel label=\"STR");
 			Assert.Contains("skillNameLabel label=\"STR_STATUS_SKILL:Arrow Rain\"", s);
@@ -128,7 +93,7 @@ public class UnitJobsTests
 			s = game.WaitFor("LvUpDirection");
 			Assert.Contains("lvLabel label=\":4/60\"", s);
 		}
-		Assert.Equal(9964UL, Login(terminal).GetProperty("t_user").GetProperty("money").GetUInt64());
+		Assert.Equal(9964UL, Held(terminal).t_user.money);
 	}
 
 	[Fact]
@@ -140,7 +105,7 @@ public class UnitJobsTests
 		using (GameSession game = UnitList(terminal))
 		{
 			game.Send("tap mEvolutionButton");
-			string s = game.WaitFor("itemNameLabel label=\"Shard 1\"").Replace("\r", "");
+			string s = game.WaitFor("itemNameLabel label=\"Shard 1\"");
 			Assert.Contains("itemNameLabel label=\"Shard 1\"", s);
 			Assert.Contains("mEvolButton button\n", s);
 			game.Send("tap EvolPanel/mEvolButton");
@@ -153,21 +118,21 @@ public class UnitJobsTests
 	public void SellRemovesTheUnitForMoney()
 	{
 		string terminal = NewUser(5, "gacha/play?m_gacha_id=3", "chara/strong?t_chara_id={new}&level=1");
-		ulong money = Login(terminal).GetProperty("t_user").GetProperty("money").GetUInt64();
+		ulong money = Held(terminal).t_user.money;
 		using (GameSession game = UnitList(terminal))
 		{
 			game.Send("tap mSaleButton");
 			game.WaitFor("haveMoneyVLabel label=\"" + money.ToString("#,0"));
 			game.Send("tap changeCharaEntity/grid/charaIconPrefab/button");
 			string s = game.Send("screen");
-			Assert.Contains("slot0\n            icon", s.Replace("\r", ""));
+			Assert.Contains("slot0\n            icon", s);
 			Assert.DoesNotContain("getMoneyVLabel label=\"0\"", s);
 			game.Send("tap mDoSellButton");
 			game.WaitFor("POPUP_MES_CHARA_SELL_DETAIL");
 			game.Send("tap yesButton");
 			s = game.WaitFor("UnitCnt label=\"1/30\"");
 			Assert.Contains("UnitCnt label=\"1/30\"", s);
-			ulong after = Login(terminal).GetProperty("t_user").GetProperty("money").GetUInt64();
+			ulong after = Held(terminal).t_user.money;
 			Assert.True(after > money);
 			Assert.Contains("haveMoneyVLabel label=\"" + after.ToString("#,0") + "\"", s);
 		}
@@ -185,13 +150,12 @@ public class UnitJobsTests
 			game.Send("tap partyEntityList0/button");
 			game.Send("tap changeCharaEntity/grid/charaIconPrefab/button");
 			game.Send("tap changeCharaEntity/okButton");
-			game.Send("wait 2");
-			Assert.Contains("charaIconObjList1\n            charaIconPrefab\n              onObj", game.Send("screen").Replace("\r", ""));
+			Assert.Contains("charaIconObjList1\n            charaIconPrefab\n              onObj", game.Settle(2));
 			// On to the pets: this user has none yet.
 			game.Send("tap PartyPanel/petButton");
 			Assert.Contains("PET_LIST_NONE", game.WaitFor("PET_LIST_NONE"));
 		}
-		JsonElement deck = Login(terminal).GetProperty("t_deck")[0];
+		JsonElement deck = Post("title/login", terminal).GetProperty("t_deck")[0];
 		Assert.NotEqual(0UL, deck.GetProperty("t_chara_id_2").GetUInt64());
 	}
 
@@ -221,7 +185,7 @@ public class UnitJobsTests
 			game.Send("tap mOkButton");
 			Assert.Contains("detailLabel label=\"ACCESSORIES_KIND_STR_1\\n", game.WaitFor("detailLabel label=\"ACCESSORIES_KIND_STR_1\\n"));
 		}
-		JsonElement login = Login(terminal);
+		JsonElement login = Post("title/login", terminal);
 		Assert.Equal(login.GetProperty("t_chara")[0].GetProperty("id").GetUInt64(), login.GetProperty("t_accessories")[0].GetProperty("equip_t_chara_id").GetUInt64());
 	}
 

@@ -1,12 +1,22 @@
 // Stand-in for the Prime31 Google IAB plugin: no store here, every purchase answers unpaid unless a test sells.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json;
+using UnityEngine;
 
 public class GoogleIAB
 {
 	private static bool selling;
-	private static readonly List<GooglePurchase> owned = new List<GooglePurchase>();
+	private static List<GooglePurchase> owned = new List<GooglePurchase>();
+
+	// Like a store, owned purchases not yet consumed outlive the app: kept in the data folder.
+	private static string OwnedPath { get { return Path.Combine(Application.persistentDataPath, "BillingOwned.json"); } }
+
+	private static void SaveOwned()
+	{
+		File.WriteAllText(OwnedPath, JsonSerializer.Serialize(owned));
+	}
 
 	// Tests only: makes purchaseProduct sell instead of answering unpaid.
 	public static void SellForTest(bool sell)
@@ -16,6 +26,7 @@ public class GoogleIAB
 
 	public static void init(string publicKey)
 	{
+		if (File.Exists(OwnedPath)) owned = JsonSerializer.Deserialize<List<GooglePurchase>>(File.ReadAllText(OwnedPath));
 		if (GoogleIABManager.supported != null) GoogleIABManager.supported();
 	}
 
@@ -44,6 +55,7 @@ public class GoogleIAB
 			{ "purchaseState", 0 }, { "developerPayload", developerPayload }, { "purchaseToken", order } });
 		purchase.signature = "billing-stand-in-test-sale";
 		owned.Add(purchase);
+		SaveOwned();
 		if (GoogleIABManager.awaiting != null) GoogleIABManager.awaiting(purchase.originalJson, purchase.signature);
 		if (GoogleIABManager.succeeded != null) GoogleIABManager.succeeded(purchase);
 	}
@@ -57,6 +69,7 @@ public class GoogleIAB
 			return;
 		}
 		owned.Remove(purchase);
+		SaveOwned();
 		if (GoogleIABManager.consumed != null) GoogleIABManager.consumed(purchase);
 	}
 }

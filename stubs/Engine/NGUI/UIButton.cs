@@ -109,12 +109,6 @@ public class EventDelegate
 		return ed;
 	}
 
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		list.Clear();
-		Add(list, callback);
-	}
-
 	public static void Execute(List<EventDelegate> list)
 	{
 		foreach (EventDelegate d in list.ToArray()) d.Execute();

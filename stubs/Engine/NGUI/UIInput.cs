@@ -73,7 +73,6 @@ public class UIPopupList : UIWidgetContainer
 
 public class UIInput : MonoBehaviour
 {
-	public static UIInput current;
 	public UILabel label;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
@@ -89,19 +88,12 @@ public class UIInput : MonoBehaviour
 			if (mValue == value) return;
 			mValue = value;
 			if (label != null) label.text = value;
-			current = this;
 			EventDelegate.Execute(onChange);
-			current = null;
 		}
 	}
 
 	// The project's addition: the current text becomes the baseline the input starts from.
 	public void SetTmpStr() { mTmpStr = mValue; }
 
-	public void Submit()
-	{
-		current = this;
-		EventDelegate.Execute(onSubmit);
-		current = null;
-	}
+	public void Submit() { EventDelegate.Execute(onSubmit); }
 }

@@ -2,14 +2,11 @@
 using System.Reflection;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others }
 
 namespace Photon
 {
-	public class MonoBehaviour : UnityEngine.MonoBehaviour
-	{
-		public PhotonView photonView { get { return GetComponent<PhotonView>(); } }
-	}
+	public class MonoBehaviour : UnityEngine.MonoBehaviour { }
 }
 
 public class PhotonView : Photon.MonoBehaviour
@@ -18,17 +15,7 @@ public class PhotonView : Photon.MonoBehaviour
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
-		if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
-		if (target == PhotonTargets.AllViaServer || target == PhotonTargets.AllBufferedViaServer)
-		{
-			PhotonMono.Later(() => { if (this != null) Run(methodName, parameters); });
-			return;
-		}
-		Run(methodName, parameters);
-	}
-
-	private void Run(string methodName, object[] parameters)
-	{
+		if (target == PhotonTargets.Others) return;
 		foreach (UnityEngine.MonoBehaviour mb in gameObject.GetComponentsInChildren<UnityEngine.MonoBehaviour>())
 		{
 			MethodInfo m = Player.Method(mb.GetType(), methodName, parameters.Length);

@@ -94,9 +94,7 @@ namespace Spine
 	{
 		public delegate void StartEndDelegate(AnimationState state, int trackIndex);
 		public delegate void EventDelegate(AnimationState state, int trackIndex, Spine.Event e);
-		public delegate void CompleteDelegate(AnimationState state, int trackIndex, int loopCount);
-		public event StartEndDelegate Start, End;
-		public event CompleteDelegate Complete;
+		public event StartEndDelegate End;
 		public event EventDelegate Event;
 
 		readonly AnimationStateData data;
@@ -147,7 +145,6 @@ namespace Spine
 			while (tracks.Count <= index) tracks.Add(null);
 			if (tracks[index] != null && End != null) End(this, index);
 			tracks[index] = entry;
-			if (Start != null) Start(this, index);
 		}
 
 		void ClearTrack(int index)
@@ -157,7 +154,7 @@ namespace Spine
 			tracks[index] = null;
 		}
 
-		// Events and loop ends passed in (lastTime, time] fire; a finished entry gives way to the next or leaves the track.
+		// Events passed in (lastTime, time] fire; a finished entry gives way to the next or leaves the track.
 		internal void Update(float delta)
 		{
 			for (int i = 0; i < tracks.Count; i++)
@@ -171,7 +168,6 @@ namespace Spine
 				{
 					foreach ((float time, Spine.Event e) in cur.animation.events)
 						if (k * d + time > cur.lastTime && k * d + time <= cur.time && tracks[i] == cur && Event != null) Event(this, i, e);
-					if ((k + 1) * d > cur.lastTime && (k + 1) * d <= cur.time && tracks[i] == cur && Complete != null) Complete(this, i, k + 1);
 				}
 				cur.lastTime = cur.time;
 				if (tracks[i] != cur) continue;

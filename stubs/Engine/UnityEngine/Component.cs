@@ -6,12 +6,18 @@ namespace UnityEngine
 	{
 		internal GameObject go;
 		internal bool awoken, started, placeholder;
-		public GameObject gameObject { get { return go; } }
-		public Transform transform { get { return go.transform; } }
+		// As in Unity, a destroyed component no longer reaches its object.
+		public GameObject gameObject { get { if (dead) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it."); return go; } }
+		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
 		public T GetComponentInParent<T>() where T : Component { return go.GetComponentInParent<T>(); }
+	}
+
+	public class MissingReferenceException : System.Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
 	}
 
 	public class Behaviour : Component

@@ -25,7 +25,7 @@ namespace UnityEngine
 		}
 
 		public bool activeSelf { get { return selfActive; } }
-		public bool activeInHierarchy { get { return selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return selfActive && (transform.parent == null || transform.parent.go.activeInHierarchy); } }
 		public void SetActive(bool value)
 		{
 			if (selfActive == value) return;

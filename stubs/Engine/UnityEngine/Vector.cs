@@ -59,24 +59,6 @@ namespace UnityEngine
 				(float)(cx * cy * sz - sx * sy * cz), (float)(cx * cy * cz + sx * sy * sz));
 		}
 
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				double ex = Math.Asin(Math.Clamp(2.0 * (w * x - y * z), -1.0, 1.0));
-				double ey = Math.Atan2(2.0 * (x * z + w * y), 1.0 - 2.0 * (x * x + y * y));
-				double ez = Math.Atan2(2.0 * (x * y + w * z), 1.0 - 2.0 * (x * x + z * z));
-				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
-			}
-			set { this = Euler(value.x, value.y, value.z); }
-		}
-
-		static float Degrees(double rad)
-		{
-			double d = rad * 180.0 / Math.PI % 360.0;
-			return (float)(d < 0 ? d + 360.0 : d);
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,

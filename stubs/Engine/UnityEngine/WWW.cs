@@ -67,18 +67,14 @@ namespace UnityEngine
 		volatile byte[] mBytes = new byte[0];
 		volatile string mError;
 
-		public WWW(string url) : this(url, null, (IDictionary)null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, (IDictionary)headers) { }
-
-		WWW(string url, byte[] postData, IDictionary headers)
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
 			if (postData != null) request.Content = new ByteArrayContent(postData);
 			if (headers != null)
-				foreach (DictionaryEntry e in headers)
-					if (!request.Headers.TryAddWithoutValidation((string)e.Key, (string)e.Value) && request.Content != null)
-						request.Content.Headers.TryAddWithoutValidation((string)e.Key, (string)e.Value);
+				foreach (KeyValuePair<string, string> e in headers)
+					if (!request.Headers.TryAddWithoutValidation(e.Key, e.Value) && request.Content != null)
+						request.Content.Headers.TryAddWithoutValidation(e.Key, e.Value);
 			client.SendAsync(request, cancel.Token).ContinueWith(async t =>
 			{
 				try

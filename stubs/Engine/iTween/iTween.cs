@@ -24,13 +24,13 @@ public class iTween : MonoBehaviour
 
 	public static void Stop(GameObject target)
 	{
-		foreach (iTween t in live.ToArray()) if (t.gameObject == target) t.Kill();
+		foreach (iTween t in live.ToArray()) if (t.go == target) t.Kill();
 	}
 
 	// The arguments are read at the call; a new tween replaces the target's running one of the same kind.
 	static void Launch(GameObject target, Kind kind, Hashtable args, bool reverse)
 	{
-		foreach (iTween t in live.ToArray()) if (t.gameObject == target && t.kind == kind) t.Kill();
+		foreach (iTween t in live.ToArray()) if (t.go == target && t.kind == kind) t.Kill();
 		iTween tween = target.AddComponent<iTween>();
 		live.Add(tween);
 		tween.kind = kind;
