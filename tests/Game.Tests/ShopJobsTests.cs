@@ -1,14 +1,17 @@
 using System;
+using System.Linq;
 using Xunit;
 using static GameSession;
 
-// The test's own call that makes the billing stand-in sell: the one test that buys dia loads this
+// The test's own call that makes the billing stand-in sell: the tests that buy dia load this
 // assembly into the game's process as a startup hook (DOTNET_STARTUP_HOOKS); the program has no switch.
 public static class StartupHook
 {
 	public static void Initialize()
 	{
 		GoogleIAB.SellForTest(true);
+		// The app closed as soon as the store has sold, before the shop consumes the purchase.
+		if (Environment.GetEnvironmentVariable("CLOSE_ON_SALE") != null) GoogleIABManager.purchaseSucceededEvent += p => Environment.Exit(0);
 	}
 }
 
@@ -96,6 +99,39 @@ public class ShopJobsTests
 			GameServer.User u = Held(t);
 			Assert.Equal(5, u.t_user.dia_num);
 			Assert.Equal(1, Assert.Single(u.t_receipt).pay_status);
+		}
+	}
+
+	// The store still holds a purchase the app closed on; the next try at that row sends it to shop/buy_dia, selling nothing.
+	[Fact]
+	public void PurchaseLeftUnfinishedIsSentOnTheNextVisit()
+	{
+		string t = Register();
+		Environment.SetEnvironmentVariable("DOTNET_STARTUP_HOOKS", typeof(StartupHook).Assembly.Location);
+		Environment.SetEnvironmentVariable("CLOSE_ON_SALE", "1");
+		GameSession g;
+		try { g = AtShop(t); }
+		finally { Environment.SetEnvironmentVariable("DOTNET_STARTUP_HOOKS", null); Environment.SetEnvironmentVariable("CLOSE_ON_SALE", null); }
+		using (g)
+		{
+			g.Send("tap 1/shopDiaPrefab/button");
+			g.Send("tap yesButton");
+			Assert.True(g.Exited(30000));
+		}
+		using (GameSession again = new GameSession(g.DataDir))
+		{
+			again.Title();
+			again.Send("tap gameStartButton");
+			again.WaitFor("Welcome to the server stand-in");
+			again.Settle();
+			again.Send("tap shopButton");
+			again.WaitFor("itemNumLabel label=\"65");
+			again.Send("tap 1/shopDiaPrefab/button");
+			again.Send("tap yesButton");
+			Assert.Contains("diaLabel label=\"55\"", again.WaitFor("POPUP_MES_SHOP_DIA_SUCCESS"));
+			GameServer.User u = Held(t);
+			Assert.Equal(5, u.t_user.dia_num);
+			Assert.Equal(new[] { 1, 0 }, u.t_receipt.Select(r => r.pay_status));
 		}
 	}
 
