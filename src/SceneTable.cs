@@ -59,8 +59,8 @@ public static class SceneTable
 		Player.RegisterPrefab ("Prefabs/Manager/EffectPoolManager", typeof(EffectPoolManager));
 		Player.RegisterPrefab ("takeoverPrefab", typeof(TitleTakeoverAction));
 		Player.RegisterPrefab ("passwordPrefab", typeof(MenuPasswordAction));
-		Player.RegisterPrefab ("Prefabs/UI/ja/Panel/unit/StrongPanel", typeof(UnitStrongAction), typeof(UnitModel));
-		Player.RegisterPrefab ("Prefabs/UI/ja/Panel/unit/EvolPanel", typeof(UnitEvolAction), typeof(UnitModel));
+		Panel (Define.SCENE_UNIT, "strong", typeof(UnitStrongAction), typeof(UnitModel));
+		Panel (Define.SCENE_UNIT, "evol", typeof(UnitEvolAction), typeof(UnitModel));
 
 		Player.RegisterList (typeof(FadeOutDirection), "loadingSprites", 4);
 		Player.RegisterList (typeof(CharaAddAction), "addCharaButtons", 4);
@@ -85,11 +85,11 @@ public static class SceneTable
 		}
 		Player.RegisterList (typeof(EquipEntity), "mEquipButtonList", 3);
 		// The sell tray's grid holds its sixteen slots.
-		Transform tray = ((GameObject)Resources.Load (Define.SCENE_PREFAB_PATH + Define.SCENE_UNIT + "/SellPanel")).GetComponent<UnitSellAction> ().sellEntity.grid.transform;
+		Transform tray = ((GameObject)Resources.Load (PanelPath (Define.SCENE_UNIT, "sell"))).GetComponent<UnitSellAction> ().sellEntity.grid.transform;
 		for (int i = 0; i < 16; i++) tray.Find ("slot" + i);
 		Player.RegisterList (typeof(ShopTopAction), "diaList", 3);
 		// The shop's row placeholders are named after the shop ids they show.
-		List<GameObject> dias = ((GameObject)Resources.Load (Define.SCENE_PREFAB_PATH + Define.SCENE_SHOP + "/TopPanel")).GetComponent<ShopTopAction> ().diaList;
+		List<GameObject> dias = ((GameObject)Resources.Load (PanelPath (Define.SCENE_SHOP, "top"))).GetComponent<ShopTopAction> ().diaList;
 		for (int i = 0; i < dias.Count; i++) dias[i].name = (i + 1).ToString ();
 		Player.RegisterList (typeof(GachaDirection), "gacha_circles", 4);
 		Player.RegisterList (typeof(GachaDirection), "gacha_rares", 4);
@@ -97,9 +97,9 @@ public static class SceneTable
 		Player.RegisterList (typeof(GachaRarecoincharaAction), "tradeButtonList", 5);
 		Player.RegisterList (typeof(ItemTradeListEntity), "itemTradeObjList", 3);
 		string[] units = { "3", "7", "11", "15", "20" }, items = { "1", "3", "5" };
-		GameObject gacha = (GameObject)Resources.Load (Define.SCENE_PREFAB_PATH + Define.SCENE_GACHA + "/RarecoincharaPanel");
+		GameObject gacha = (GameObject)Resources.Load (PanelPath (Define.SCENE_GACHA, "rarecoinchara"));
 		for (int i = 0; i < units.Length; i++) gacha.GetComponent<GachaRarecoincharaAction> ().tradeButtonList[i].name = units[i];
-		gacha = (GameObject)Resources.Load (Define.SCENE_PREFAB_PATH + Define.SCENE_GACHA + "/RarecoinitemPanel");
+		gacha = (GameObject)Resources.Load (PanelPath (Define.SCENE_GACHA, "rarecoinitem"));
 		for (int i = 0; i < items.Length; i++) gacha.GetComponent<GachaRarecoinitemAction> ().itemTradeListEntity.itemTradeObjList[i].name = items[i];
 		Player.RegisterList (typeof(DeckEntity), "partyEntityList", 5);
 		Player.RegisterList (typeof(PartyEntity), "charaIconObjList", 5);
@@ -130,6 +130,11 @@ public static class SceneTable
 	// The panel prefab that SceneManager loads for these parts.
 	static void Panel (string scene, string parts, params Type[] components)
 	{
-		Player.RegisterPrefab (Define.SCENE_PREFAB_PATH + scene + "/" + CultureInfo.CurrentCulture.TextInfo.ToTitleCase (parts) + "Panel", components);
+		Player.RegisterPrefab (PanelPath (scene, parts), components);
+	}
+
+	static string PanelPath (string scene, string parts)
+	{
+		return Define.SCENE_PREFAB_PATH + scene + "/" + CultureInfo.CurrentCulture.TextInfo.ToTitleCase (parts) + "Panel";
 	}
 }
