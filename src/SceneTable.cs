@@ -72,6 +72,11 @@ public static class SceneTable
 		Player.RegisterPrefab ("battleResultEntity", typeof(BattleResultEntity));
 		BattleResultEntity result = ((GameObject)Resources.Load ("battleResultEntity")).GetComponent<BattleResultEntity> ();
 		for (int i = 0; i < 5; i++) { result.tresureGrid.transform.Find ("Tresure" + i); result.itemGrid.transform.Find ("Item" + i); }
+		// Each value counts up in the VLabel under its object; the area number and its sprite share a holder that a treasure stage hides.
+		foreach (var (obj, label) in new[] { (result.timeObj, result.timeVLabel), (result.moneyObj, result.moneyVLabel), (result.expObj, result.expVLabel) }) { label.name = "VLabel"; label.transform.parent = obj.transform; }
+		Transform area = result.stageTitleObj.transform.Find ("Area");
+		result.areaNumLabel.transform.parent = area;
+		result.areaSprite.transform.parent = area;
 		Player.RegisterList (typeof(MypageBannerEntity), "bannerEntityList", 3);
 		// The login bonus card's grid holds its seven stamp cells, each with its parts under one object that SetNoData hides.
 		Transform stamps = ((GameObject)Resources.Load ("Prefabs/Entity/Direction/LoginBonusDirection")).GetComponent<LoginBonusDirection> ().grid.transform;
@@ -105,6 +110,12 @@ public static class SceneTable
 		Player.RegisterList (typeof(PartyEntity), "charaIconObjList", 5);
 		Player.RegisterList (typeof(ItemNumListEntity), "itemNumList", 19);
 		Player.RegisterList (typeof(MangaEntity), "comicList", 4);
+		Player.RegisterList (typeof(ChangeHelpEntity), "mHelpIconObjList", 3);
+		// The map's stage buttons and my page's status panel are found by name; the present count sits on its badge.
+		((GameObject)Resources.Load (PanelPath (Define.SCENE_QUEST, "area"))).GetComponent<QuestAreaAction> ().stageButtons.name = "StageButtons";
+		MypageStatusEntity status = ((GameObject)Resources.Load (PanelPath (Define.SCENE_MYPAGE, "top"))).GetComponent<MypageTopAction> ().mypageStatusEntity;
+		status.name = "MypageStatusEntity(prefab)";
+		status.presentNumLabel.transform.parent = status.presentNumObj.transform;
 	}
 
 	// A screen scene: the UI root with the panel parent, the footer where it shows, and the action

@@ -75,9 +75,6 @@ public class UnitEquipAction : RootAction
 						{
 								mReleaseButton.gameObject.SetActive(true);
 						}
-						// Whichever branch runs above, the release button always ends up hidden
-						// here.
-						mReleaseButton.gameObject.SetActive(false);
 				}
 
 				// Each listener captures its own iconEntity, because the variable is declared

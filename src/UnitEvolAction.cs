@@ -51,8 +51,8 @@ public class UnitEvolAction : RootAction
 				List<PItem> itemList = mModel.GetPItemByMRecipientGroup(evol.m_recipient_gourp);
 
 				mCharaStatusEntity.SetPChara(pc);
-				// Awake data is read with level 0 for the current rarity.
-				mEvolDetailEntity.SetData(pc, mc, mModel.GetMCharaAwake(pc.m_rare_id,0), mr, itemList);
+				// Awake data is read with level 0 for the evolved rarity.
+				mEvolDetailEntity.SetData(pc, mc, mModel.GetMCharaAwake(mc.m_rare_id,0), mr, itemList);
 
 				// The evolve button is enabled only when the detail entity reports that the
 				// requirements are met.

@@ -53,9 +53,9 @@ namespace GameServer
 
 		Dictionary<string, object> ChangePet(Req r)
 		{
+			// 0 clears the pet slot.
 			ulong id = r.Id("t_pet_id");
-			if (id == 0) return Fail(110022);
-			if (r.User.t_pet.All(x => x.id != id)) return Fail(110023);
+			if (id != 0 && r.User.t_pet.All(x => x.id != id)) return Fail(110023);
 			r.User.t_pet.ForEach(x => x.deck = x.id == id ? 1 : 0);
 			return Data(r.User, "t_pet");
 		}

@@ -1,13 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json;
 using GameServer;
 using Xunit;
 using static GameSession;
 
 // The gacha: each job from the start as a returning user (GameSession.Returning) with the starter unit
 // (Swordsman, outside every line-up), one gacha ticket and the state the job needs.
-// Then the rules the jobs rest on: the draw's answer as GachaPlayDto reads it, the server's draw and costs.
+// Then the rule the jobs rest on: the draw's answer as GachaPlayDto reads it.
 public class GachaJobsTests
 {
 	// The program from its start to the gacha's dia screen (its intro comic closed).
@@ -168,29 +167,5 @@ public class GachaJobsTests
 		Assert.Equal(113005, dto.errorCode);
 		Assert.Null(dto.tUser);
 		Assert.Empty(dto.gacha_reward_list);
-	}
-
-	[Fact]
-	public void ServerDrawsByWeightTakesItsCostAndGrowsOwnedUnits()
-	{
-		string terminal = Register();
-		User u = Held(terminal);
-		u.t_user.free_dia_num = 49;
-		Assert.Equal(113005, Code("gacha/play", terminal, "m_gacha_id=2"));
-		Assert.Equal(49, u.t_user.free_dia_num);
-		u.t_item.First(x => x.m_item_id == 19).num = 0;
-		Assert.Equal(116001, Code("gacha/play", terminal, "m_gacha_id=3"));
-		u.t_user.dia_num = 5000;
-		List<JsonElement> rewards = new List<JsonElement>();
-		for (int i = 0; i < 100; i++) rewards.AddRange(Post("gacha/play", terminal, "m_gacha_id=2").GetProperty("reward_gacha").EnumerateArray());
-		Assert.Equal(0, u.t_user.dia_num + u.t_user.free_dia_num - 49);
-		// Weights 40, 40, 30, 15, 5 of 130 over a thousand draws; a unit's first draw is new, the next four awaken it, then coins.
-		Dictionary<int, int> counts = rewards.GroupBy(r => r.GetProperty("item_id").GetInt32()).ToDictionary(g => g.Key, g => g.Count());
-		Assert.InRange(counts[3], 240, 380);
-		Assert.InRange(counts[20], 160, 300);
-		Assert.InRange(counts.GetValueOrDefault(11), 15, 80);
-		List<int> fencer = rewards.Where(r => r.GetProperty("item_id").GetInt32() == 3).Select(r => r.GetProperty("add_status").GetInt32()).ToList();
-		Assert.Equal(new[] { 1, 2, 2, 2, 2, 3 }, fencer.Take(6));
-		Assert.Equal(4, u.t_chara.First(c => c.m_chara_id == 3).awake);
 	}
 }

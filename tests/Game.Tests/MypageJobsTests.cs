@@ -50,7 +50,9 @@ public class MypageJobsTests
 		{
 			string s = game.WaitFor("login_bonus_text3");
 			Assert.Contains("noLabel label=\"001\"", s);
-			Assert.Contains("noLabel label=\"002\"", s);
+			// Each day's cell shows its reward: day 2 five dia, day 3 a ticket.
+			Assert.Contains("itemSprite sprite=loginbonus_item_dia\n              noLabel label=\"002\"\n              itemNumLabel label=\"x5\"", s);
+			Assert.Contains("itemSprite sprite=loginbonus_item_ticket\n              noLabel label=\"003\"", s);
 			Assert.DoesNotContain("messageLogLabel label=\"Login", s);
 			game.Send("tap LoginBonusDirection/backButton");
 			s = game.WaitFor("Welcome to the server stand-in");
@@ -75,7 +77,9 @@ public class MypageJobsTests
 			Assert.Contains("API_ERROR_DETAIL_102001", game.WaitFor("API_ERROR_DETAIL_102001"));
 			game.Send("tap yesButton");
 			game.Send("tap presentListEntity/backButton");
-			Assert.DoesNotContain("presentNumObj", game.WaitFor("presentButton"));
+			s = game.WaitFor("presentButton");
+			Assert.DoesNotContain("presentNumObj", s);
+			Assert.DoesNotContain("presentNumLabel", s);
 		}
 	}
 
@@ -120,7 +124,7 @@ public class MypageJobsTests
 	}
 
 	[Fact]
-	public void ProfileRefusesAnNgNameThenSavesNameAndComment()
+	public void ProfileRefusesAnNgNameThenSavesNameAndCommentAndTheFootersProfileSavesTheName()
 	{
 		using (GameSession game = Mypage(out string terminal))
 		{
@@ -137,6 +141,14 @@ public class MypageJobsTests
 			string s = game.WaitFor("userCommentLabel label=\"Hello\"");
 			Assert.Contains("charaNameLabel label=\"Bob\"", s);
 			Assert.Equal("Bob", Post("profile/my_user", terminal).GetProperty("t_user").GetProperty("name").GetString());
+			game.Send("tap closeButton");
+			game.Send("tap footerMenuButton");
+			game.Send("tap Footer Root/profileButton");
+			game.WaitFor("editButton");
+			game.Send("tap editButton");
+			game.Send("type userNameInput Dave");
+			game.Send("tap sendButton");
+			Assert.Contains("charaNameLabel label=\"Dave\"", game.WaitFor("charaNameLabel label=\"Dave\""));
 		}
 	}
 
@@ -161,7 +173,7 @@ public class MypageJobsTests
 	}
 
 	[Fact]
-	public void OptionsSaveDamageLanguageAndVolume()
+	public void OptionsSaveDamageLanguageAndVolumeAndTheLanguageHoldsAtTheNextStart()
 	{
 		using (GameSession game = Mypage(out _))
 		{
@@ -177,6 +189,13 @@ public class MypageJobsTests
 			Assert.Contains("\"on_damage\":0", prefs);
 			Assert.Contains("\"vol_bgm\":0.5", prefs);
 			Assert.Contains("\"language\":\"English\"", prefs);
+			game.Dispose();
+			using (GameSession again = new GameSession(game.DataDir))
+			{
+				again.Title();
+				again.Send("tap optionButton");
+				Assert.Matches("usaButton button\n +CheckSprite", again.WaitFor("optionLangaugeButton"));
+			}
 		}
 	}
 

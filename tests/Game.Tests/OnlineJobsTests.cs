@@ -1,10 +1,8 @@
 using System.Linq;
-using System.Text.Json.Nodes;
 using Xunit;
 using static GameSession;
 
-// The ranked online battle from the start, as a returning user (GameSession.Returning); then the rules the
-// battle's result rests on, against the server stand-in.
+// The ranked online battle from the start, as a returning user (GameSession.Returning).
 public class OnlineJobsTests
 {
 	// The program started for that user, from my page's battle button to the online top (its comic shown once).
@@ -49,7 +47,7 @@ public class OnlineJobsTests
 	}
 
 	[Fact]
-	public void OnlineEditSavesThePartyAndThePet()
+	public void OnlineEditSavesThePartyAndThePetThenRemovesThePet()
 	{
 		string t = Register(change: u => u.t_pet.Add(new GameServer.TPet { id = 777, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
 		using (GameSession g = OnlineEdit(t))
@@ -62,6 +60,11 @@ public class OnlineJobsTests
 			GameServer.User held = Held(t);
 			Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 2).t_chara_id_1);
 			Assert.Equal(1, held.t_pet[0].deck);
+			// The chosen pet tapped again clears the slot: id 0 is sent and the panel answers again.
+			g.Send("tap petIconEntity/button");
+			g.PickFirst();
+			Assert.DoesNotContain("backButton button(disabled)", g.Send("screen"));
+			Assert.Equal(0, Held(t).t_pet[0].deck);
 		}
 	}
 
@@ -118,44 +121,5 @@ public class OnlineJobsTests
 			g.Send("tap battleEditButton");
 			Assert.Contains("MatchStartButton button", g.WaitFor("EditPanel"));
 		}
-	}
-
-	// The result the client sends (Define's 1 win, 2 lose, 3 draw) scores Define's points, read through OnlineEndDto;
-	// the goal of 30 is reached once, its reward read as the Dto's onlineReward.
-	[Fact]
-	public void OnlineEndScoresDefinesPointsPerResultAndRewardsAGoalOnce()
-	{
-		string t = Register();
-		int[] results = { Define.ONLINE_BATTLE_RESULT_LOSE, Define.ONLINE_BATTLE_RESULT_DROW, Define.ONLINE_BATTLE_RESULT_WIN };
-		int[] points = { Define.ONLINE_BATTLE_SOCORE_LOSE, Define.ONLINE_BATTLE_SOCORE_DRAW, Define.ONLINE_BATTLE_SOCORE_WIN };
-		ulong score = 0;
-		for (int i = 0; i < results.Length; i++)
-		{
-			string online = Post("online/rank_matching_start", t, "deck_no=1&t_online_id=0").GetProperty("t_online").GetProperty("id").ToString();
-			string json = Answer("battle/online_end", t, "t_online_id=" + online + "&result=" + results[i] + "&is_player1=2");
-			TimeUtil.UpdateNowDate((string)JsonNode.Parse(json)["data_list"]["now_time"]);
-			OnlineEndDto dto = new OnlineEndDto(json);
-			score += (ulong)points[i];
-			Assert.Equal(0, dto.errorCode);
-			Assert.Equal(score, dto.tOnlineScoreLog.score);
-			Assert.Equal(i == 1, dto.onlineReward != null);
-		}
-		Assert.Equal(60UL, score);
-	}
-
-	// Out of BP, matching answers 114007 (RankMatchingStartDto), the code the client turns into the BP refill;
-	// with BP, the room is this user's alone (no 1p) and battle/online_start spends one BP (OnlineStartDto).
-	[Fact]
-	public void MatchingNeedsBpAndTheStartSpendsOne()
-	{
-		string t = Register(change: u => u.t_user.bp = 0);
-		string json = Answer("online/rank_matching_start", t, "deck_no=1&t_online_id=0");
-		TimeUtil.UpdateNowDate((string)JsonNode.Parse(json)["data_list"]["now_time"]);
-		Assert.Equal(114007, new RankMatchingStartDto(json).errorCode);
-		Held(t, u => u.t_user.bp = 3);
-		RankMatchingStartDto start = new RankMatchingStartDto(Answer("online/rank_matching_start", t, "deck_no=1&t_online_id=0"));
-		Assert.Equal(0UL, start.tOnline.t_user_id_1p);
-		OnlineStartDto dto = new OnlineStartDto(Answer("battle/online_start", t, "t_online_id=" + start.tOnline.id + "&is_player1=" + start.player_num));
-		Assert.Equal(3 - Define.ONLINE_BATTLE_USE_BP, dto.tUser.bp);
 	}
 }

@@ -57,7 +57,7 @@ public class QuestJobsTests
 	}
 
 	[Fact]
-	public void AreaMapShowsTheStagesAndAStageOpensItsPartyEdit()
+	public void AreaMapShowsTheStagesAndAStageOpensItsPartyEditAgainAfterGoingBack()
 	{
 		using (GameSession g = Area(Register()))
 		{
@@ -69,13 +69,24 @@ public class QuestJobsTests
 			s = g.WaitFor("diffTypeLabel label=\"Easy\"");
 			Assert.Contains("diffTypeLabel label=\"Easy\"", s);
 			Assert.Contains("apVLabel label=\"3\"", s);
+			g.Settle();
+			g.Send("tap EditPanel/backButton");
+			g.WaitFor("quest_001");
+			g.Settle();
+			g.Send("tap quest_001/uiButton");
+			Assert.Contains("battleStartButton", g.WaitFor("battleStartButton"));
 		}
 	}
 
 	[Fact]
-	public void PartyEditRefusesAnEmptyFirstSlotAndSavesThePartyAndThePet()
+	public void PartyEditRefusesAnEmptyFirstSlotSavesThePartyAndThePetAndTakesAHelperIntoBattle()
 	{
-		string t = Register(change: u => u.t_pet.Add(new GameServer.TPet { id = 778, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
+		// Quest 4 cleared, so the helper is no longer fixed to Lily.
+		string t = Register(change: u =>
+		{
+			u.t_pet.Add(new GameServer.TPet { id = 778, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 });
+			u.t_quest.Add(new GameServer.TQuest { id = 779, t_user_id = u.t_user.id, m_quest_id = 4, clear_count = 1 });
+		});
 		using (GameSession g = Edit(t))
 		{
 			g.Send("tap partyEntityList0/button");
@@ -88,6 +99,13 @@ public class QuestJobsTests
 			g.PickFirst();
 			g.Send("tap petIconEntity/button");
 			g.PickFirst();
+			g.Send("tap friendIconEntity/button");
+			g.Send("tap mHelpIconObjList0/charaIconPrefab/button");
+			g.Send("tap mOkButton");
+			Assert.Contains("nameLabel label=\"Guide\"", g.Send("screen"));
+			g.Send("tap battleStartButton");
+			// The helper (attribute 3) takes the last command slot.
+			Assert.Contains("battleIconButtonList5 button\n    battleIconButton button\n    costVLabel label=\"\"\n    attrIconSprite sprite=attr_3", g.WaitFor("rushLabel"));
 		}
 		GameServer.User held = Held(t);
 		Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 1).t_chara_id_1);
@@ -129,6 +147,9 @@ public class QuestJobsTests
 			string s = g.WaitFor("nextButton button", 150);
 			Assert.Contains("diffSprite sprite=str_easy", s);
 			Assert.Contains("rankSprite sprite=RANK ", s);
+			Assert.Contains("timeObj\n          VLabel label=\"00:00:", s);
+			Assert.Contains("expObj\n          VLabel label=\"50\"", s);
+			Assert.Contains("moneyBonusVLabel label=\"300\"", s);
 			g.Send("tap nextButton");
 			Assert.Contains("underLabel label=\"Fairy\"", g.WaitFor("underLabel label=\"Fairy\""));
 		}
@@ -194,7 +215,7 @@ public class QuestJobsTests
 	}
 
 	[Fact]
-	public void TreasureQuestListsTodaysStagesAndLeadsIntoBattle()
+	public void TreasureQuestListsTodaysStagesAndLeadsIntoBattleAndItsResult()
 	{
 		string t = Register();
 		using (GameSession g = Treasure(t))
@@ -204,6 +225,14 @@ public class QuestJobsTests
 			Assert.Contains("normalButton button(disabled)", s);
 			StartEasy(g);
 			Assert.Contains("rushLabel label=\"1/2\"", g.WaitFor("rushLabel"));
+			g.Send("wait 5");
+			g.Send("tap pauseButton");
+			g.Send("tap pausePopupEntity/retireButton");
+			g.Send("tap yesButton");
+			// A treasure stage hides only the area number; the result and its next button show.
+			s = g.WaitFor("nextButton button", 60);
+			Assert.Contains("retireSprite", s);
+			Assert.Contains("nextButton button", s);
 		}
 		Assert.Equal(16, Held(t).t_user.ap);
 	}

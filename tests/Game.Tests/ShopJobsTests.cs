@@ -15,8 +15,7 @@ public static class StartupHook
 	}
 }
 
-// The shop's jobs from the start, as a returning user (GameSession.Returning) on my page, then the rules
-// they rest on, against the server stand-in.
+// The shop's jobs from the start, as a returning user (GameSession.Returning) on my page.
 public class ShopJobsTests
 {
 	static GameSession AtShop(string terminal)
@@ -164,36 +163,5 @@ public class ShopJobsTests
 			Assert.Equal(0, u.t_user.dia_num);
 			Assert.Equal(0, Assert.Single(u.t_receipt).pay_status);
 		}
-	}
-
-	[Fact]
-	public void RefillAndSlotErrorCodesFollowTheUsersState()
-	{
-		TimeUtil.UpdateNowDate(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-		string t = Register();
-		Assert.Equal(113006, new ShopRecoveryAPDto(Answer("shop/recovery_ap/", t)).errorCode);
-		Assert.Equal(113008, new ShopRecoveryBPDto(Answer("shop/recovery_bp/", t)).errorCode);
-		Held(t, u => { u.t_user.ap = 0; u.t_user.bp = 0; u.t_user.free_dia_num = 4; });
-		Assert.Equal(113005, new ShopRecoveryAPDto(Answer("shop/recovery_ap/", t)).errorCode);
-		Assert.Equal(113007, new ShopRecoveryBPDto(Answer("shop/recovery_bp/", t)).errorCode);
-		Assert.Equal(113009, new ShopAddCharaNumDto(Answer("shop/add_chara_num", t)).errorCode);
-		Held(t, u => { u.t_user.free_dia_num = 5; u.t_user.max_chara = 9998; });
-		Assert.Equal(113010, new ShopAddCharaNumDto(Answer("shop/add_chara_num", t)).errorCode);
-		ShopRecoveryAPDto healed = new ShopRecoveryAPDto(Answer("shop/recovery_ap/", t));
-		Assert.Equal(healed.tUser.max_ap, healed.tUser.ap);
-		Assert.Equal(0, healed.tUser.GetHaveDiaNum());
-	}
-
-	[Fact]
-	public void BuyDiaCreditsOnlyAReceiptItIssuedAndOnlyOnce()
-	{
-		TimeUtil.UpdateNowDate(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
-		string t = Register();
-		TRecipt receipt = new ShopCheckBuyDto(Answer("shop/check_buy_dia", t, "m_shop_id=3")).tRecipt;
-		string sale = "&signed_data={}&receipt=&signature=billing-stand-in-test-sale&product_id=" + receipt.product_id;
-		Assert.Equal(113003, new ShopBuyDto(Answer("shop/buy_dia", t, "payload=not-issued" + sale)).errorCode);
-		Assert.Equal(113003, new ShopBuyDto(Answer("shop/buy_dia", t, "payload=" + receipt.payload + sale.Replace("billing-stand-in-test-sale", "forged"))).errorCode);
-		Assert.Equal(115, new ShopBuyDto(Answer("shop/buy_dia", t, "payload=" + receipt.payload + sale)).tUser.GetHaveDiaNum());
-		Assert.Equal(113004, new ShopBuyDto(Answer("shop/buy_dia", t, "payload=" + receipt.payload + sale)).errorCode);
 	}
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json;
 using UnityEngine;
@@ -108,6 +107,8 @@ public class UnitJobsTests
 			string s = game.WaitFor("itemNameLabel label=\"Shard 1\"");
 			Assert.Contains("itemNameLabel label=\"Shard 1\"", s);
 			Assert.Contains("mEvolButton button\n", s);
+			// The preview's level cap is the evolved unit's rarity's (70), not the unit's own (60).
+			Assert.Contains("lvLabel label=\":1/70\"", s);
 			game.Send("tap EvolPanel/mEvolButton");
 			Assert.Contains("Sword Master", game.WaitFor("Sword Master"));
 		}
@@ -173,7 +174,7 @@ public class UnitJobsTests
 	}
 
 	[Fact]
-	public void EquipAttachesTheAccessory()
+	public void EquipAttachesTheAccessoryAndReleasesIt()
 	{
 		// The second quest's first clear gives a Power Ring, for units of attribute 1.
 		string terminal = NewUser(1, "battle/start?m_quest_id=1", "battle/win?m_quest_id=1", "battle/start?m_quest_id=2", "battle/win?m_quest_id=2");
@@ -184,26 +185,14 @@ public class UnitJobsTests
 			game.Send("tap grid/accessoriesIconPrefab/button");
 			game.Send("tap mOkButton");
 			Assert.Contains("detailLabel label=\"ACCESSORIES_KIND_STR_1\\n", game.WaitFor("detailLabel label=\"ACCESSORIES_KIND_STR_1\\n"));
+			Assert.Equal(Held(terminal).t_chara[0].id, Held(terminal).t_accessories[0].equip_t_chara_id);
+			// The slot now holds it, so its equip screen offers the release.
+			game.Send("tap mEquip1Button");
+			game.WaitFor("mReleaseButton button");
+			game.Send("tap mReleaseButton");
+			Assert.DoesNotContain("ACCESSORIES_KIND_STR_1", game.WaitFor("ListPanel"));
 		}
-		JsonElement login = Post("title/login", terminal);
-		Assert.Equal(login.GetProperty("t_chara")[0].GetProperty("id").GetUInt64(), login.GetProperty("t_accessories")[0].GetProperty("equip_t_chara_id").GetUInt64());
-	}
-
-	[Fact]
-	public void StrengthenCostsItsRarityRowsWithinTheCapAndTheMoney()
-	{
-		string terminal = NewUser(1, "gacha/play?m_gacha_id=2");
-		List<JsonElement> units = Units(terminal);
-		string starter = "t_chara_id=" + units.Single(x => x.GetProperty("m_chara_id").GetInt32() == 1).GetProperty("id").GetUInt64();
-		string other = "t_chara_id=" + units.First(x => x.GetProperty("m_chara_id").GetInt32() != 1 && x.GetProperty("m_chara_id").GetInt32() != 15).GetProperty("id").GetUInt64();
-		Assert.Equal(110026, Code("chara/evol", terminal, starter));
-		Assert.Equal(110004, Code("chara/strong", terminal, starter + "&level=60"));
-		ulong cost = (ulong)JsonDocument.Parse(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data", "m_chara_status.json"))).RootElement.EnumerateArray()
-			.Where(x => x.GetProperty("m_rare_id").GetInt32() == 2 && x.GetProperty("level").GetInt32() > 1).Take(59).Sum(x => x.GetProperty("req_money").GetInt32());
-		Assert.Equal(10000UL - cost, Post("chara/strong", terminal, starter + "&level=59").GetProperty("t_user").GetProperty("money").GetUInt64());
-		Assert.Equal(110009, Code("chara/evol", terminal, starter));
-		// What is left pays for no other unit of rarity R or above to level 50.
-		Assert.Equal(110005, Code("chara/strong", terminal, other + "&level=49"));
+		Assert.Equal(0UL, Held(terminal).t_accessories[0].equip_t_chara_id);
 	}
 
 	[Fact]

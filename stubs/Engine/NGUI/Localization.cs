@@ -3,7 +3,12 @@ using UnityEngine;
 
 public static class Localization
 {
-	public static string language { get; set; } = "Japanese";
+	// Kept in PlayerPrefs, so the chosen language holds at the next start.
+	public static string language
+	{
+		get { string l = PlayerPrefs.GetString("Language"); return l.Length > 0 ? l : "Japanese"; }
+		set { PlayerPrefs.SetString("Language", value); }
+	}
 
 	public static string Get(string key) { return key; }
 }
