@@ -70,7 +70,7 @@ public static class SceneTable
 		Player.RegisterList (typeof(TutorialLilyEntity), "maskSprites", 7);
 		// The battle result's chest and item places.
 		Player.RegisterPrefab ("battleResultEntity", typeof(BattleResultEntity));
-		BattleResultEntity result = ((GameObject)Resources.Load ("battleResultEntity")).GetComponent<BattleResultEntity> ();
+		BattleResultEntity result = Loaded<BattleResultEntity> ("battleResultEntity");
 		for (int i = 0; i < 5; i++) { result.tresureGrid.transform.Find ("Tresure" + i); result.itemGrid.transform.Find ("Item" + i); }
 		// Each value counts up in the VLabel under its object; the area number and its sprite share a holder that a treasure stage hides.
 		foreach (var (obj, label) in new[] { (result.timeObj, result.timeVLabel), (result.moneyObj, result.moneyVLabel), (result.expObj, result.expVLabel) }) { label.name = "VLabel"; label.transform.parent = obj.transform; }
@@ -79,7 +79,7 @@ public static class SceneTable
 		result.areaSprite.transform.parent = area;
 		Player.RegisterList (typeof(MypageBannerEntity), "bannerEntityList", 3);
 		// The login bonus card's grid holds its seven stamp cells, each with its parts under one object that SetNoData hides.
-		Transform stamps = ((GameObject)Resources.Load ("Prefabs/Entity/Direction/LoginBonusDirection")).GetComponent<LoginBonusDirection> ().grid.transform;
+		Transform stamps = Loaded<LoginBonusDirection> ("Prefabs/Entity/Direction/LoginBonusDirection").grid.transform;
 		for (int i = 0; i < 7; i++) {
 			Transform cell = stamps.Find ("LoginStampEntity" + i);
 			cell.GetComponent<LoginStampEntity> ();
@@ -90,11 +90,11 @@ public static class SceneTable
 		}
 		Player.RegisterList (typeof(EquipEntity), "mEquipButtonList", 3);
 		// The sell tray's grid holds its sixteen slots.
-		Transform tray = ((GameObject)Resources.Load (PanelPath (Define.SCENE_UNIT, "sell"))).GetComponent<UnitSellAction> ().sellEntity.grid.transform;
+		Transform tray = Loaded<UnitSellAction> (PanelPath (Define.SCENE_UNIT, "sell")).sellEntity.grid.transform;
 		for (int i = 0; i < 16; i++) tray.Find ("slot" + i);
 		Player.RegisterList (typeof(ShopTopAction), "diaList", 3);
 		// The shop's row placeholders are named after the shop ids they show.
-		List<GameObject> dias = ((GameObject)Resources.Load (PanelPath (Define.SCENE_SHOP, "top"))).GetComponent<ShopTopAction> ().diaList;
+		List<GameObject> dias = Loaded<ShopTopAction> (PanelPath (Define.SCENE_SHOP, "top")).diaList;
 		for (int i = 0; i < dias.Count; i++) dias[i].name = (i + 1).ToString ();
 		Player.RegisterList (typeof(GachaDirection), "gacha_circles", 4);
 		Player.RegisterList (typeof(GachaDirection), "gacha_rares", 4);
@@ -102,18 +102,18 @@ public static class SceneTable
 		Player.RegisterList (typeof(GachaRarecoincharaAction), "tradeButtonList", 5);
 		Player.RegisterList (typeof(ItemTradeListEntity), "itemTradeObjList", 3);
 		string[] units = { "3", "7", "11", "15", "20" }, items = { "1", "3", "5" };
-		GameObject gacha = (GameObject)Resources.Load (PanelPath (Define.SCENE_GACHA, "rarecoinchara"));
-		for (int i = 0; i < units.Length; i++) gacha.GetComponent<GachaRarecoincharaAction> ().tradeButtonList[i].name = units[i];
-		gacha = (GameObject)Resources.Load (PanelPath (Define.SCENE_GACHA, "rarecoinitem"));
-		for (int i = 0; i < items.Length; i++) gacha.GetComponent<GachaRarecoinitemAction> ().itemTradeListEntity.itemTradeObjList[i].name = items[i];
+		List<UIButton> trades = Loaded<GachaRarecoincharaAction> (PanelPath (Define.SCENE_GACHA, "rarecoinchara")).tradeButtonList;
+		for (int i = 0; i < units.Length; i++) trades[i].name = units[i];
+		List<GameObject> places = Loaded<GachaRarecoinitemAction> (PanelPath (Define.SCENE_GACHA, "rarecoinitem")).itemTradeListEntity.itemTradeObjList;
+		for (int i = 0; i < items.Length; i++) places[i].name = items[i];
 		Player.RegisterList (typeof(DeckEntity), "partyEntityList", 5);
 		Player.RegisterList (typeof(PartyEntity), "charaIconObjList", 5);
 		Player.RegisterList (typeof(ItemNumListEntity), "itemNumList", 19);
 		Player.RegisterList (typeof(MangaEntity), "comicList", 4);
 		Player.RegisterList (typeof(ChangeHelpEntity), "mHelpIconObjList", 3);
 		// The map's stage buttons and my page's status panel are found by name; the present count sits on its badge.
-		((GameObject)Resources.Load (PanelPath (Define.SCENE_QUEST, "area"))).GetComponent<QuestAreaAction> ().stageButtons.name = "StageButtons";
-		MypageStatusEntity status = ((GameObject)Resources.Load (PanelPath (Define.SCENE_MYPAGE, "top"))).GetComponent<MypageTopAction> ().mypageStatusEntity;
+		Loaded<QuestAreaAction> (PanelPath (Define.SCENE_QUEST, "area")).stageButtons.name = "StageButtons";
+		MypageStatusEntity status = Loaded<MypageTopAction> (PanelPath (Define.SCENE_MYPAGE, "top")).mypageStatusEntity;
 		status.name = "MypageStatusEntity(prefab)";
 		status.presentNumLabel.transform.parent = status.presentNumObj.transform;
 	}
@@ -142,6 +142,13 @@ public static class SceneTable
 	static void Panel (string scene, string parts, params Type[] components)
 	{
 		Player.RegisterPrefab (PanelPath (scene, parts), components);
+	}
+
+	// The component of a loaded prefab, whose placeholders the table then names or nests. The inspector
+	// lists it holds must be registered before, as they are filled when it loads.
+	static T Loaded<T> (string path) where T : Component
+	{
+		return ((GameObject)Resources.Load (path)).GetComponent<T> ();
 	}
 
 	static string PanelPath (string scene, string parts)

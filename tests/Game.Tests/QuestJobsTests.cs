@@ -56,6 +56,17 @@ public class QuestJobsTests
 		return g;
 	}
 
+	// Five seconds into the battle, retired from the pause popup.
+	static void Retire(GameSession g)
+	{
+		g.WaitFor("rushLabel label=\"1/2\"");
+		g.Send("wait 5");
+		g.Send("tap pauseButton");
+		g.Send("tap pausePopupEntity/retireButton");
+		Assert.Contains("POPUP_MESS_RETIRE_CHECK_TITLE", g.WaitFor("POPUP_MESS_RETIRE_CHECK_TITLE"));
+		g.Send("tap yesButton");
+	}
+
 	[Fact]
 	public void AreaMapShowsTheStagesAndAStageOpensItsPartyEditAgainAfterGoingBack()
 	{
@@ -168,12 +179,7 @@ public class QuestJobsTests
 		using (GameSession g = Edit(t))
 		{
 			g.Send("tap battleStartButton");
-			g.WaitFor("rushLabel label=\"1/2\"");
-			g.Send("wait 5");
-			g.Send("tap pauseButton");
-			g.Send("tap pausePopupEntity/retireButton");
-			Assert.Contains("POPUP_MESS_RETIRE_CHECK_TITLE", g.WaitFor("POPUP_MESS_RETIRE_CHECK_TITLE"));
-			g.Send("tap yesButton");
+			Retire(g);
 			Assert.Contains("retireSprite", g.WaitFor("retireSprite"));
 		}
 		Assert.Equal(3, Held(t).t_quest_drop.battle_status);
@@ -225,10 +231,7 @@ public class QuestJobsTests
 			Assert.Contains("normalButton button(disabled)", s);
 			StartEasy(g);
 			Assert.Contains("rushLabel label=\"1/2\"", g.WaitFor("rushLabel"));
-			g.Send("wait 5");
-			g.Send("tap pauseButton");
-			g.Send("tap pausePopupEntity/retireButton");
-			g.Send("tap yesButton");
+			Retire(g);
 			// A treasure stage hides only the area number; the result and its next button show.
 			s = g.WaitFor("nextButton button", 60);
 			Assert.Contains("retireSprite", s);
