@@ -17,7 +17,7 @@ public static class SceneTable
 		Player.RegisterScene (Define.SCENE_TUTORIAL, () => Screen (typeof(LoadedAction)));
 		Player.RegisterScene (Define.SCENE_MYPAGE, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_QUEST, () => { Player.Blank ("BackgroundPanel").transform.Find ("Map"); Player.Blank ("QUESTCamera"); Screen (typeof(LoadedAction), typeof(FooterAction)); });
-		Player.RegisterScene (Define.SCENE_UNIT, () => { Player.Blank ("EvolDirection", typeof(EvolDirection)); Screen (typeof(UnitAction), typeof(FooterAction)); });
+		Player.RegisterScene (Define.SCENE_UNIT, () => { Player.Blank ("EvolDirection", typeof(EvolDirection)).GetComponent<EvolDirection> ().okButton.gameObject.SetActive (false); Screen (typeof(UnitAction), typeof(FooterAction)); });
 		Player.RegisterScene (Define.SCENE_GACHA, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_SHOP, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_ONLINE, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
@@ -59,6 +59,7 @@ public static class SceneTable
 		Player.RegisterPrefab ("Prefabs/Manager/EffectPoolManager", typeof(EffectPoolManager));
 		Player.RegisterPrefab ("takeoverPrefab", typeof(TitleTakeoverAction));
 		Player.RegisterPrefab ("passwordPrefab", typeof(MenuPasswordAction));
+		Player.RegisterPrefab ("changeHelpPrefab", typeof(ChangeHelpEntity));
 		Panel (Define.SCENE_UNIT, "strong", typeof(UnitStrongAction), typeof(UnitModel));
 		Panel (Define.SCENE_UNIT, "evol", typeof(UnitEvolAction), typeof(UnitModel));
 
@@ -116,6 +117,15 @@ public static class SceneTable
 		MypageStatusEntity status = Loaded<MypageTopAction> (PanelPath (Define.SCENE_MYPAGE, "top")).mypageStatusEntity;
 		status.name = "MypageStatusEntity(prefab)";
 		status.presentNumLabel.transform.parent = status.presentNumObj.transform;
+		// A pet slot's parts sit under onObj, hidden with it when the slot is empty; the helper slots and the
+		// other players' scroll view each sit under their own tab's group.
+		foreach (PetIconEntity pet in new[] { Loaded<QuestEditAction> (PanelPath (Define.SCENE_QUEST, "edit")).deckEntity.petIconEntity,
+				Loaded<OnlineEditAction> (PanelPath (Define.SCENE_ONLINE, "edit")).deckEntity.petIconEntity })
+			foreach (Component part in new Component[] { pet.lvLabel, pet.atkLabel, pet.lifeLabel, pet.skillLabel, pet.charaBGSprite, pet.attrIconSprite, pet.chara2DSprite }) part.transform.parent = pet.onObj.transform;
+		ChangeHelpEntity help = Loaded<ChangeHelpEntity> ("changeHelpPrefab");
+		foreach (GameObject slot in help.mHelpIconObjList) slot.transform.parent = help.GroupHelp.transform;
+		help.grid.transform.parent = help.scrollView.transform;
+		help.scrollView.transform.parent = help.GroupOther.transform;
 	}
 
 	// A screen scene: the UI root with the panel parent, the footer where it shows, and the action

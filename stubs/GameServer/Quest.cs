@@ -70,8 +70,8 @@ namespace GameServer
 			return t != null && t.m_quest_id == r.Int("m_quest_id") ? t : null;
 		}
 
-		// Money and exp as the client counted them; the boxes picked up, no more than dropped, hold
-		// materials; the first clear gives the quest's reward and opens the next quest.
+		// Money (with its clear-time rank's bonus) and exp as the client counted them; the boxes picked up,
+		// no more than dropped, hold materials; the first clear gives the quest's reward and opens the next quest.
 		Dictionary<string, object> BattleWin(Req r)
 		{
 			User u = r.User;
@@ -79,7 +79,6 @@ namespace GameServer
 			if (t == null) return Fail(109003);
 			JsonObject quest = Row("m_quest", t.m_quest_id);
 			u.t_quest_drop.battle_status = 2;
-			u.t_user.money += (ulong)Math.Max(0, r.Int("money"));
 			AddExp(u, (ulong)Math.Max(0, r.Int("exp")));
 			List<JsonObject> materials = Rows("m_item").Where(x => I(x, "kind") == 1).ToList();
 			List<GetReward> treasure = new List<GetReward>();
@@ -90,6 +89,8 @@ namespace GameServer
 			int time = r.Int("time");
 			int rank = time <= I(quest, "rank_s") ? 1 : time <= I(quest, "rank_a") ? 2 : time <= I(quest, "rank_b") ? 3 : 4;
 			t.clear_rank = t.clear_rank == 0 ? rank : Math.Min(t.clear_rank, rank);
+			int money = Math.Max(0, r.Int("money"));
+			u.t_user.money += (ulong)(money + (int)(money * new[] { 0.5f, 0.3f, 0.1f, 0f }[rank - 1]));
 			List<GetReward> area = new List<GetReward>();
 			int nextDiff = 0;
 			if (t.clear_count++ == 0)

@@ -56,14 +56,19 @@ public class OnlineJobsTests
 			g.PickFirst();
 			g.Send("tap petIconEntity/button");
 			g.PickFirst();
-			Assert.DoesNotContain("backButton button(disabled)", g.Send("screen"));
+			string s = g.Send("screen");
+			Assert.DoesNotContain("backButton button(disabled)", s);
+			Assert.Contains("skillLabel label=\"Fairy\"", s);
 			GameServer.User held = Held(t);
 			Assert.Equal(held.t_chara[0].id, held.t_deck.First(x => x.deck_no == 2).t_chara_id_1);
 			Assert.Equal(1, held.t_pet[0].deck);
 			// The chosen pet tapped again clears the slot: id 0 is sent and the panel answers again.
 			g.Send("tap petIconEntity/button");
 			g.PickFirst();
-			Assert.DoesNotContain("backButton button(disabled)", g.Send("screen"));
+			s = g.Send("screen");
+			Assert.DoesNotContain("backButton button(disabled)", s);
+			// The empty slot shows none of the old pet's parts.
+			Assert.DoesNotContain("Fairy", s);
 			Assert.Equal(0, Held(t).t_pet[0].deck);
 		}
 	}

@@ -111,6 +111,8 @@ public class QuestJobsTests
 			g.Send("tap petIconEntity/button");
 			g.PickFirst();
 			g.Send("tap friendIconEntity/button");
+			// The helpers' tab shows without the other players' list.
+			Assert.DoesNotContain("mNameLabel", g.Send("screen"));
 			g.Send("tap mHelpIconObjList0/charaIconPrefab/button");
 			g.Send("tap mOkButton");
 			Assert.Contains("nameLabel label=\"Guide\"", g.Send("screen"));
@@ -165,7 +167,7 @@ public class QuestJobsTests
 			Assert.Contains("underLabel label=\"Fairy\"", g.WaitFor("underLabel label=\"Fairy\""));
 		}
 		GameServer.User held = Held(t);
-		Assert.Equal(10200UL, held.t_user.money);
+		Assert.Equal(10300UL, held.t_user.money);
 		Assert.Equal(50UL, held.t_user.exp);
 		Assert.Equal(1, held.t_quest.First(x => x.m_quest_id == 1).clear_count);
 		Assert.Contains(held.t_quest, x => x.m_quest_id == 2);

@@ -111,6 +111,12 @@ public class UnitJobsTests
 			Assert.Contains("lvLabel label=\":1/70\"", s);
 			game.Send("tap EvolPanel/mEvolButton");
 			Assert.Contains("Sword Master", game.WaitFor("Sword Master"));
+			// The reward popup closed, the evolution's OK ends it and brings the footer back.
+			game.WaitFor("AE_NewGetAnim\n          okButton");
+			game.Send("tap getRewardPopUp/okButton");
+			game.Send("wait 1");
+			game.Send("tap EvolDirection/okButton");
+			Assert.Contains("footerUnitButton", game.WaitFor("footerUnitButton"));
 		}
 		Assert.Contains(Units(terminal), x => x.GetProperty("m_chara_id").GetInt32() == 2 && x.GetProperty("level").GetInt32() == 1);
 	}
