@@ -97,6 +97,9 @@ public class BattleIconButton : NHGameObject
             SetNoChara();
             return;
         }
+        this.isActive = true;
+        this.onObj.SetActive(true);
+        this.offObj.SetActive(false);
         if (this.battle_icon_sprite == null)
         {
             string prefabName = "enemy_" + pPet.prefab.ToString("D4");
