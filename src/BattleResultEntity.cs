@@ -694,9 +694,9 @@ public class BattleResultEntity : NHGameObject
 				// count-up last showed.
 				moneyObj.SetActive(false);
 				moneyBonusVLabel.text = moneyVLabel.text;
-				// The count starts from pQuest.money, while add_money was derived from
-				// mResult.money in Rank.
-				StartCoroutine(ShowDrumrollAddText(moneyBonusVLabel, (int)mResult.pQuest.money, mRank.add_money, time));
+				// The count starts from mResult.money, the same base add_money was derived
+				// from in Rank.
+				StartCoroutine(ShowDrumrollAddText(moneyBonusVLabel, mResult.money, mRank.add_money, time));
 				
 				time = 0.025f;
 				for (int i = 0; i < 3; i++)
