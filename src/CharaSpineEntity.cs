@@ -439,7 +439,7 @@ public class CharaSpineEntity : AbsSpineEntity {
         float spot = 0;
         if (isOther)
         {
-            pos = transform.localPosition.x + kb_interval;
+            pos = transform.localPosition.x + kb_interval * Define.BATTLE_FIELD_DOT;
             spot = AutoFocusCamera.GetOtherSpotX(false);
             if(spot < pos)
             {
@@ -448,7 +448,7 @@ public class CharaSpineEntity : AbsSpineEntity {
         }
         else
         {
-            pos = transform.localPosition.x - kb_interval;
+            pos = transform.localPosition.x - kb_interval * Define.BATTLE_FIELD_DOT;
             spot = AutoFocusCamera.GetCharaSpotX();
             if (spot > pos)
             {
