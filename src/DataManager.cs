@@ -548,8 +548,8 @@ public class DataManager : NHSingletonMonoBehaviour<DataManager>
 	}
 
 	/// <summary>
-	/// Both the filter and the Find match on level only, so m_rare_id has no effect and the first
-	/// status at that level is returned.
+	/// Filters by m_rare_id, then returns the first status at that level, or null if there is
+	/// none.
 	/// </summary>
 	public MCharaStatus GetMCharaStatus(int m_rare_id, int level)
 	{	
@@ -558,7 +558,7 @@ public class DataManager : NHSingletonMonoBehaviour<DataManager>
 		List<MCharaStatus> hList = loginDto.mCharaStatusList; 
 		for (int i=0; i<hList.Count; i++)
 		{
-			if (hList[i].level == level)
+			if (hList[i].m_rare_id == m_rare_id)
 			{
 				list.Add(hList[i]);
 			}
