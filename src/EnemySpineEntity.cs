@@ -458,9 +458,9 @@ public class EnemySpineEntity : AbsSpineEntity {
 	/// </summary>
 	public override void SetKB(int kb_interval){
 		// 現在位置にノックバック間隔を足して確認
-		float cur_x = this.transform.localPosition.x + kb_interval;
-		// Past the enemy spot X the knockback becomes a knock-out; kb_interval is added here in
-		// raw units, unlike the field-dot scaling in KnockBack.
+		float cur_x = this.transform.localPosition.x + (kb_interval * Define.BATTLE_FIELD_DOT);
+		// Past the enemy spot X the knockback becomes a knock-out; kb_interval is scaled here by
+		// field dots, as in KnockBack.
 		if(AutoFocusCamera.GetEnemySpotX(false) < cur_x){
 			// エネミー画面端チェック
 			this.state = MOTION_STATE.KNOCKBACK_OUT;
