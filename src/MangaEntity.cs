@@ -163,9 +163,9 @@ public class MangaEntity : NHGameObject
 
     void InitPopUp()
     {
-        // Entries are added to indexList on every call, so calling this twice lists each chapter
-        // twice.
+        // indexList is rebuilt on every call from the currently unlocked chapters.
         pulldownEntity.Init(Define.COMIC_POPUPLIST_TEXTS[0], 10);
+        indexList.Clear();
 
         for(int i = 0 ; i <= Define.PREFS_KEY_COMIC_MAX ; i++){
             // Chapter 0 is the title entry and is always listed; other chapters only if their
