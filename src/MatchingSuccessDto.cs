@@ -24,9 +24,8 @@ public class MatchingSuccessDto : CommonResultDto {
 			otherTPet = null;
 		}
 
-		// Presence is tested with GetDictValDic, but the value is read as a list, so the list is
-		// kept only when that test returns non-null.
-		if( JSONParser.GetDictValDic(dict,Define.RESULT_KEY_OTHER_T_ACCESSORIES) != null ) {
+		// The accessories value is a list, so presence is tested with GetDictValObject.
+		if( JSONParser.GetDictValObject(dict, Define.RESULT_KEY_OTHER_T_ACCESSORIES) != null ) {
 			otherTAccessoriesList = JSONParser.GetDictList<TAccessories>( dict, Define.RESULT_KEY_OTHER_T_ACCESSORIES );
 		}
 	}
