@@ -54,27 +54,27 @@ namespace NorveRio{
 		
 		//　回転率をセットする
 		public void AddRotateX(GameObject obj, float x){
-			float tx = obj.transform.localRotation.x + x;
-			float ty = obj.transform.localRotation.y;
-			float tz = obj.transform.localRotation.z;
-			obj.transform.Rotate(tx,ty,tz);
+			float tx = obj.transform.localEulerAngles.x + x;
+			float ty = obj.transform.localEulerAngles.y;
+			float tz = obj.transform.localEulerAngles.z;
+			obj.transform.localEulerAngles = new Vector3(tx,ty,tz);
 		}
 		
 		//　回転率をセットする
 		public void AddRotateY(GameObject obj, float y){
-			float tx = obj.transform.localRotation.x;
-			float ty = obj.transform.localRotation.y + y;
-			float tz = obj.transform.localRotation.z;
-			obj.transform.Rotate(tx,ty,tz);
+			float tx = obj.transform.localEulerAngles.x;
+			float ty = obj.transform.localEulerAngles.y + y;
+			float tz = obj.transform.localEulerAngles.z;
+			obj.transform.localEulerAngles = new Vector3(tx,ty,tz);
 		}
 		
 		//　回転率をセットする
 		public void AddRotateZ(GameObject obj, float z){
 			
-			float tx = obj.transform.localRotation.x;
-			float ty = obj.transform.localRotation.y;
-			float tz = obj.transform.localRotation.z + z;
-			obj.transform.Rotate(tx,ty,tz);
+			float tx = obj.transform.localEulerAngles.x;
+			float ty = obj.transform.localEulerAngles.y;
+			float tz = obj.transform.localEulerAngles.z + z;
+			obj.transform.localEulerAngles = new Vector3(tx,ty,tz);
 			
 		}
 		
@@ -109,7 +109,7 @@ namespace NorveRio{
 		//　Transformをセットする
 		public void SetTransform(GameObject obj, Transform t, bool isLocal){
 			if (isLocal) {
-				obj.transform.localPosition = t.position;
+				obj.transform.localPosition = t.localPosition;
 			} else {
 				obj.transform.position = t.position;
 			}

@@ -1,4 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): the transform hierarchy.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -66,6 +67,20 @@ namespace UnityEngine
 			set { localRotation = mParent == null ? value : Inverse(mParent.rotation) * value; }
 		}
 		public void Rotate(float xAngle, float yAngle, float zAngle) { localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle); }
+		// Degrees in Unity's z, x, y order, each in [0, 360).
+		public Vector3 localEulerAngles
+		{
+			get
+			{
+				Quaternion q = localRotation;
+				double x = Math.Asin(Math.Max(-1, Math.Min(1, 2 * (q.w * q.x - q.y * q.z))));
+				double y = Math.Atan2(2 * (q.w * q.y + q.x * q.z), 1 - 2 * (q.x * q.x + q.y * q.y));
+				double z = Math.Atan2(2 * (q.w * q.z + q.x * q.y), 1 - 2 * (q.x * q.x + q.z * q.z));
+				return new Vector3(Degrees(x), Degrees(y), Degrees(z));
+			}
+			set { localRotation = Quaternion.Euler(value.x, value.y, value.z); }
+		}
+		static float Degrees(double r) { return (float)((r * 180 / Math.PI + 360) % 360); }
 
 		static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 		static float Div(float a, float b) { return b == 0 ? 0 : a / b; }
