@@ -144,7 +144,7 @@ public class OnlineBattleAction : RootAction
 				// Sends this client's standby flag each frame while in result standby, so the
 				// other side can confirm that both players have reached the result.
 				if(PhotonNetwork.connected){
-					mModel.SendRPC("CheckResultStandby", PhotonTargets.All, isResultStandby);
+					mModel.SendRPC("CheckResultStandby", PhotonNetwork.otherPlayers.Length > 0 ? PhotonTargets.Others : PhotonTargets.All, isResultStandby);
 				}
 				break;
 			
@@ -649,9 +649,8 @@ public class OnlineBattleAction : RootAction
 				popUp.yesButton.onClickListener += delegate(GameObject obj) {
 					SoundManager.Instance.PlaySE(SoundDefine.SE_ENTER);
 					 popUp.Hide();
-					 // The retry resends to all clients, so the other client repeats this request
-					 // as well.
-					 mModel.SendRPC("MatchingSuccess", PhotonTargets.All);
+					 // The retry repeats this request on this client only.
+					 MatchingSuccess();
 				 };
 				popUp.Show();
 			}
