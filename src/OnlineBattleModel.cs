@@ -1482,10 +1482,10 @@ public class OnlineBattleModel : QuestBattleModel
         int life = 0;
         int weapon_type = 0;
         if (is_skill) {
-            life = entity.pData.pSkill.atk;
+            life = atkEntity.pData.pSkill.atk;
             weapon_type = atkEntity.pData.pSkill.weapon_type;
 		} else {
-            life = entity.pData.atk;
+            life = atkEntity.pData.atk;
             weapon_type = atkEntity.pData.weapon_type;
 		}
 		entity.pData.Heal(life);
@@ -1738,7 +1738,7 @@ public class OnlineBattleModel : QuestBattleModel
                 send_result_type = (int)Define.OnlineResult.WIN;
                 break;
             case (int)Define.OnlineResult.DRAW:
-                send_result_type = (int)Define.OnlineResult.WIN;
+                send_result_type = (int)Define.OnlineResult.DRAW;
                 break;
         }
 
