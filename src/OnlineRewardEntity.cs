@@ -16,9 +16,9 @@ public class OnlineRewardEntity : NorveRio.NHGameObject
 		// The "#,0" format adds thousands separators, so 12000 shows "12,000".
 		normaVLabel.text = Define.REWARD_MESS_ONLINE + present.count.ToString ("#,0");
 		
-		// Marked as cleared only when the player's recorded count is strictly greater than the
-		// threshold; an equal count shows not cleared.
-		if (tReward != null && present.count < tReward.count) {
+		// Marked as cleared when the player's recorded count is greater than or equal to the
+		// threshold; an equal count shows cleared.
+		if (tReward != null && present.count <= tReward.count) {
 			getMarkSprite.spriteName = Localization.Get ("button_clear");
 		} else {
 			getMarkSprite.spriteName = Localization.Get ("button_notclear");
