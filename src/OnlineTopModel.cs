@@ -84,33 +84,40 @@ public class OnlineTopModel : NHGameObject
 				rewardNameLabel.text = name.Replace("#NAME#", Define.ONLINE_DIA_REWARD_NUM);
 			}
 			// The goal's item_id is used directly as a character id for art, rarity and name, and
-			// MRewardPresent must not be null here.
-			int mCharaId = MRewardPresent.item_id;
-			TChara tchara = new TChara(mCharaId);
-			PChara pchara = new PChara(tchara);
+			// the character parts are hidden when there is no goal left.
+			if(MRewardPresent != null){
+				int mCharaId = MRewardPresent.item_id;
+				TChara tchara = new TChara(mCharaId);
+				PChara pchara = new PChara(tchara);
 
-			// miniChara
-			string miniCharaResId = "chara_" + mCharaId.ToString ("D4");
-			Sprite spr = ResourcesLoader.Load2DSprite (miniCharaResId, "mini_chara", MiniChar2DSprite.width, MiniChar2DSprite.height);
-			MiniChar2DSprite.sprite2D = spr;
-			MiniChar2DSprite.MakePixelPerfect ();
+				// miniChara
+				string miniCharaResId = "chara_" + mCharaId.ToString ("D4");
+				Sprite spr = ResourcesLoader.Load2DSprite (miniCharaResId, "mini_chara", MiniChar2DSprite.width, MiniChar2DSprite.height);
+				MiniChar2DSprite.sprite2D = spr;
+				MiniChar2DSprite.MakePixelPerfect ();
 
-			// chara
-			string charaResId = "chara_" + mCharaId.ToString ("D4");
-			Sprite spr2 = ResourcesLoader.Load2DSprite (charaResId, "detail", Chara2DSprite.width, Chara2DSprite.height);
-			Chara2DSprite.sprite2D = spr2;
-			Chara2DSprite.MakePixelPerfect ();
-			// Set after MakePixelPerfect, which resizes the sprite, so the half scale is not
-			// overwritten.
-			Chara2DSprite.gameObject.transform.localScale = new Vector3(0.5f,0.5f, 1.0f);
+				// chara
+				string charaResId = "chara_" + mCharaId.ToString ("D4");
+				Sprite spr2 = ResourcesLoader.Load2DSprite (charaResId, "detail", Chara2DSprite.width, Chara2DSprite.height);
+				Chara2DSprite.sprite2D = spr2;
+				Chara2DSprite.MakePixelPerfect ();
+				// Set after MakePixelPerfect, which resizes the sprite, so the half scale is not
+				// overwritten.
+				Chara2DSprite.gameObject.transform.localScale = new Vector3(0.5f,0.5f, 1.0f);
 
-			// rare
-			rareIconSprite.spriteName = "unit_rare_" + pchara.m_rare_id;
-			rareIconSprite.MakePixelPerfect ();
-			rareIconSprite.gameObject.transform.localScale = new Vector3(0.75f, 0.75f, 1.0f);
+				// rare
+				rareIconSprite.spriteName = "unit_rare_" + pchara.m_rare_id;
+				rareIconSprite.MakePixelPerfect ();
+				rareIconSprite.gameObject.transform.localScale = new Vector3(0.75f, 0.75f, 1.0f);
 
-			// name
-			CharNameLabel.text = pchara.strFullName;
+				// name
+				CharNameLabel.text = pchara.strFullName;
+			}else{
+				MiniChar2DSprite.enabled = false;
+				Chara2DSprite.enabled = false;
+				rareIconSprite.enabled = false;
+				CharNameLabel.text = string.Empty;
+			}
 		}else{
 			rewardNextLabel.text = string.Empty;
 			rewardNameLabel.text = string.Empty;

@@ -47,6 +47,18 @@ public class OnlineJobsTests
 	}
 
 	[Fact]
+	public void OnlineTopWithEveryRewardEarnedShowsTheScoreAndBp()
+	{
+		string t = Register(change: u => { u.t_online_score_log.score = 300; u.t_reward.Add(new GameServer.TReward { id = 900000, t_user_id = u.t_user.id, m_reward_kind = "REWARD_TYPE_ONLINE", count = 300 }); });
+		using (GameSession g = OnlineTop(t))
+		{
+			string s = g.Settle();
+			Assert.Contains("scoreVLabel label=\"300\"", s);
+			Assert.Contains("vLabel label=\"3 / 3\"", s);
+		}
+	}
+
+	[Fact]
 	public void OnlineEditSavesThePartyAndThePetThenRemovesThePet()
 	{
 		string t = Register(change: u => u.t_pet.Add(new GameServer.TPet { id = 777, t_user_id = u.t_user.id, m_pet_id = 1, level = 1, awake = 1, max_level = 1, life = 100, atk = 10 }));
