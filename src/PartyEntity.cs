@@ -342,8 +342,11 @@ public class PartyEntity : NorveRio.NHGameObject
 		{
 			if (friendPCharaList.Count > 0) 
 			{ 
-				// The replacing character's serial is not checked against the other four.
-				comboPCharaList [4] = friendPCharaList [0];
+				// The replacing character is the strongest one whose serial differs from the other four.
+				PChara friendPc = friendPCharaList.FirstOrDefault (f => !comboPCharaList.Take (4).Any (c => c.chara_serial.Equals (f.chara_serial)));
+				if (friendPc != null) {
+					comboPCharaList [4] = friendPc;
+				}
 			}
 			#endregion
 		} 
