@@ -41,13 +41,15 @@ public class PresentIconEntity : NHGameObject {
 		string name = string.Empty;
 
 		switch(tPresemt.kind) {
-			// Character and pet kinds set the sprite without activating the item icon, which
-			// HiddenAllIcon has just hidden.
+			// Character and pet kinds activate the item icon again, which HiddenAllIcon has
+			// just hidden.
 			case 1: //chara
+				item2DSprite.gameObject.SetActive(true);
 				name = "chara_" + tPresemt.item_id.ToString("D4");
 				item2DSprite.sprite2D = ResourcesLoader.Load2DSprite(name, "battle_icon", item2DSprite.width, item2DSprite.height);
 				break;
 			case 2: // pet
+				item2DSprite.gameObject.SetActive(true);
 				name = "enemy_" + tPresemt.item_id.ToString("D4");
 				item2DSprite.sprite2D = ResourcesLoader.Load2DSprite(name, "pet_icon", item2DSprite.width, item2DSprite.height);
 				break;

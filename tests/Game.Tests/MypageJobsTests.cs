@@ -84,6 +84,17 @@ public class MypageJobsTests
 	}
 
 	[Fact]
+	public void UnitPresentShowsItsIcon()
+	{
+		string terminal = Register("Alice", change: u => { u.t_present.Clear(); u.t_present.Add(new GameServer.TPresent { id = 900000, t_user_id = u.t_user.id, kind = 1, item_id = 1, num = 1, title = "Gift", detail = "A unit", date = "2026-12-14 00:00:00" }); });
+		using (GameSession game = Returning(terminal))
+		{
+			game.Send("tap presentButton");
+			Assert.Contains("item2DSprite", game.WaitFor("getButton"));
+		}
+	}
+
+	[Fact]
 	public void ActionLogListsTheUsersLog()
 	{
 		using (GameSession game = Mypage(out _))
