@@ -309,6 +309,7 @@ public class QuestAreaAction : RootAction {
 
 	//クエストボタン作成
 	private void SetStageButton() {
+		FigureObj.transform.parent = stageButtons.transform.parent;
 		//スプラインキャラ破棄
 		foreach(Transform child in stageButtons.transform) {
 			Destroy(child.gameObject);

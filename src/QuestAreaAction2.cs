@@ -316,6 +316,7 @@ public class QuestAreaAction2 : RootAction {
 
     StopWatch.ShowTimerLog("buttonの破棄開始");
 
+    FigureObj.transform.parent = this.stageButtons.transform.parent;
     // Destroy takes effect at the end of the frame, so the old buttons are removed before the new
     // ones from SetButtonCor show.
     foreach(Transform stageButton in this.stageButtons.transform.transform) {
