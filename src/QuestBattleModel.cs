@@ -1038,11 +1038,10 @@ public class QuestBattleModel : NHGameObject {
             }
 
             ClearAllKBIcon();
-            // The index loop runs while EraseEnemyKB removes from enemyEntityList, so elements are
-            // skipped. For example, with 3 enemies only the items at index 0 and 1 are reached.
-            for (var i = 0; i < enemyEntityList.Count; i++)
+            // The loop runs over a copy because EraseEnemyKB removes from enemyEntityList.
+            foreach (GameObject tmp in new List<GameObject>(enemyEntityList))
             {
-                EraseEnemyKB(enemyEntityList[i]);
+                EraseEnemyKB(tmp);
             }
 
             FreezeAllChara(AttackType.Chara);
@@ -1195,7 +1194,8 @@ public class QuestBattleModel : NHGameObject {
 
 
                 //　一番前に復活するようにした
-                float xPos = GetVanguardEnemy().transform.localPosition.x - entity.pPet.reach;
+                GameObject vanguardEnemy = GetVanguardEnemy();
+                float xPos = vanguardEnemy != null ? vanguardEnemy.transform.localPosition.x - entity.pPet.reach : lanePos.x;
                 SetPosition(petObject, xPos, lanePos.y, lanePos.z, true);
 
                 NHSingletonMonoBehaviour<EffectPoolManager>.Instance.ShowSummonEffect(entity.gameObject);
