@@ -239,6 +239,7 @@ public static class ResourcesLoader
         }
 
         texChache.Clear();
+        keyQueue.Clear();
         Resources.UnloadUnusedAssets();
     }
 
