@@ -24,7 +24,7 @@ public class RootAction : NHGameObject {
     bool m_ShowMoreApp;   //MoreAppを押すと、一気に進む時間を長めに取る用のフラグ
 
     /// <summary>
-    /// Starts as an empty delegate so ExecFunctionCor can call it even if no action was ever set.
+    /// The action last passed to ExecFunctionWait; an empty delegate until then.
     /// </summary>
     protected Action callFunc = delegate () { };
 
@@ -599,15 +599,14 @@ public class RootAction : NHGameObject {
     /// </summary>
     /// <param name="wait">Wait.</param>
     public void ExecFunctionWait (float wait, Action action) {
-        // Only one pending action is kept. A second call before the first wait ends replaces it,
-        // so the one action then runs twice.
+        // Each call runs its own action after its wait. callFunc holds the latest action passed.
         callFunc = action;
-        StartCoroutine (ExecFunctionCor (wait));
+        StartCoroutine (ExecFunctionCor (wait, action));
     }
 
-    IEnumerator ExecFunctionCor (float wait) {
+    IEnumerator ExecFunctionCor (float wait, Action action) {
         yield return new WaitForSeconds (wait);
-        callFunc ();
+        action ();
     }
 
     /// <summary>
