@@ -146,6 +146,7 @@ public class ShopTopAction : RootAction,AbsPrimeManager.PurchaseCallback
         rareCoinButton.ClearEvent();
         rareCoinButton.LockBackgroundColor(Color.gray);
         banner1Button.gameObject.SetActive(false);
+        banner2Button.gameObject.SetActive(false);
 
         battleCamera.enabled = true;
         AddPositionY(FindChildTransform(gameObject,"Panel"),moveY);
