@@ -287,6 +287,7 @@ public class SoundManager : MonoBehaviour
     
     public void StopBGM()
     {
+        BGMIntrosource.Stop();
         BGMsource.Stop();
         BGMsource.clip = null;
         
