@@ -283,6 +283,7 @@ public class TitleTopAction : RootAction {
 					
 					//エラー
 					ShowErrorPopUp(this.gameObject, apiObj.dto.errorCode);
+					isLoad = false;
 				}
 			}
 			else if(status == "TIMEOUT" || status == "FAILED")
