@@ -11,6 +11,7 @@ public class UnitLevelUpApi : MonoBehaviour, WWWCallback
 	string TAG = "UnitLevelUpApi";
 	string url = Define.BASE_URL + "unit/level_up";
 	int time_out = 10;
+	public UnitLevelUpDto dto;
 
 	public delegate void EndRequestListener(string status);
 	public event EndRequestListener endRequestListener;
@@ -26,9 +27,8 @@ public class UnitLevelUpApi : MonoBehaviour, WWWCallback
 		}
 
 		NHSingletonMonoBehaviour<SceneManager>.Instance.HydeLoading();
-		// The DTO stays a local here, so listeners cannot read errorCode and get OK for both
-		// accepted and rejected level ups.
-		UnitLevelUpDto dto = new UnitLevelUpDto(result);
+		// The DTO is kept in a field so listeners can read errorCode, as with the other APIs.
+		dto = new UnitLevelUpDto(result);
 		if (dto.errorCode == 0)
 		{
             NHSingletonMonoBehaviour<DataManager>.Instance.SetTUser(dto.tUser);
