@@ -17,7 +17,7 @@ public static class SceneTable
 		Player.RegisterScene (Define.SCENE_TUTORIAL, () => Screen (typeof(LoadedAction)));
 		Player.RegisterScene (Define.SCENE_MYPAGE, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_QUEST, () => { Player.Blank ("BackgroundPanel").transform.Find ("Map"); Player.Blank ("QUESTCamera"); Screen (typeof(LoadedAction), typeof(FooterAction)); });
-		Player.RegisterScene (Define.SCENE_UNIT, () => { Player.Blank ("EvolDirection", typeof(EvolDirection)).GetComponent<EvolDirection> ().okButton.gameObject.SetActive (false); Screen (typeof(UnitAction), typeof(FooterAction)); });
+		Player.RegisterScene (Define.SCENE_UNIT, () => Screen (typeof(UnitAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_GACHA, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_SHOP, () => Screen (typeof(LoadedAction), typeof(FooterAction)));
 		Player.RegisterScene (Define.SCENE_ONLINE, () => Screen (typeof(LoadedAction), typeof(FooterAction)));

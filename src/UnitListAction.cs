@@ -438,7 +438,7 @@ public class UnitListAction : RootAction
 				//パネルを破棄する
 				Destroy(evolPanel);
 				isDirection = true;
-				EvolDirection evolDirection = CreateGameObject(UnityEngine.GameObject.Find("EvolDirection"),gameObject).GetComponent<EvolDirection>();
+				EvolDirection evolDirection = CreateGameObject("Prefabs/Entity/Direction/EvolDirection",gameObject).GetComponent<EvolDirection>();
 				AddPositionZ(evolDirection.gameObject,-10f,true);
 				evolDirection.endlistener = () =>
 				{

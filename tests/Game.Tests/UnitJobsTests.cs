@@ -115,6 +115,7 @@ public class UnitJobsTests
 			game.WaitFor("AE_NewGetAnim\n          okButton");
 			game.Send("tap getRewardPopUp/okButton");
 			game.Send("wait 1");
+			Assert.DoesNotContain("footerUnitButton", game.Send("screen"));
 			game.Send("tap EvolDirection/okButton");
 			Assert.Contains("footerUnitButton", game.WaitFor("footerUnitButton"));
 		}
