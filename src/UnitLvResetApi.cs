@@ -26,9 +26,12 @@ public class UnitLvResetApi : MonoBehaviour, WWWCallback
 
 		NHSingletonMonoBehaviour<SceneManager>.Instance.HydeLoading();
 		UnitLvResetDto dto = new UnitLvResetDto(result);
-        // Unlike UnitLevelUpApi, the list is applied without checking errorCode, so whatever
-        // dto.tCharaList holds on an error response is cached as it stands.
-        NHSingletonMonoBehaviour<DataManager>.Instance.SetTCharaList(dto.tCharaList);
+        // As in UnitLevelUpApi, the list is applied only when errorCode reports success, so
+        // an error response leaves the cached list as it stands.
+		if (dto.errorCode == 0)
+		{
+            NHSingletonMonoBehaviour<DataManager>.Instance.SetTCharaList(dto.tCharaList);
+		}
 		NHSingletonMonoBehaviour<DataManager>.Instance.isLoading = false;
 		SendListener("OK");
 	}
