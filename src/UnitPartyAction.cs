@@ -92,8 +92,8 @@ public class UnitPartyAction : RootAction
 			}
 			SoundManager.Instance.PlaySE(SoundDefine.SE_ENTER);
 
-			// This stays true until the server accepts the auto-picked deck. On an error code the
-			// screen stays locked, and only the retry path can clear it.
+			// This stays true until the server answers with a success or an error code. On a
+			// timeout or failure it stays set for the retry path.
 			deckEntity.isChenge = true;
 
 			//まかせるボタン
@@ -174,7 +174,9 @@ public class UnitPartyAction : RootAction
 					deckEntity.isChenge = false;
 					ChangeButtonEnable(!deckEntity.isChenge);
 				} else {
-					// On a server error code isChenge stays true, so the screen stays locked.
+					// On a server error code isChenge is cleared, so the screen is unlocked.
+					deckEntity.isChenge = false;
+					ChangeButtonEnable(!deckEntity.isChenge);
 					ShowErrorPopUp(gameObject, apiObj.dto.errorCode);
 				}
 			} else if (status == "TIMEOUT" || status == "FAILED") {
