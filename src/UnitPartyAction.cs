@@ -170,13 +170,10 @@ public class UnitPartyAction : RootAction
 		CharaChangePartyApi apiObj = CreateGameObject("Prefabs/Api/CharaChangePartyApi", gameObject).GetComponent<CharaChangePartyApi>();
 		apiObj.endRequestListener += (string status) => {
 			if (status == "OK") {
-				if (apiObj.dto.errorCode == 0) {
-					deckEntity.isChenge = false;
-					ChangeButtonEnable(!deckEntity.isChenge);
-				} else {
-					// On a server error code isChenge is cleared, so the screen is unlocked.
-					deckEntity.isChenge = false;
-					ChangeButtonEnable(!deckEntity.isChenge);
+				// The server answered, with success or an error code, so the screen is unlocked.
+				deckEntity.isChenge = false;
+				ChangeButtonEnable(!deckEntity.isChenge);
+				if (apiObj.dto.errorCode != 0) {
 					ShowErrorPopUp(gameObject, apiObj.dto.errorCode);
 				}
 			} else if (status == "TIMEOUT" || status == "FAILED") {
