@@ -29,9 +29,7 @@ public class BattleResultParty : NHGameObject
 	public void SetUpPartyIcon ()
 	{
 		//パーティデッキの番号からパーティデッキ一覧を作成
-		List<ulong> t_chara_id_list = DataManager.Instance.GetTCharaIdList (1);
-		// Deck number 1 is always used here, not the saved deck number that the matching screen
-		// reads from player prefs.
+		List<ulong> t_chara_id_list = DataManager.Instance.GetTCharaIdList (PlayerPrefsUtil.LoadInt (Define.PREFS_KEY_DECK_NO));
 		partyEntityList.Init (t_chara_id_list);
 	}
 }

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 /// <summary>
 /// ページ遷移を管理する
@@ -275,7 +276,8 @@ public class SceneManager : NHSingletonMonoBehaviour<SceneManager>
 		if (mainPanel == null) {
 			return;
 		}
-		foreach (Transform child in mainPanel.transform) {
+		// Copied first, as DestroyImmediate takes each child out of the transform at once.
+		foreach (Transform child in mainPanel.transform.Cast<Transform> ().ToArray ()) {
 			DestroyImmediate (child.gameObject);
 		}
 	}
@@ -283,8 +285,9 @@ public class SceneManager : NHSingletonMonoBehaviour<SceneManager>
 	// 文字列を文頭大文字、それ以外 小文字にして返す
 	public string ToTitleCase (string st)
 	{
-		// Uses the current culture. Words written entirely in upper case are left unchanged.
-		return CultureInfo.CurrentCulture.TextInfo.ToTitleCase (st);
+		// Uses the invariant culture, as the prefab names do. Words written entirely in upper case are
+		// left unchanged.
+		return CultureInfo.InvariantCulture.TextInfo.ToTitleCase (st);
 	}
 
     public void SetFooterActive(bool isActive)

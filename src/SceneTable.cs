@@ -163,6 +163,6 @@ public static class SceneTable
 
 	static string PanelPath (string scene, string parts)
 	{
-		return Define.SCENE_PREFAB_PATH + scene + "/" + CultureInfo.CurrentCulture.TextInfo.ToTitleCase (parts) + "Panel";
+		return Define.SCENE_PREFAB_PATH + scene + "/" + CultureInfo.InvariantCulture.TextInfo.ToTitleCase (parts) + "Panel";
 	}
 }

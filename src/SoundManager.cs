@@ -99,14 +99,18 @@ public class SoundManager : MonoBehaviour
     
     /// <summary>
     /// Mute is applied every frame, but volumes only when isChange is set. This means a direct
-    /// write to a volume field is not heard until a SetVol call sets the flag. The one-shot and
-    /// looping effect sources are left out of both.
+    /// write to a volume field is not heard until a SetVol call sets the flag.
     /// </summary>
     void Update()
     {
         BGMIntrosource.mute = volume.Mute;
         BGMsource.mute      = volume.Mute;
+        BGMOneShotsource.mute = volume.Mute;
         foreach (AudioSource audio in SEsources)
+        {
+            audio.mute = volume.Mute;
+        }
+        foreach (AudioSource audio in SELoopsources)
         {
             audio.mute = volume.Mute;
         }
@@ -119,7 +123,12 @@ public class SoundManager : MonoBehaviour
         {
             BGMIntrosource.volume = volume.BGM;
             BGMsource.volume = volume.BGM;
+            BGMOneShotsource.volume = volume.BGM;
             foreach (AudioSource audio in SEsources)
+            {
+                audio.volume = volume.SE;
+            }
+            foreach (AudioSource audio in SELoopsources)
             {
                 audio.volume = volume.SE;
             }

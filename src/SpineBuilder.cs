@@ -38,6 +38,7 @@ public class SpineBuilder : MonoBehaviour
 	public SkeletonAnimation CreateSkeletonAnimation() {
 		// Tries up to three atlas pages: i = 0, 1, 2 load "skeleton", "skeleton2", "skeleton3". A
 		// missing page is skipped and later ones are still tried.
+		mats.Clear();
 		for (int i = 0; i < 3; ++i) {
 			string s = string.Empty;
 			if( 0 < i) s = (i+1).ToString();
@@ -96,6 +97,7 @@ public class SpineBuilder : MonoBehaviour
 	public SkeletonAnimation CreateSkeletonAnimation(MDownloadContents contents) {
 		// Same page naming as the resources version, but stops at the first missing page, so
 		// "skeleton3" is never loaded without "skeleton2".
+		mats.Clear();
 		for (int i = 0; i < 3; ++i) {
 			string s = string.Empty;
 			if(0<i) s = (i+1).ToString();
@@ -149,17 +151,16 @@ public class SpineBuilder : MonoBehaviour
 	/// Spineエフェクトータのセットアップと生成を行い、SkeletonAnimationを返す
 	/// </summary>
 	public SkeletonAnimation CreateEffectSkeletonAnimation() {
-		// Rewrites the field itself, so a second call on this component looks in "effect_effect_"
-		// plus the name.
-		spineDirName = "effect_" + spineDirName;
-		tex = ResourcesLoader.LoadTexture(spineDirName, "e_skeleton",512,256);
+		// A local name, so the field keeps its value for later calls on this component.
+		string effectDirName = "effect_" + spineDirName;
+		tex = ResourcesLoader.LoadTexture(effectDirName, "e_skeleton",512,256);
 
 		Material mat = new Material(shader);
 		mat.mainTexture = tex;
 		
 		// 埋め込まれたAtlasをロード
-		atlasText = ResourcesLoader.LoadTextAsset(spineDirName, "e_skeleton.atlas");
-		jsonText = ResourcesLoader.LoadTextAsset(spineDirName, "e_skeleton.json");
+		atlasText = ResourcesLoader.LoadTextAsset(effectDirName, "e_skeleton.atlas");
+		jsonText = ResourcesLoader.LoadTextAsset(effectDirName, "e_skeleton.json");
 		
 		// The texture is not checked. Only a missing atlas or JSON makes this return null, and it
 		// does so before any component is added.

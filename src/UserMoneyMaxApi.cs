@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 using WWWKit;
 
 /// <summary>
@@ -6,6 +7,9 @@ using WWWKit;
 /// </summary>
 public class UserMoneyMaxApi : MonoBehaviour, WWWCallback
 {
+	[NonSerialized]
+	public UserMoneyMaxDto dto;
+
 	string TAG = "UserMoneyMaxApi";
 	/// <summary>
 	/// The endpoint path sits under unit/ even though the class belongs to the user group.
@@ -27,10 +31,13 @@ public class UserMoneyMaxApi : MonoBehaviour, WWWCallback
 		}
 
 		NHSingletonMonoBehaviour<SceneManager>.Instance.HydeLoading();
-		UserMoneyMaxDto dto = new UserMoneyMaxDto(result);
-		// SetTUser runs without an errorCode check, so an error response still overwrites the
-		// cached user with dto.tUser.
-		NHSingletonMonoBehaviour<DataManager>.Instance.SetTUser(dto.tUser);
+		dto = new UserMoneyMaxDto(result);
+		// As in ShopRecoveryAPApi, the user record is stored only when errorCode is 0; OK is still
+		// sent, so listeners check dto.errorCode themselves.
+		if (dto.errorCode == 0)
+		{
+			NHSingletonMonoBehaviour<DataManager>.Instance.SetTUser(dto.tUser);
+		}
 		NHSingletonMonoBehaviour<DataManager>.Instance.isLoading = false;
 		SendListener("OK");
 	}

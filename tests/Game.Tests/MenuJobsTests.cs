@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Xunit;
 using static GameSession;
@@ -14,18 +15,28 @@ public class MenuJobsTests
 		return game;
 	}
 
+	// On a device set to Turkish, where the capital of "item" is "İtem": the panel's prefab name stays "ItemPanel".
 	[Fact]
 	public void ItemsShowTheUsersCountsAndBackReturns()
 	{
-		using (GameSession game = ReturningUserMenu())
+		string culture = Environment.GetEnvironmentVariable("LC_ALL");
+		Environment.SetEnvironmentVariable("LC_ALL", "tr_TR.UTF-8");
+		try
 		{
-			game.Send("tap itemButton");
-			string items = game.WaitFor("ItemPanel");
-			Assert.Contains("itemNumList18 label=\"0\"", items);
-			// The tutorial battle's gacha ticket.
-			Assert.Contains("ticketLabel label=\"1\"", items);
-			game.Send("back");
-			Assert.Contains("charaNameLabel", game.WaitFor("charaNameLabel"));
+			using (GameSession game = ReturningUserMenu())
+			{
+				game.Send("tap itemButton");
+				string items = game.WaitFor("ItemPanel");
+				Assert.Contains("itemNumList18 label=\"0\"", items);
+				// The tutorial battle's gacha ticket.
+				Assert.Contains("ticketLabel label=\"1\"", items);
+				game.Send("back");
+				Assert.Contains("charaNameLabel", game.WaitFor("charaNameLabel"));
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("LC_ALL", culture);
 		}
 	}
 
